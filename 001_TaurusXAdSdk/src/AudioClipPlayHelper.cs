@@ -1,0 +1,12 @@
+/*
+ * Component holding a public clip name and a PlayOnce method.
+ */
+using UnityEngine;
+
+public class AudioClipPlayHelper : MonoBehaviour
+{
+    public string clipName;
+    public void PlayOnce()
+    {
+    }
+}

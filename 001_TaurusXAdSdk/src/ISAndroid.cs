@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ISAndroid : MonoBehaviour
+{
+    void Start()
+    {
+        gameObject.SetActive(false);
+    }
+}

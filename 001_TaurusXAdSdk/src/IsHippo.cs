@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class IsHippo : MonoBehaviour
+{
+    void Start()
+    {
+        gameObject.SetActive(false);
+    }
+
+}
