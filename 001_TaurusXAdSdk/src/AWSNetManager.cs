@@ -9,7 +9,6 @@
 using UnityEngine;
 using Amazon;
 using Amazon.DynamoDBv2;
-using Amazon.Util;
 using System.Collections;
 using Amazon.Runtime;
 using Amazon.CognitoIdentity;

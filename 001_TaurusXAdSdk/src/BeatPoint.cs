@@ -324,7 +324,7 @@ public class BeatPoint : MonoBehaviour, IBeatPointFinder
 
                 EventHandler.ExecuteEvent(blsc.skinGO, "SkinPerfect");
 
-                Vibration.VibrateDelay(15L, (long)delay4Vibration);
+                Vibration.VibrateDelay(15L, delay4Vibration);
             }
             else
             {

@@ -1,4 +1,3 @@
-using i18n.TranslatorDef;
 using UnityEngine;
 using UnityEngine.UI;
 

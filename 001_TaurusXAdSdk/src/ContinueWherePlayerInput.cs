@@ -1,4 +1,3 @@
-using Facade;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -15,7 +14,7 @@ public class ContinueWherePlayerInput : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        Facade.Facade.Instance.Continue();
+        Facade.Instance.Continue();
         this.gameObject.SetActive(false);
     }
     public void ONShuimo()
@@ -30,20 +29,20 @@ public class ContinueWherePlayerInput : MonoBehaviour, IPointerClickHandler
             main = Camera.main;
             canvas.worldCamera =main;
         }
-        if (Facade.Facade.Instance.stageController is BreakLineStageController)
+        if (Facade.Instance.stageController is BreakLineStageController)
         {
-            int dir = (Facade.Facade.Instance.stageController as BreakLineStageController).l_r;
+            int dir = (Facade.Instance.stageController as BreakLineStageController).l_r;
             point.localPosition = new Vector3(dir * 251, -220, 0);
         }
         else
         {
             Vector2 p;
-            Vector2 v1= main.WorldToScreenPoint(Facade.Facade.Instance.stageController.transform.position);
+            Vector2 v1= main.WorldToScreenPoint(Facade.Instance.stageController.transform.position);
             RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, v1 , main, out p);
             (point as RectTransform).localPosition = p + new Vector2(0, -200);
         }
 
-        if (Facade.Facade.Instance.NowStage().chinesestyle)
+        if (Facade.Instance.NowStage().chinesestyle)
         {
             tapto.color = Color.black;
             taptos.color = Color.black;

@@ -15,7 +15,7 @@ public class CrownAndDiamondEatEffect : MonoBehaviour
         transform.position = mDefautPosition;
         ps = this.GetComponent<ParticleSystem>();
         ps.Play();
-        Facade.Facade.Instance.onMenuSceneLoaded.AddListener(() =>
+        Facade.Instance.onMenuSceneLoaded.AddListener(() =>
         {
             this.transform.position = mDefautPosition;
         });

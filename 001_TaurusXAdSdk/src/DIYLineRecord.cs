@@ -3,12 +3,9 @@ using UnityEngine;
 using System.Linq;
 
 using Random = UnityEngine.Random;
-public class DIYLineRecord : MonoBehaviour
+public class DIYLineRecord : LineRecord
 {
     public Transform target;
-
-    //记录时间点
-    public List<TimePointConfig> timePointConfigList;
 
     public MusicLineData data;
 
@@ -838,19 +835,6 @@ public class DIYLineRecord : MonoBehaviour
 
     #endregion
 
-    public struct TimePointConfig
-    {
-        public float time;
-        public bool crown;
-        public bool revive;
-        public bool input;//占点
-        public bool change;
-        public bool diamond;
-        public bool StartRotate;//星光转弯起始点
-        public bool EndRotate;//星光转弯结束点
-        public bool Restart;//黄色冲刺条
-
-    }
     private int GetIndex(string name)
     {
         for(int i = 0; i != this.target.childCount; i++)

@@ -52,7 +52,7 @@ public class DNBResourceManager : MonoBehaviour
     return "";
   }
 
-  public AudioClip GetClip(string clipName, bool diy)
+  public AudioClip GetClip(string clipName, bool diy = false)
   {
     return clipAsset.GetClip(clipName, diy);
   }
@@ -75,7 +75,7 @@ public class DNBResourceManager : MonoBehaviour
     clipAsset = Resources.Load<ClipAssets>("New Clip Assets");
     EventHandler.RegisterEvent<int, string, LoadActionMode, string>("CreateLoadClipTask", (_id, _assetName, _mode, _trigger) =>
     {
-      if (Facade.Instance.IsZenvaroMusic(_id))
+      if (Facade.Instance.IsTmeMusic(_id))
       {
         MusicHelper.Instance.LoadClipResAsyn(_assetName, (a) =>
           {
@@ -593,7 +593,7 @@ private IEnumerator TaskGetLotteryConfig()
   /// <summary>
   /// 请求载入本地的音频文件 如果有
   /// </summary>
-  public void LoadClipResAsyn(string assetName, Action<float> progressAction, Action finishAction, Action<string> failedAction, LoadActionMode mode, string clipRequsetTrigger, bool diy)
+  public void LoadClipResAsyn(string assetName, Action<float> progressAction, Action finishAction, Action<string> failedAction, LoadActionMode mode = LoadActionMode.None, string clipRequsetTrigger = "", bool diy = false)
   {
     bool mark = false;
     LoadActionGroup loadActionGroup = null;

@@ -4,10 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DG.Tweening;
 
-using Utility;
-using BravoNo.Resource;
 
 public partial class Facade : MonoBehaviour
 {
@@ -131,7 +128,7 @@ public partial class Facade : MonoBehaviour
     //--------------------------数据相关接口---------------------------///
     public void SaveMissionGotState(string missionName)
     {
-        playerData.SetMissionProssage(missionName, 1);
+        playerData.SetMissionGot(missionName, 1);
     }
     public void SetSelectSkin(string name)
     {

@@ -2,7 +2,6 @@ using ArabicSupport;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 
 /// <summary>
@@ -711,7 +710,7 @@ public partial class Facade : MonoBehaviour
 
     public void ShowRevivePanel()
     {
-        bool showIns = playerData.RevivePanelShowIns;
+        bool showIns = playerData.RevivePanelShowIns != 0;
 
         stageManager.audioSource.volume = 0.5f;
         RevivePanel revivePanel = uiManager.revivePanel;

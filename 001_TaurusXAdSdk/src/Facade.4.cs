@@ -5,8 +5,6 @@ using System.Linq;
 using UnityEngine.UI;
 using UnityEngine;
 using System;
-using DG.Tweening;
-using AudioSourceFFT_HF;
 
 public partial class Facade : MonoBehaviour
 {

@@ -9,8 +9,7 @@
  * interstitial ads, handle rewarded-ad unlocks, compare versions for an update prompt and schedule
  * the daily reward reminder by channel.
  */
-using LionFramework;
-using PathologicalGames;
+using LocalNotification = NotifierHelper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -346,7 +345,7 @@ public partial class Facade : MonoBehaviour
                "NEXT",
                true,
                stageConfig[unlockWithADTargetStageID].mix,
-               fromStageMenu: false,
+               diy: false,
                0,
             stageConfig[unlockWithADTargetStageID].difficulty);
         }

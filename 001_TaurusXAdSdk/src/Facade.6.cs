@@ -2,31 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using selrivel.DNBeat;
 using UnityEngine.SceneManagement;
-using selrivel.RythmTool;
 using UnityEngine.UI;
-using UnityEngine.Audio;
 #if UNITY_IPHONE
-using UnityGameCenter;
 #endif
 using System.IO;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.Animations;
-using Globalization;
-using DNB.Assistance;
-using DataExporter;
-using Selrivel;
 
-using AWSUtils = selrivel.AWSUtils;
 using DynamoDBv2 = Amazon.DynamoDBv2;
-using Amazon.CognitoIdentityProvider;
-using Service1;
-using TmeRealNameAuthentication;
-using UnisdkTdmEventBridge;
 using LocalNotification = NotifierHelper;
-using Newtonsoft.Json;
 
 public partial class Facade : MonoBehaviour
 {
@@ -220,7 +204,7 @@ public partial class Facade : MonoBehaviour
 
         if (onStageSceneLoaded != null)
         {
-            onStageSceneLoaded();
+            onStageSceneLoaded.Invoke();
         }
         CameraShowAllLayer();
         DisableFirebaseGO();
@@ -260,7 +244,7 @@ public partial class Facade : MonoBehaviour
             stageSceneLoaded = false;
             if (onMenuSceneLoaded != null)
             {
-                onMenuSceneLoaded();
+                onMenuSceneLoaded.Invoke();
             }
 
             if (callShowHomePanel)

@@ -22,7 +22,9 @@ public partial class Facade: MonoBehaviour
     public enum GameState
     {
         Menu,
-        Play
+        Play,
+        // The code reads the menu state under these names too.
+        Normal = Menu, Idle = Menu, MainMenu = Menu, MenuScene = Menu, Game = Menu
     }
 
     /// <summary>

@@ -9,9 +9,7 @@ using System.Linq;
 using Debug = UnityEngine.Debug;
 using System.Globalization;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 using UnityEngine.Events;
-using EZLogging;
 
 public partial class Facade : MonoBehaviour
 {
@@ -102,7 +100,7 @@ public partial class Facade : MonoBehaviour
     private Camera _mainCamera;
     private bool mainCameraInited;
 
-    private List<ActionQueue> syncActionQueque;
+    private List<ActionQueue> syncActionQueque = new List<ActionQueue>();
     public Camera cacheMainCamera
     {
         get
@@ -273,7 +271,7 @@ public partial class Facade : MonoBehaviour
         return playerData.SignInCount;
     }
 
-    public void ShowLotteryPanel(bool open)
+    public void ShowLotteryPanel(bool open = false)
     {
         string eventName = PushEventButton.PushEventType.ShowLotteryPanel.ToString();
         Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -499,7 +497,7 @@ public partial class Facade : MonoBehaviour
         get { return stageManager.stageController; }
     }
 
-    public void ChangeLanguage(SystemLanguage language, GameObject toggle)
+    public void ChangeLanguage(SystemLanguage language, GameObject toggle = null)
     {
         playerData.Language = language.ToString();
         SimpleLocalization.Instance.SetLanguage(language);
@@ -1105,8 +1103,8 @@ public partial class Facade : MonoBehaviour
     [HideInInspector]
     public bool callShowInsAD = false;
     public bool isShowAdPanel;
-    public ActionQueue actionQueue;
-    public ActionQueue popoutQueue;
+    public ActionQueue actionQueue = new ActionQueue();
+    public ActionQueue popoutQueue = new ActionQueue();
     public int focuscount;
 
     int id;

@@ -808,16 +808,17 @@ public sealed class GameOverPanel : MonoBehaviour
                         move2player.Init(
                             flyDiamond.transform,
                             flyTime,
-                            startPoint: endPoint,
-                            getEndPoint: GetPlayerDiamondPos,
-                            onComplete: () =>
+                            startPosition: endPoint,
+                            getPos: GetPlayerDiamondPos,
+                            disableOnAnimFinish: false,
+                            endAction: () =>
                             {
                                 //获取钻石
                                 Facade.Instance.DiamondUP(gotRewardCount);
                                 flyDiamondPool.Recycle(flyDiamond);
                                 Facade.Instance.PlaySound("ManyDiamond", false);
                             },
-                            startDelay: AnimElementPanel.flyMove2PlayerItemDelay[i]);
+                            worldSpace: false, delay: AnimElementPanel.flyMove2PlayerItemDelay[i]);
                         ActionQueue.Node nextNode = new ActionQueue.Node();
                         nextNode.PushAction(move2player.Update);
                         diamondFlyNode.Attacth2SelfNextNode(nextNode);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Amazon.CognitoIdentity;
-using Amazon.CognitoIdentity.Model;
 using Amazon.DynamoDBv2.DataModel;
 
 using Amazon.DynamoDBv2.Model;
@@ -10,7 +9,6 @@ using UnityEngine;
 
 using Amazon;
 using Amazon.DynamoDBv2;
-using Amazon.DynamoDBv2.DocumentModel;
 using System;
 using Amazon.Runtime;
 using IAmazonDynamoDB = Amazon.DynamoDBv2.IAmazonDynamoDB;
@@ -144,7 +142,7 @@ public class GameState
     {
         if (Self == null)
         {
-            AWSNetManager.Instance.Context.LoadAsync(uuid, result =>
+            AWSNetManager.Instance.Context.LoadAsync<User>(uuid, result =>
             {
                 if (result.Exception == null && result.Result != null)
                 {

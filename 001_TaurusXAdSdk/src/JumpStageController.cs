@@ -8,7 +8,6 @@
  * predicts the same motion analytically from input times.
  */
 using System.Collections.Generic;
-using HT.Ultils;
 using UnityEngine;
 
 public class JumpStageController : StageController

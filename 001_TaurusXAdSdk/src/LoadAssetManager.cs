@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
 
-enum LoadActionMode
+public enum LoadActionMode
 {
     finish = 0,
     failed = 1,
     progress = 2,
+    // Who asked for a load: each keeps its own callbacks in a LoadActionGroup.
+    None,
+    Task,
+    StageLoad,
+    TryListen,
 }
 
 class LoadAction

@@ -1,6 +1,3 @@
-using Coffee.UIExtensions;
-using DG.Tweening;
-using MiniJSON;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AssemblyCSharp;
 
 public abstract class LotteryUI : MonoBehaviour
 {

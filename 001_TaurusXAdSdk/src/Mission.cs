@@ -32,7 +32,7 @@ public class Mission : MonoBehaviour
         getBonusButton = transform.Find("GetBonusButton").GetComponent<Button>();
         getBonusButton.onClick.AddListener(() =>
         {
-            Facade.Instance.GetItem(bonusData);
+            Facade.Instance.GetItem(bonusData, true, false);
             this.got = true;
             Facade.Instance.SaveMissionGotState(MissionName);
             OnGotBonusFinish();

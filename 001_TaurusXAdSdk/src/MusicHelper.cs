@@ -158,7 +158,7 @@ public class MusicHelper : MonoBehaviour
     /// a null URL, so _LoadClipAsyn asks the service for a stream URL first. Only the first five
     /// arguments are used.
     /// </summary>
-    public void LoadClipResAsyn(string id, Action<float> progress,Action finish,Action<string> failedAction, LoadActionMode mode, string clipRequsetTrigger,bool diy)
+    public void LoadClipResAsyn(string id, Action<float> progress,Action finish,Action<string> failedAction, LoadActionMode mode = LoadActionMode.None, string clipRequsetTrigger = "", bool diy = false)
     {
         {
             string uri = "";
@@ -386,7 +386,7 @@ public class MusicHelper : MonoBehaviour
         {
             try
             {
-                data = JsonMapper.ToObject<List<MusicData>>(music, true);
+                data = JsonMapper.ToObject<List<MusicData>>(music);
             }
             catch
             {

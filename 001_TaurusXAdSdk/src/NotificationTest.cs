@@ -1,5 +1,5 @@
 using System;
-using PushEventButtonNameSpaceTest;
+using LocalNotification = NotifierHelper;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

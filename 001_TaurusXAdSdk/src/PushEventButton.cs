@@ -427,7 +427,7 @@ public class PushEventButton : MonoBehaviour {
     }
 
     // 输入参数 结果是 字典的顺序跟 代码的顺序一致
-    public static void PushEvent(string eventStr, Dictionary<string, string> dict) {
+    public static void PushEvent(string eventStr, Dictionary<string, string> dict = null) {
         if (dict == null) {
             dict = new Dictionary<string, string> {
                 { "u", Facade.Instance.GetUserInfo }

@@ -18,5 +18,9 @@ public enum RankType
     /// </summary>
     TODAY       = 0,
     WEEKLY      = 1,
-    ALLDAY      = 2
+    ALLDAY      = 2,
+    // The rank window's names for the first set.
+    NormalRank  = NORMAL,
+    EndlessRank = ENDLESS,
+    CrowRank    = CROWN
 }

@@ -148,7 +148,7 @@ public class RankWndPanel : MonoBehaviour
     public void OpenWnd(RankType openType, string songId = "", string songName = "", string author = "", Sprite songImage = null, System.Action onClose = null)
     {
         rankType = (int)openType;
-        rankDateType = (int)RankDateType.lifeTime;
+        rankDateType = (int)RankType.ALLDAY;
         SongId = songId;
         SongName = songName;
         SongAuthor = author;

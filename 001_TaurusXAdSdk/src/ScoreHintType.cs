@@ -10,4 +10,6 @@ public enum ScoreHintType
     GREAT,  //大师
     NORMAL, //非凡
     NOT_BAD, // 棒极了
+    Miss,
+    Riping,
 }

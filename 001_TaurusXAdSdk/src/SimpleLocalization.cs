@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml;
 using UnityEngine;
 using System.IO;
-using UnityEngine.Assertions;
 
 public class SimpleLocalization : MonoBehaviour
 {

@@ -5,7 +5,7 @@ public class SkinConfig : ScriptableObject
 {
     public enum SkinBuyType
     {
-        Diamond, Free, Money
+        Diamond, Free, Money, Ad
     }
     
     [System.Serializable]

@@ -1,4 +1,3 @@
-using DG.Tweening.Plugins;
 using LitJson;
 using System;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Candlelight;
-using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Candlelight;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -300,7 +300,7 @@ public class StageConfig
         return result;
     }
 
-    public void AddDIYStage(string stageName,int stageID,int diamond,string path,string diyFileName,int startcolor)
+    public void AddDIYStage(string stageName,int stageID,int diamond,string path,string diyFileName,int startcolor = 0)
     {
         Debug.Log("out put stage path " + path);
         if (!stagedic.ContainsKey(stageID))

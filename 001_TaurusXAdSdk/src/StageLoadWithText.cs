@@ -23,7 +23,10 @@ public class StageLoadWithText : MonoBehaviour {
 	{
 		Line,
 		Snake,
-		Mix
+		Mix,
+		// The PK panel's names: a plain stage plays as Line, a mix stage as Mix.
+		normal = Line,
+		normalVideo = Mix
 	}
 
 	public class StageParam

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using Com.SelriRia.AnalyticsBridge.Push;
 using UnityEngine.SceneManagement;
 
 public class StageManager : MonoBehaviour {

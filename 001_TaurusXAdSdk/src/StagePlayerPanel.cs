@@ -33,7 +33,7 @@ public class StagePlayerPanel : MonoBehaviour {
          {
             cacheProgress = progress;
 
-            if (Facade.Instance.ClipType == StageClip.BPM || StageManager.pkMode) 
+            if (Facade.Instance.ClipType == ClipType.DIY || StageManager.pkMode) 
             {
                 progressText.text = cacheProgress + "%";
             }
@@ -142,7 +142,7 @@ public class StagePlayerPanel : MonoBehaviour {
     {
         ShowCrownProgress();
 
-        if (Facade.Instance.ClipType != StageClip.BPM && !StageManager.pkMode)
+        if (Facade.Instance.ClipType != ClipType.DIY && !StageManager.pkMode)
         {
 
             progressText.gameObject.SetActive(false);

@@ -1,4 +1,3 @@
-using DigitalRuby.RainMaker;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -100,7 +99,7 @@ public class StartByWaitPlayerInputPanel : MonoBehaviour, IPointerClickHandler
             endlessModeToogle.gameObject.SetActive(false);
         }
 
-        if (Facade.Instance.ClipType == StageClip.BPM)
+        if (Facade.Instance.ClipType == ClipType.DIY)
         {
             endlessModeToogle.gameObject.SetActive(false);
         }

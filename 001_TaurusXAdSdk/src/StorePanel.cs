@@ -2,7 +2,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using i18n.TranslatorDef;
 
 
 public class StorePanel : MonoBehaviour

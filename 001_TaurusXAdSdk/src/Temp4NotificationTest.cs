@@ -4,7 +4,7 @@
  */
 using System.Diagnostics;
 using UnityEngine;
-using NotificationLocal;
+using LocalNotification = NotifierHelper;
 using System;
 
 public class Temp4NotificationTest : MonoBehaviour

@@ -1,4 +1,3 @@
-using Facade;
 using UnityEngine;
 
 public class UIRectLayout : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Facade;
 using UnityEngine.EventSystems;
 
 public class UIRootSetup : MonoBehaviour

@@ -43,23 +43,23 @@ public class UnlockStagePanel : MonoBehaviour
     public void ToKakao()
     {
         Dictionary<string, string> dictionary1 = new Dictionary<string, string>();
-        dictionary1.Add("u", Facade.Facade.Instance.GetUserInfo);
+        dictionary1.Add("u", Facade.Instance.GetUserInfo);
         PushEventButton.PushEvent(PushEventButton.PushEventType.Click_208_kakao.ToString(), dictionary1);
         Application.OpenURL("https://open.example/o/community");
     }
     public void ToLine()
     {
         Dictionary<string, string> dictionary1 = new Dictionary<string, string>();
-        dictionary1.Add("u", Facade.Facade.Instance.GetUserInfo);
+        dictionary1.Add("u", Facade.Instance.GetUserInfo);
         PushEventButton.PushEvent(PushEventButton.PushEventType.Click_208_line.ToString(), dictionary1);
         Application.OpenURL("http://line.example/community");
     }
     public void ToFacebook()
     {
         Dictionary<string, string> dictionary1 = new Dictionary<string, string>();
-        dictionary1.Add("u", Facade.Facade.Instance.GetUserInfo);
+        dictionary1.Add("u", Facade.Instance.GetUserInfo);
         PushEventButton.PushEvent(PushEventButton.PushEventType.Click_208_Facebook.ToString(), dictionary1);
-        Facade.Facade.Instance.settingManager.ClickToFB();
+        Facade.Instance.settingManager.ClickToFB();
     }
 
     public void Show(UnlockStageParam[] param)
@@ -80,16 +80,16 @@ public class UnlockStagePanel : MonoBehaviour
 
         gameObject.SetActive(true);
 
-        ActionQueue actionQueue = Facade.Facade.Instance.AddNewActionQueque();
-        Facade.Facade.Instance.ShowBlockUIRaycastPanel();
+        ActionQueue actionQueue = Facade.Instance.AddNewActionQueque();
+        Facade.Instance.ShowBlockUIRaycastPanel();
         actionQueue.PushAction(new DelayAction(0.7f).Update).PushAction((float arg) =>
          {
-             Facade.Facade.Instance.PlaySound("Crown", false);
+             Facade.Instance.PlaySound("Crown", false);
              foreach (var v in psArray)
              {
                  v.Play();
              }
-             Facade.Facade.Instance.DisableBlockUIRaycastPanel();
+             Facade.Instance.DisableBlockUIRaycastPanel();
              return true;
          });
     }
@@ -98,14 +98,14 @@ public class UnlockStagePanel : MonoBehaviour
     {
         for (int i = 0; i < ids.Count; i++)
         {
-            if (Facade.Facade.Instance.GetStageByID(ids[i]).stageimage == null)
+            if (Facade.Instance.GetStageByID(ids[i]).stageimage == null)
             {
                 unlockimages[i].sprite = StageButtonUI.defaultStageSprite;
-                Facade.Facade.Instance.TryLoadStageImage(ids[i]);
+                Facade.Instance.TryLoadStageImage(ids[i]);
             }
             else
             {
-                unlockimages[i].sprite = Facade.Facade.Instance.GetStageByID(ids[i]).stageimage;
+                unlockimages[i].sprite = Facade.Instance.GetStageByID(ids[i]).stageimage;
             }
         }
 

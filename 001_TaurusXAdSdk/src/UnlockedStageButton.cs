@@ -30,20 +30,20 @@ public class UnlockedStageButton : MonoBehaviour {
         bool enterResult = false;
         if (SceneManager.GetActiveScene().name == "Menu")
         {
-            enterResult = Facade.Facade.Instance.OnMenuSceneClickPlay(id, true, "PLAY");
+            enterResult = Facade.Instance.OnMenuSceneClickPlay(id, true, "PLAY");
         }
         else
         {
-            enterResult = Facade.Facade.Instance.OnGameStageClickNextStage(id);
+            enterResult = Facade.Instance.OnGameStageClickNextStage(id);
         }
         if (enterResult)
         {
-            Facade.Facade.Instance.HideStageUnlockPanel();
+            Facade.Instance.HideStageUnlockPanel();
         }
         Dictionary<string, string> dictionary1 = new Dictionary<string, string>();
         dictionary1.Add("p", "208");
         dictionary1.Add("sid", id.ToString());
-        dictionary1.Add("u", Facade.Facade.Instance.GetUserInfo);
+        dictionary1.Add("u", Facade.Instance.GetUserInfo);
         dictionary1.Add("sid_lan", id + "_" + SimpleLocalization.Instance.Language.ToString());
         PushEventButton.PushEvent(PushEventButton.PushEventType.NewPlay.ToString(), dictionary1);
         if (id <= 211 && id >= 201)
@@ -65,16 +65,16 @@ public class UnlockedStageButton : MonoBehaviour {
 
     private void Update()
     {
-        if (Facade.Facade.Instance.GetStageByID(id).stageimage == null)
+        if (Facade.Instance.GetStageByID(id).stageimage == null)
         {
             image2.sprite = image.sprite = StageButtonUI.defaultStageSprite;
-            Facade.Facade.Instance.TryLoadStageImage(id);
+            Facade.Instance.TryLoadStageImage(id);
         }
         else
         {
-            image2.sprite = image.sprite= Facade.Facade.Instance.GetStageByID(id).stageimage;
+            image2.sprite = image.sprite= Facade.Instance.GetStageByID(id).stageimage;
         }
-        if (Facade.Facade.Instance.GetStageByID(id).chinesestyle)
+        if (Facade.Instance.GetStageByID(id).chinesestyle)
         {
             bg.SetActive(false);
             Festivial.SetActive(true);

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-namespace Facade
-{
     public class CrownRankButton : MonoBehaviour
     {
         public GameObject redDot;
@@ -30,4 +28,3 @@ namespace Facade
             Facade.Instance.playerData.CrownRankRedDot = 0;
         }
     }
-}

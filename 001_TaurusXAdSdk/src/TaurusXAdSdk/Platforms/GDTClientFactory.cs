@@ -5,7 +5,6 @@ using TaurusXAdSdk.Platforms.iOS;
 #endif
 using TaurusXAdSdk.Common;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace TaurusXAdSdk.Platforms
 {

@@ -1,0 +1,7 @@
+/*
+ * Creates the objects of an ObjectPool.
+ */
+public interface IObjectFactory<T>
+{
+    T Create();
+}

@@ -1,0 +1,25 @@
+/*
+ * A MonoBehaviour of which the game uses one instance, reached through Instance. The first access
+ * creates it on a new persistent GameObject named after the type (so its Awake runs then), and
+ * later accesses return that instance until it is destroyed.
+ */
+using UnityEngine;
+
+public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+    private static T m_Instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (m_Instance == null)
+            {
+                GameObject go = new GameObject(typeof(T).Name);
+                DontDestroyOnLoad(go);
+                m_Instance = go.AddComponent<T>();
+            }
+            return m_Instance;
+        }
+    }
+}

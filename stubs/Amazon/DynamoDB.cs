@@ -1,0 +1,227 @@
+// Stand-in for the AWS SDK for Unity's DynamoDB low-level API (Amazon.DynamoDBv2, .Model) and for the tables
+// behind it: in-memory tables shared by every client (DynamoDBTables; Reset empties them). QueryAsync answers
+// at once through the callback, as DynamoDB would: the items whose key attributes meet the KeyConditions (EQ on
+// the hash key; on an index, the hash and range keys are the attributes the KeyConditions name), in the order
+// of the range key (ScanIndexForward), from after ExclusiveStartKey, at most Limit of them evaluated, then
+// QueryFilter applied; LastEvaluatedKey is set when Limit stopped the query.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using Amazon.DynamoDBv2.Model;
+using Amazon.Runtime;
+
+namespace Amazon.DynamoDBv2.Model
+{
+    public class AttributeValue
+    {
+        public string S { get; set; }
+        public string N { get; set; }
+        public List<string> SS { get; set; } = new List<string>();
+        public List<string> NS { get; set; } = new List<string>();
+        public Dictionary<string, AttributeValue> M { get; set; } = new Dictionary<string, AttributeValue>();
+    }
+
+    public class Condition
+    {
+        public string ComparisonOperator { get; set; }
+        public List<AttributeValue> AttributeValueList { get; set; } = new List<AttributeValue>();
+    }
+
+    public class ConsumedCapacity
+    {
+        public string TableName { get; set; }
+        public double CapacityUnits { get; set; }
+    }
+
+    public class QueryRequest
+    {
+        public string TableName { get; set; }
+        public string IndexName { get; set; }
+        public Dictionary<string, Condition> KeyConditions { get; set; } = new Dictionary<string, Condition>();
+        public Dictionary<string, Condition> QueryFilter { get; set; } = new Dictionary<string, Condition>();
+        public Dictionary<string, AttributeValue> ExclusiveStartKey { get; set; } = new Dictionary<string, AttributeValue>();
+        public int Limit { get; set; }
+        public bool ScanIndexForward { get; set; } = true;
+        public ReturnConsumedCapacity ReturnConsumedCapacity { get; set; }
+    }
+
+    public class QueryResponse
+    {
+        public List<Dictionary<string, AttributeValue>> Items { get; set; } = new List<Dictionary<string, AttributeValue>>();
+        public Dictionary<string, AttributeValue> LastEvaluatedKey { get; set; } = new Dictionary<string, AttributeValue>();
+        public int Count { get; set; }
+        public int ScannedCount { get; set; }
+        public ConsumedCapacity ConsumedCapacity { get; set; }
+        public long ContentLength { get; set; }
+    }
+}
+
+namespace Amazon.DynamoDBv2
+{
+    public class ComparisonOperator
+    {
+        public static readonly ComparisonOperator EQ = new ComparisonOperator("EQ");
+        public static readonly ComparisonOperator GT = new ComparisonOperator("GT");
+        public static readonly ComparisonOperator BETWEEN = new ComparisonOperator("BETWEEN");
+
+        public string Value { get; private set; }
+        public ComparisonOperator(string value) { Value = value; }
+        public override string ToString() { return Value; }
+    }
+
+    public class ReturnConsumedCapacity
+    {
+        public string Value { get; private set; }
+        public ReturnConsumedCapacity(string value) { Value = value; }
+        public static implicit operator ReturnConsumedCapacity(string value) { return new ReturnConsumedCapacity(value); }
+    }
+
+    public class AmazonDynamoDBException : Exception
+    {
+        public string ErrorCode { get; private set; }
+        public AmazonDynamoDBException(string errorCode, string message) : base(message) { ErrorCode = errorCode; }
+    }
+
+    public interface IAmazonDynamoDB
+    {
+        void QueryAsync(QueryRequest request, AmazonServiceCallback<QueryRequest, QueryResponse> callback, AsyncOptions options = null);
+    }
+
+    public class AmazonDynamoDBClient : IAmazonDynamoDB
+    {
+        public AmazonDynamoDBClient(AWSCredentials credentials, RegionEndpoint region) { }
+
+        public void QueryAsync(QueryRequest request, AmazonServiceCallback<QueryRequest, QueryResponse> callback, AsyncOptions options = null)
+        {
+            var result = new AmazonServiceResult<QueryRequest, QueryResponse> { Request = request, state = options == null ? null : options.State };
+            try { result.Response = DynamoDBTables.Query(request); }
+            catch (AmazonDynamoDBException e) { result.Exception = e; }
+            if (callback != null) callback(result);
+        }
+    }
+
+    /// <summary>The tables: each keeps the key schema its items were saved with (hash and range key names).</summary>
+    public static class DynamoDBTables
+    {
+        internal class Table
+        {
+            public string HashKey, RangeKey;
+            public readonly List<Dictionary<string, AttributeValue>> Items = new List<Dictionary<string, AttributeValue>>();
+        }
+
+        private static readonly Dictionary<string, Table> sTables = new Dictionary<string, Table>();
+
+        public static void Reset() { sTables.Clear(); }
+
+        /// <summary>The items of a table (a copy of the list), for a look at what was stored.</summary>
+        public static List<Dictionary<string, AttributeValue>> Items(string tableName) { return new List<Dictionary<string, AttributeValue>>(Get(tableName).Items); }
+
+        /// <summary>Tables exist in AWS before the game runs: one not yet written is there and empty.</summary>
+        internal static Table Get(string tableName)
+        {
+            Table t;
+            if (!sTables.TryGetValue(tableName, out t)) sTables[tableName] = t = new Table();
+            return t;
+        }
+
+        /// <summary>Writes an item, replacing the item with the same primary key.</summary>
+        internal static void Put(string tableName, string hashKey, string rangeKey, Dictionary<string, AttributeValue> item)
+        {
+            var t = Get(tableName);
+            t.HashKey = hashKey;
+            t.RangeKey = rangeKey;
+            t.Items.RemoveAll(i => SameKey(t, i, item));
+            t.Items.Add(item);
+        }
+
+        internal static Dictionary<string, AttributeValue> Find(string tableName, Dictionary<string, AttributeValue> key)
+        {
+            var t = Get(tableName);
+            return t.Items.FirstOrDefault(i => key.All(k => i.ContainsKey(k.Key) && Compare(i[k.Key], k.Value) == 0));
+        }
+
+        internal static QueryResponse Query(QueryRequest r)
+        {
+            var t = Get(r.TableName);
+            var conditions = r.KeyConditions ?? new Dictionary<string, Condition>();
+            string hash = conditions.Where(c => c.Value.ComparisonOperator == "EQ").Select(c => c.Key).FirstOrDefault();
+            if (hash == null) throw new AmazonDynamoDBException("ValidationException", "Query condition missed key schema element");
+            string range = r.IndexName == null ? t.RangeKey : conditions.Keys.FirstOrDefault(k => k != hash);
+            // The order: range key, then the table's primary key, so that items with equal range values keep one order.
+            var order = new List<string>();
+            foreach (var k in new[] { range, t.HashKey, t.RangeKey }) if (k != null && !order.Contains(k)) order.Add(k);
+            int dir = r.ScanIndexForward ? 1 : -1;
+            Comparison<Dictionary<string, AttributeValue>> compare = (a, b) =>
+            {
+                foreach (var k in order) { int c = Compare(a[k], b[k]); if (c != 0) return dir * c; }
+                return 0;
+            };
+
+            var found = t.Items.Where(i => conditions.All(c => Meets(i, c.Key, c.Value))).ToList();
+            found.Sort(compare);
+            var start = r.ExclusiveStartKey;
+            if (start != null && start.Count > 0)
+            {
+                if (order.Any(k => !start.ContainsKey(k))) throw new AmazonDynamoDBException("ValidationException", "The provided starting key is invalid");
+                found = found.Where(i => compare(i, start) > 0).ToList();
+            }
+            var evaluated = r.Limit > 0 ? found.Take(r.Limit).ToList() : found;
+            var filter = r.QueryFilter ?? new Dictionary<string, Condition>();
+
+            var response = new QueryResponse { ScannedCount = evaluated.Count };
+            foreach (var i in evaluated)
+                if (filter.All(c => Meets(i, c.Key, c.Value))) response.Items.Add(new Dictionary<string, AttributeValue>(i));
+            response.Count = response.Items.Count;
+            if (r.Limit > 0 && evaluated.Count == r.Limit)
+                foreach (var k in order.Concat(new[] { hash })) response.LastEvaluatedKey[k] = evaluated[evaluated.Count - 1][k];
+            response.ContentLength = response.Items.Sum(Size);
+            string capacity = r.ReturnConsumedCapacity == null ? "NONE" : r.ReturnConsumedCapacity.Value;
+            if (capacity == "TOTAL" || capacity == "INDEXES")
+            {
+                // Eventually consistent reads: half a unit per 4 KB read, rounded up.
+                double read = Math.Max(1, Math.Ceiling(evaluated.Sum(Size) / 4096.0));
+                response.ConsumedCapacity = new ConsumedCapacity { TableName = r.TableName, CapacityUnits = read * 0.5 };
+            }
+            return response;
+        }
+
+        private static bool Meets(Dictionary<string, AttributeValue> item, string name, Condition c)
+        {
+            AttributeValue v;
+            if (!item.TryGetValue(name, out v)) return false;
+            var args = c.AttributeValueList;
+            switch (c.ComparisonOperator)
+            {
+                case "EQ": return Compare(v, args[0]) == 0;
+                case "GT": return Compare(v, args[0]) > 0;
+                case "BETWEEN": return Compare(v, args[0]) >= 0 && Compare(v, args[1]) <= 0;
+                default: throw new AmazonDynamoDBException("ValidationException", "Unsupported operator " + c.ComparisonOperator);
+            }
+        }
+
+        /// <summary>Numbers compare by value, strings ordinally; a number and a string never match.</summary>
+        private static int Compare(AttributeValue a, AttributeValue b)
+        {
+            if (a.N != null && b.N != null)
+                return decimal.Parse(a.N, NumberStyles.Float, CultureInfo.InvariantCulture).CompareTo(decimal.Parse(b.N, NumberStyles.Float, CultureInfo.InvariantCulture));
+            if (a.S != null && b.S != null) return string.CompareOrdinal(a.S, b.S);
+            return a.N != null ? -2 : 2;
+        }
+
+        private static bool SameKey(Table t, Dictionary<string, AttributeValue> a, Dictionary<string, AttributeValue> b)
+        {
+            return Compare(a[t.HashKey], b[t.HashKey]) == 0 && (t.RangeKey == null || Compare(a[t.RangeKey], b[t.RangeKey]) == 0);
+        }
+
+        private static long Size(Dictionary<string, AttributeValue> item)
+        {
+            long size = 0;
+            foreach (var kv in item)
+                size += Encoding.UTF8.GetByteCount(kv.Key) + (kv.Value.S != null ? Encoding.UTF8.GetByteCount(kv.Value.S)
+                    : kv.Value.N != null ? kv.Value.N.Length : Size(kv.Value.M) + 3);
+            return size;
+        }
+    }
+}

@@ -1,0 +1,137 @@
+// Engine stand-in: UnityEngine.Resources. Resources.Load reads the project's own Resources folder
+// (EngineHost.ResourcesPath): "<name>.txt"/".bytes" as a TextAsset, "<name>.wav" as an AudioClip,
+// "<name>.json" as a ScriptableObject (JsonUtility form) or as a view (a GameObject tree, see
+// ReadView). What the project can't hold stands blank: an empty asset of the asked type, or a blank
+// prefab (a GameObject, or one holding the asked component) whose children, components and serialized
+// references appear at the first ask.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+
+        internal static void Reset() { cache.Clear(); }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        public static Object Load(string path, Type type)
+        {
+            string key = type.FullName + ":" + path;
+            Object cached;
+            if (cache.TryGetValue(key, out cached) && cached) return cached;
+            Object result = LoadFile(path, type);
+            if (result != null) result.name = Path.GetFileName(path);
+            cache[key] = result;
+            return result;
+        }
+
+        private static Object LoadFile(string path, Type type)
+        {
+            string basePath = Path.Combine(EngineHost.ResourcesPath ?? "", path);
+            bool wantsObject = type == typeof(Object);
+            if ((wantsObject || type == typeof(TextAsset)))
+                foreach (string ext in new[] { ".txt", ".bytes", ".xml", ".csv" })
+                    if (File.Exists(basePath + ext)) return new TextAsset(File.ReadAllBytes(basePath + ext));
+            if (type == typeof(TextAsset)) return null;
+            if (type == typeof(AudioClip) && File.Exists(basePath + ".wav")) return AudioClip.FromWav(File.ReadAllBytes(basePath + ".wav"), Path.GetFileName(path));
+            bool prefab = wantsObject || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            if (File.Exists(basePath + ".json"))
+            {
+                string json = File.ReadAllText(basePath + ".json");
+                if (prefab)
+                {
+                    GameObject view = Views.Read(json);
+                    return wantsObject || type == typeof(GameObject) ? view : view.GetComponent(type);
+                }
+                if (typeof(ScriptableObject).IsAssignableFrom(type))
+                {
+                    ScriptableObject so = (ScriptableObject)Serializer.New(type);
+                    using (JsonDocument d = JsonDocument.Parse(json))
+                        Serializer.FromJson(d.RootElement, so, Views.ResolveAsset);
+                    Serializer.FillDefaults(so);
+                    so.Enable();
+                    return so;
+                }
+            }
+            return Placeholders.Blank(type, Path.GetFileName(path));
+        }
+    }
+
+    /// <summary>Blank placeholders: what stands for art and prefabs the project can't hold.</summary>
+    internal static class Placeholders
+    {
+        /// <summary>A blank asset of the type, or a blank prefab for a GameObject or a component.</summary>
+        internal static Object Blank(Type type, string name)
+        {
+            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract && type != typeof(Object)) return null;
+                GameObject g = new GameObject(name);
+                g.blank = true;
+                World.MakeAsset(g);
+                if (type == typeof(Object) || type == typeof(GameObject)) return g;
+                return World.AddComponent(g, type, true);
+            }
+            if (type.IsAbstract) return null;
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) { Object so = ScriptableObject.CreateInstance(type); so.name = name; return so; }
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                Object o = type == typeof(Texture2D) ? new Texture2D(1, 1) : type == typeof(RenderTexture) ? new RenderTexture(1, 1, 0) : (Object)Serializer.New(type);
+                o.name = name;
+                return o;
+            }
+            return null;
+        }
+
+        private static GameObject TreeRoot(GameObject g)
+        {
+            Transform top = g._transform;
+            for (Transform t = top; t != null; t = t.parentInternal) if (t.go.blank) top = t;
+            return top.go;
+        }
+
+        /// <summary>Gives the serialized references of a blank prefab's component their blank
+        /// placeholders, one per type in the tree; null classes, lists and arrays an empty value.</summary>
+        internal static void Fill(Component c)
+        {
+            GameObject root = TreeRoot(c.go);
+            if (root.placeholders == null) root.placeholders = new Dictionary<Type, Object>();
+            Serializer.FillDefaults(c);
+            foreach (var f in Serializer.Fields(c.GetType()))
+            {
+                if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c)) continue;
+                f.SetValue(c, For(root, f.FieldType));
+            }
+        }
+
+        private static Object For(GameObject root, Type type)
+        {
+            Object o;
+            if (root.placeholders.TryGetValue(type, out o) && o) return o;
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                GameObject child = World.CreateBlankChild(root._transform, type.Name);
+                if (type == typeof(GameObject)) o = child;
+                else if (typeof(Transform).IsAssignableFrom(type)) o = World.AddComponent(child, type, false);
+                else
+                {
+                    Component comp = World.Attach(child, type);
+                    root.placeholders[type] = comp;
+                    Fill(comp);
+                    World.Bring(comp);
+                    return comp;
+                }
+            }
+            else o = Blank(type, type.Name);
+            root.placeholders[type] = o;
+            return o;
+        }
+    }
+}

@@ -1,0 +1,170 @@
+// Engine stand-in: UnityEngine.Transform and RectTransform: parent and children, Find by path, sibling
+// order, and local and world position, rotation and scale through the parent chain.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World = 0, Self = 1 }
+
+    public class Transform : Component, IEnumerable
+    {
+        [NonSerialized] internal Transform parentInternal;
+        [NonSerialized] internal List<Transform> children = new List<Transform>();
+        [SerializeField] internal Vector3 m_LocalPosition = Vector3.zero;
+        [SerializeField] internal Quaternion m_LocalRotation = Quaternion.identity;
+        [SerializeField] internal Vector3 m_LocalScale = Vector3.one;
+
+        protected Transform() { }
+
+        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+
+        public Vector3 lossyScale
+        {
+            get
+            {
+                Vector3 s = m_LocalScale;
+                return parentInternal == null ? s : Vector3.Scale(parentInternal.lossyScale, s);
+            }
+        }
+
+        public Quaternion rotation
+        {
+            get { return parentInternal == null ? m_LocalRotation : parentInternal.rotation * m_LocalRotation; }
+            set { m_LocalRotation = parentInternal == null ? value : Quaternion.Inverse(parentInternal.rotation) * value; }
+        }
+
+        public Vector3 position
+        {
+            get { return parentInternal == null ? m_LocalPosition : parentInternal.TransformPoint(m_LocalPosition); }
+            set { m_LocalPosition = parentInternal == null ? value : parentInternal.InverseTransformPoint(value); }
+        }
+
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+
+        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 s = lossyScale;
+            Vector3 local = Quaternion.Inverse(rotation) * (p - position);
+            return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
+        }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
+            else rotation = q * rotation;
+        }
+        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+        public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
+
+        public Transform parent { get { return parentInternal; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.parentInternal != null) t = t.parentInternal; return t; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public int GetSiblingIndex() { return parentInternal == null ? World.RootIndex(go) : parentInternal.children.IndexOf(this); }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays) { World.SetParent(this, p, worldPositionStays); }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (parentInternal == null) return;
+            List<Transform> list = parentInternal.children;
+            list.Remove(this);
+            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
+        }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        /// <summary>Finds a child by name or by path ("a/b"), inactive ones too. Under a blank prefab a
+        /// missing child is a blank child of that name.</summary>
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (Transform c in t.children)
+                    if (c.go.name == part && c.IsAlive) { next = c; break; }
+                if (next == null)
+                {
+                    if (!t.go.blank) return null;
+                    next = World.CreateBlankChild(t, part).transform;
+                }
+                t = next;
+            }
+            return t;
+        }
+
+        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentInternal) if (t == p) return true; return false; }
+
+        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        [SerializeField] private Vector2 m_SizeDelta = new Vector2(100, 100);
+        [SerializeField] private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
+
+        private RectTransform() { }
+
+        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
+        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
+        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
+        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
+
+        // The anchors sit at one point, so the anchored position is the local position.
+        public Vector2 anchoredPosition
+        {
+            get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
+            set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
+        }
+        public Vector3 anchoredPosition3D { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+
+        public Vector2 offsetMin
+        {
+            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
+            set
+            {
+                Vector2 offset = value - offsetMin;
+                m_SizeDelta -= offset;
+                anchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
+            }
+        }
+
+        public Vector2 offsetMax
+        {
+            get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
+            set
+            {
+                Vector2 offset = value - offsetMax;
+                m_SizeDelta += offset;
+                anchoredPosition += Vector2.Scale(offset, m_Pivot);
+            }
+        }
+
+        public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
+
+        public void GetLocalCorners(Vector3[] fourCornersArray)
+        {
+            Rect r = rect;
+            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0);
+            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0);
+            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0);
+            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0);
+        }
+    }
+}
