@@ -3,7 +3,8 @@
 // "<name>.json" as a ScriptableObject (JsonUtility form) or as a view (a GameObject tree, see
 // ReadView). What the project can't hold stands blank: an empty asset of the asked type, or a blank
 // prefab (a GameObject, or one holding the asked component) whose children, components and serialized
-// references appear at the first ask.
+// references appear at the first ask. Blank objects have a RectTransform, which serves UI and world
+// objects alike.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,7 +73,7 @@ namespace UnityEngine
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract && type != typeof(Object)) return null;
-                GameObject g = new GameObject(name);
+                GameObject g = new GameObject(name, typeof(RectTransform));
                 g.blank = true;
                 World.MakeAsset(g);
                 if (type == typeof(Object) || type == typeof(GameObject)) return g;
@@ -118,6 +119,8 @@ namespace UnityEngine
             {
                 if (type.IsAbstract) return null;
                 GameObject child = World.CreateBlankChild(root._transform, type.Name);
+                // A panel or other script of the project's stands hidden until its code shows it.
+                if (type.Assembly != typeof(Object).Assembly) child._activeSelf = false;
                 if (type == typeof(GameObject)) o = child;
                 else if (typeof(Transform).IsAssignableFrom(type)) o = World.AddComponent(child, type, false);
                 else

@@ -70,7 +70,12 @@ namespace UnityEngine
         public Transform parent { get { return parentInternal; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.parentInternal != null) t = t.parentInternal; return t; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
+        /// <summary>Under a blank prefab, children up to the index asked for appear blank.</summary>
+        public Transform GetChild(int index)
+        {
+            while (go.blank && index >= children.Count && index >= 0) World.CreateBlankChild(this, "Child" + children.Count);
+            return children[index];
+        }
         public int GetSiblingIndex() { return parentInternal == null ? World.RootIndex(go) : parentInternal.children.IndexOf(this); }
 
         public void SetParent(Transform p) { SetParent(p, true); }

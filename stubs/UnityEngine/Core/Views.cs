@@ -1,6 +1,6 @@
 // Engine stand-in: the project's views, the few prefabs a job needs that a blank placeholder can't give,
 // kept as JSON in Resources:
-//   { "name": "..", "active": true, "layer": 0, "tag": "..", "rect": false,
+//   { "name": "..", "active": true, "layer": 0, "tag": "..", "rect": true (a RectTransform, the default),
 //     "components": [ { "type": "BeatPoint", "fields": { "score": 1, "target": { "ref": "Child/Sub" },
 //                                                        "sprite": { "asset": "name" } } } ],
 //     "children": [ { ...same form... } ] }
@@ -51,7 +51,7 @@ namespace UnityEngine
         {
             JsonElement v;
             string name = e.TryGetProperty("name", out v) ? v.GetString() : "GameObject";
-            bool rect = e.TryGetProperty("rect", out v) && v.GetBoolean();
+            bool rect = !e.TryGetProperty("rect", out v) || v.GetBoolean();
             GameObject g = new GameObject(name, rect ? typeof(RectTransform) : typeof(Transform));
             if (parent == null) World.MakeAsset(g); else World.SetParent(g._transform, parent, false);
             g.blank = !e.TryGetProperty("blank", out v) || v.GetBoolean();

@@ -209,7 +209,7 @@ namespace UnityEngine
 
         internal static GameObject CreateBlankChild(Transform parent, string name)
         {
-            GameObject child = new GameObject(name);
+            GameObject child = new GameObject(name, typeof(RectTransform));
             child.blank = true;
             SetParent(child._transform, parent, false);
             return child;

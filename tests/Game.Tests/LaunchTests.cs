@@ -1,0 +1,26 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class LaunchTests
+{
+    [Fact]
+    public void LaunchReachesTheMenuAndARelaunchKeepsThePlayer()
+    {
+        string dir = TestWorld.NewFolder();
+        Launcher.Launch(dir);
+        Assert.True(Launcher.RunToMenu());
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(new[] { 999, 3, 28, 12, 51, 40 }, Facade.Instance.stageConfig.stageList.Select(s => s.id));
+        string name = PlayerPrefs.GetString("PlayerName");
+        Assert.Matches("^U1[0-9]{5}$", name);
+        Assert.Equal(1, PlayerPrefs.GetInt("OpenGameCount"));
+        Assert.Equal(15, Facade.Instance.playerData.Energy);
+
+        Launcher.Launch(dir);
+        Assert.True(Launcher.RunToMenu());
+        Assert.Equal(2, Facade.Instance.playerData.OpenGameCount);
+        Assert.Equal(name, Facade.Instance.playerData.PlayerName);
+    }
+}

@@ -1,0 +1,25 @@
+// Test support: each test runs the game in a fresh world with its own persistent folder, launched as
+// the Player launches it.
+using System;
+using System.IO;
+using UnityEngine;
+
+internal static class TestWorld
+{
+    /// <summary>A new, empty persistent-data folder.</summary>
+    public static string NewFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "rhythm-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>Launches the game on the folder and runs it to the menu.</summary>
+    public static string LaunchToMenu(string dir = null)
+    {
+        dir = dir ?? NewFolder();
+        Launcher.Launch(dir);
+        if (!Launcher.RunToMenu()) throw new InvalidOperationException("The game did not reach the menu.");
+        return dir;
+    }
+}
