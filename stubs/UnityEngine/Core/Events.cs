@@ -18,11 +18,12 @@ namespace UnityEngine.Events
         public string methodName;
         public object argument;
         public bool hasArgument;
+        public int intArgument; // an int argument as the inspector keeps it: views and copies carry it
 
         internal void Invoke(object[] dynamicArgs)
         {
             if (target == null || string.IsNullOrEmpty(methodName)) return;
-            object[] args = hasArgument ? new[] { argument } : dynamicArgs;
+            object[] args = hasArgument ? new[] { argument ?? intArgument } : dynamicArgs;
             MethodInfo m = null;
             for (Type t = target.GetType(); t != null && m == null; t = t.BaseType)
                 foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

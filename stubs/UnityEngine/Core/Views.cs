@@ -5,7 +5,8 @@
 //                                                        "sprite": { "asset": "name" } } } ],
 //     "children": [ { ...same form... } ] }
 // "fields" are serialized fields in JsonUtility form; { "ref": path } points at an object of the view
-// (path from the view's root, "" for the root), { "asset": name } at a Resources asset. What the view
+// (path from the view's root, "" for the root; "component": type name picks one where the field's type
+// leaves it open, as a UnityEvent's target), { "asset": name } at a Resources asset. What the view
 // leaves out stands blank, as in a blank prefab.
 using System;
 using System.Collections.Generic;
@@ -82,7 +83,8 @@ namespace UnityEngine
             if (t == null) return null;
             if (type == typeof(GameObject)) return t.go;
             if (typeof(Transform).IsAssignableFrom(type)) return t;
-            foreach (Component c in t.go.components) if (type.IsInstanceOfType(c)) return c;
+            string component = e.TryGetProperty("component", out v) ? v.GetString() : null;
+            foreach (Component c in t.go.components) if (type.IsInstanceOfType(c) && (component == null || c.GetType().Name == component)) return c;
             return null;
         }
 

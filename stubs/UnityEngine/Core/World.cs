@@ -247,13 +247,15 @@ namespace UnityEngine
         {
             if (name.Contains("/"))
             {
+                // A leading '/' starts the path at a root; otherwise it starts at any object.
                 string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (GameObject r in roots.ToArray())
-                    if (r.name == parts[0] && r.activeInHierarchy)
-                    {
-                        Transform t = parts.Length > 1 ? r._transform.Find(parts[1]) : r._transform;
-                        if (t != null && t.go.activeInHierarchy) return t.go;
-                    }
+                foreach (GameObject top in roots.ToArray())
+                    foreach (GameObject r in name.StartsWith("/") ? new List<GameObject> { top } : Walk(top))
+                        if (r.name == parts[0] && r.activeInHierarchy)
+                        {
+                            Transform t = parts.Length > 1 ? r._transform.Find(parts[1]) : r._transform;
+                            if (t != null && t.go.activeInHierarchy) return t.go;
+                        }
                 return null;
             }
             foreach (GameObject r in roots.ToArray())

@@ -1,8 +1,11 @@
 // Engine stand-in: UnityEngine.UI.ScrollRect. Dragging moves the content inside the view (the scroll
 // rect's own rect) and the normalized positions are read from and written to the content's place, as
-// the engine computes them. Plainer than the engine: the content stays within the view while dragged
-// (no elastic overshoot) and there is no inertia. The canvases here are not placed or scaled, so one
-// UI unit is one screen pixel and pointer positions map as on an overlay canvas (no camera).
+// the engine computes them; a move of the content, dragged or set, raises onValueChanged after the
+// frame's updates (as the engine's LateUpdate). Plainer than the engine: the content stays within the
+// view while dragged (no elastic overshoot) and there is no inertia. The canvases here are not placed
+// or scaled, so one UI unit is one screen pixel and pointer positions map as on an overlay canvas.
+using System;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -13,6 +16,9 @@ namespace UnityEngine.UI
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+        private Vector2 m_PrevPosition;
 
         private bool m_Dragging;
         private Vector2 m_PointerStartLocalCursor, m_ContentStartPosition;
@@ -21,6 +27,18 @@ namespace UnityEngine.UI
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         private RectTransform viewRect { get { return (RectTransform)transform; } }
+
+        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } }
+
+        protected override void OnEnable() { if (m_Content != null) m_PrevPosition = m_Content.anchoredPosition; base.OnEnable(); }
+
+        internal override void EngineUpdate()
+        {
+            if (m_Content == null || m_Content.anchoredPosition == m_PrevPosition) return;
+            m_PrevPosition = m_Content.anchoredPosition;
+            m_OnValueChanged.Invoke(normalizedPosition);
+        }
 
         public float horizontalNormalizedPosition { get { return GetNormalizedPosition(0); } set { SetNormalizedPosition(value, 0); } }
         public float verticalNormalizedPosition { get { return GetNormalizedPosition(1); } set { SetNormalizedPosition(value, 1); } }
