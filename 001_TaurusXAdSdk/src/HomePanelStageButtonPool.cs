@@ -191,6 +191,7 @@ public class HomePanelStageButtonPool : MonoBehaviour
         panel.groupElementList = groupList;
         // Room for the two entries below the list, as ResetContentSize leaves on the other tabs.
         panel.allPageSize = new Vector2(panel.sr.content.sizeDelta.x, -pos + stageButtonHeight * 2.5f);
+        panel.sr.content.sizeDelta = panel.allPageSize;
 
         CreateHotButton(hot, content);
     }

@@ -91,7 +91,7 @@ public class MusicListPanel : MonoBehaviour
         recommendList = new List<HomePanelStageButtonPool.StageElement>();
         diyStageList = new List<HomePanelStageButtonPool.StageElement>();
         chinaList = new List<HomePanelStageButtonPool.StageElement>();
-        foreach (Stage stage in stageConfig.stageList)
+        foreach (Stage stage in stageConfig.stagedic.Values)
         {
 
             if (stage.unlockType == Stage.UnlockType.VIP)

@@ -1,0 +1,87 @@
+// The menu's jobs through its own panels after a launch: the stage list (J2), unlocking stages (J7),
+// skins (J14), settings and language (J15).
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests
+{
+    /// <summary>A second launch: the first one shows the first-run guide instead of the stage menu.</summary>
+    static string LaunchPastTheGuide()
+    {
+        string dir = TestWorld.LaunchToMenu();
+        return TestWorld.LaunchToMenu(dir);
+    }
+
+    static MusicListPanel StageList() { return Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel; }
+
+    static T Row<T>(int id) where T : StageButtonUI
+    {
+        return (T)StageList().allList.Skip(1).First(e => e.id == id).stageButtonUI;
+    }
+
+    static Toggle Tab(string name) { return StageList().transform.Find("Tabs/" + name).GetComponent<Toggle>(); }
+
+    /// <summary>Drags the list up by the distance, as the event system hands a drag to the scroll rect.</summary>
+    static void ScrollUp(ScrollRect scrollRect, float distance)
+    {
+        PointerEventData drag = new PointerEventData(EventSystem.current) { position = new Vector2(540, 400) };
+        scrollRect.OnBeginDrag(drag);
+        drag.position += new Vector2(0, distance);
+        scrollRect.OnDrag(drag);
+        scrollRect.OnEndDrag(drag);
+        EngineHost.Run(2);
+    }
+
+    [Fact]
+    public void StageListShowsEachUnlockTypeTriesASongAndKeepsAFavourite()
+    {
+        string dir = LaunchPastTheGuide();
+        MusicListPanel list = StageList();
+        Dictionary<int, string> rows = new Dictionary<int, string>();
+        foreach (var e in list.allList.Skip(1).Where(e => e.inited)) rows[e.id] = e.stageButtonUI.GetType().Name;
+        ScrollUp(list.sr, 1000);
+        foreach (var e in list.allList.Skip(1).Where(e => e.inited)) rows[e.id] = e.stageButtonUI.GetType().Name;
+        Assert.Equal("StageButtonUnlockedUI StageButtonUnlockedUI StageButtonUnlockedUI StageButtonUnlockByCrownUI StageButtonUnlockByDiamondUI StageButtonUnlockByAD",
+            string.Join(" ", new[] { 999, 3, 28, 12, 51, 40 }.Select(id => rows[id])));
+        Assert.Equal(2, list.groupElementList.Count(g => g.inited));
+
+        StageButtonUnlockedUI row = Row<StageButtonUnlockedUI>(28);
+        row.tryListenButton.onClick.Invoke();
+        Assert.True(Facade.Instance.tryListenSource.isPlaying);
+        Assert.Equal("icon_home_player02", row.playStateImage.sprite.name);
+        row.tryListenButton.onClick.Invoke();
+        Assert.False(Facade.Instance.tryListenSource.isPlaying);
+        Assert.Equal("icon_home_player", row.playStateImage.sprite.name);
+
+        row.collectButton.onClick.Invoke();
+        EngineHost.ApplicationFocus(false);
+        TestWorld.LaunchToMenu(dir);
+        list = StageList();
+        Assert.Equal(new Vector2(0, 1000), list.sr.content.anchoredPosition);
+        Tab("Collect").isOn = true;
+        Assert.Equal(new[] { 28 }, list.transform.Find("View/Content").GetComponentsInChildren<StageButtonUI>().Where(b => b.myStageElement != null).Select(b => b.myStageElement.id));
+        Tab("VIP").isOn = true;
+        Assert.Contains(list.transform.Find("View/Content").GetComponentsInChildren<StageButtonUnlockByVIPUI>(), b => b.myStageElement != null && b.myStageElement.id == 30);
+    }
+
+    [Fact]
+    public void BuyingAStageWithDiamondsUnlocksItOnlyWhenThePriceIsThere()
+    {
+        LaunchPastTheGuide();
+        ScrollUp(StageList().sr, 1000);
+        Row<StageButtonUnlockByDiamondUI>(51).buyButton.onClick.Invoke();
+        Assert.True(Facade.Instance.uiManager.GetUnlockWithADTipsPanel().gameObject.activeSelf);
+        Assert.Equal(0, Facade.Instance.playerData.GetStageUnlocked("51"));
+        Assert.Equal(0, Facade.Instance.playerData.Diamond);
+
+        Facade.Instance.DiamondUP(250);
+        Row<StageButtonUnlockByDiamondUI>(51).buyButton.onClick.Invoke();
+        Assert.Equal(1, PlayerPrefs.GetInt("StageUnlocked51"));
+        Assert.Equal(50, Facade.Instance.playerData.Diamond);
+        Assert.IsType<StageButtonUnlockedUI>(StageList().allList.Skip(1).First(e => e.id == 51).stageButtonUI);
+    }
+}
