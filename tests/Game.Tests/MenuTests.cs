@@ -23,6 +23,15 @@ public class MenuTests
         return (T)StageList().allList.Skip(1).First(e => e.id == id).stageButtonUI;
     }
 
+    static Toggle MenuTab(string name) { return Facade.Instance.uiManager.stageMenuPanel.transform.Find("TabCanvas/Tabs/" + name).GetComponent<Toggle>(); }
+
+    /// <summary>A click as the event system gives it: the pointer selects the object, then clicks it.</summary>
+    static void Click(Transform target)
+    {
+        ((IPointerClickHandler)target.GetComponent<Selectable>()).OnPointerClick(new PointerEventData(EventSystem.current));
+        EngineHost.Run(1);
+    }
+
     static Toggle Tab(string name) { return StageList().transform.Find("Tabs/" + name).GetComponent<Toggle>(); }
 
     /// <summary>Drags the list up by the distance, as the event system hands a drag to the scroll rect.</summary>
@@ -83,5 +92,47 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("StageUnlocked51"));
         Assert.Equal(50, Facade.Instance.playerData.Diamond);
         Assert.IsType<StageButtonUnlockedUI>(StageList().allList.Skip(1).First(e => e.id == 51).stageButtonUI);
+    }
+
+    [Fact]
+    public void BuyingASkinWithDiamondsAndEquippingItKeepsBoth()
+    {
+        LaunchPastTheGuide();
+        MenuTab("StoreTab").isOn = true;
+        EngineHost.Run(2);
+        Transform skin = Facade.Instance.skinConfig.dataList[1].transform;
+        Assert.Equal("Neon Comet", skin.Find("Name").GetComponent<Text>().text);
+        Facade.Instance.DiamondUP(250);
+        Click(skin.Find("NoHaving/Diamond"));
+        Assert.Equal(1, PlayerPrefs.GetInt("SkinNeon Comet"));
+        Assert.Equal(50, Facade.Instance.playerData.Diamond);
+        Assert.True(skin.Find("Having").gameObject.activeSelf);
+
+        Click(skin.Find("Having/Equipped"));
+        Assert.Equal("Neon Comet", PlayerPrefs.GetString("SelectedSkin"));
+        Assert.Equal("Equipped", skin.Find("Having/Equipped/Text").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void SettingsMuteTheMusicAndSwitchTheLanguage()
+    {
+        string dir = LaunchPastTheGuide();
+        MenuTab("SettingsTab").isOn = true;
+        EngineHost.Run(2);
+        Transform settings = Facade.Instance.uiManager.stageMenuPanel.settingPanel.transform;
+        Click(settings.Find("Bg/Chooses/List/Music"));
+        Assert.True(Facade.Instance.backgroundAudioSource.mute);
+        Assert.Equal(0, PlayerPrefs.GetInt("BGM"));
+
+        Click(settings.Find("Bg/Chooses/List/Language"));
+        Click(settings.Find("Bg/Language/View/French/Button"));
+        EngineHost.Run(5);
+        Assert.Equal("French", PlayerPrefs.GetString("Language"));
+        Assert.Equal("Français", settings.Find("Bg/Chooses/List/Language/Now").GetComponent<Text>().text);
+        Assert.Equal("Requis", Row<StageButtonUnlockByCrownUI>(12).localizationTextV2.GetComponent<Text>().text);
+
+        TestWorld.LaunchToMenu(dir);
+        Assert.True(Facade.Instance.backgroundAudioSource.mute);
+        Assert.Equal(SystemLanguage.French, SimpleLocalization.Instance.Language);
     }
 }
