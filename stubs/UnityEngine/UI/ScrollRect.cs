@@ -1,9 +1,10 @@
 // Engine stand-in: UnityEngine.UI.ScrollRect. Dragging moves the content inside the view (the scroll
 // rect's own rect) and the normalized positions are read from and written to the content's place, as
-// the engine computes them; a move of the content, dragged or set, raises onValueChanged after the
-// frame's updates (as the engine's LateUpdate). Plainer than the engine: the content stays within the
-// view while dragged (no elastic overshoot) and there is no inertia. The canvases here are not placed
-// or scaled, so one UI unit is one screen pixel and pointer positions map as on an overlay canvas.
+// the engine computes them; a move of the content, dragged or set, raises onValueChanged once in the
+// frame's update pass (the engine does it in LateUpdate). Plainer than the engine: the content stays
+// within the view while dragged (no elastic overshoot) and there is no inertia. The canvases here are
+// not placed or scaled, so one UI unit is one screen pixel and pointer positions map as on an overlay
+// canvas.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
