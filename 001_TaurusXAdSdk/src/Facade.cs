@@ -1115,7 +1115,7 @@ public partial class Facade : MonoBehaviour
     UpdateHintPanel updateHintPanel;
     public System.DateTime lastinsadtime;
     public int PlayToInsAd;
-    public Dictionary<string,string>DiyClippath;
+    public Dictionary<string,string>DiyClippath = new Dictionary<string, string>();
     public List<Stage>LocalPointlist;
     public string nowinsID;
     private ComboEffects comboEffects;
