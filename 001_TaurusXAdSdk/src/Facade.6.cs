@@ -538,6 +538,7 @@ public partial class Facade : MonoBehaviour
     }
     public void CancelVIP()
     {
+        if (!IsVIP()) return;
         EventHandler.ExecuteEvent("CancelSubscription");           //发送监听事件
         return;
     }

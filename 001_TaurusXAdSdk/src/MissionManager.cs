@@ -8,7 +8,7 @@ public class MissionManager : MonoBehaviour
     private Dictionary<string, Mission> missionDict = new Dictionary<string, Mission>();
     public void Init(PlayerData playerData)
     {
-        foreach (var item in transform.Find("DailyMissionsList/Viewport/MissionNode").GetComponentsInChildren<Mission>())
+        foreach (var item in transform.Find("DailyMissionsList/Viewport/MissionNode").GetComponentsInChildren<Mission>(true))
         {
             item.MissionName = item.name;
             item.Init(playerData.GetMissionProssage(item.MissionName), playerData.GetMissionGot(item.MissionName) != 0);
@@ -18,7 +18,7 @@ public class MissionManager : MonoBehaviour
             }
         }
 
-        foreach (var item in transform.Find("MissionsList/Viewport/MissionNode").GetComponentsInChildren<Mission>())
+        foreach (var item in transform.Find("MissionsList/Viewport/MissionNode").GetComponentsInChildren<Mission>(true))
         {
             item.MissionName = item.name;
             item.Init(playerData.GetMissionProssage(item.MissionName), playerData.GetMissionGot(item.MissionName) != 0);

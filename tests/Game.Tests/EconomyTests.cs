@@ -1,0 +1,165 @@
+// Economy and daily rewards (J8-J13): free items by ad, energy, purchases, VIP, lottery, sign-in, missions.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class EconomyTests
+{
+    /// <summary>Launches on the folder with the network up and runs until the ad SDK has loaded its ads.</summary>
+    private static Facade Online(string dir)
+    {
+        Launcher.Launch(dir);
+        EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Assert.True(Launcher.RunToMenu());
+        EngineHost.RunSeconds(6);
+        return Facade.Instance;
+    }
+
+    [Fact]
+    public void FreeDiamondsByAdFlyInAndPlayingWithoutEnergyOpensTheBuyPanel()
+    {
+        Facade f = Online(TestWorld.LaunchToMenu());
+        int diamonds = f.playerData.Diamond;
+        f.uiManager.playerItemPanel.transform.Find("Root/List/Diamond").GetComponent<Button>().onClick.Invoke();
+        GNADToGiftPanel panel = f.uiManager.GNADToGiftPanel;
+        Assert.Equal(1, panel.typeid);
+        panel.receive.onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => f.playerData.Diamond > diamonds, 120));
+        Assert.InRange(f.playerData.Diamond, diamonds + 1, diamonds + 99);
+        EngineHost.Run(120);
+        Assert.Equal(diamonds + 100, f.playerData.Diamond);
+
+        panel.Close();
+        f.playerData.Energy = 0;
+        f.uiManager.stageMenuPanel.newHomePanel.CD.GetComponent<Button>().onClick.Invoke();
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal(0, panel.typeid);
+        Assert.Equal(0, f.playerData.Energy);
+    }
+
+    [Fact]
+    public void PurchasesAreGrantedCountedAndKeptOverARelaunch()
+    {
+        string dir = TestWorld.LaunchToMenu(TestWorld.LaunchToMenu());
+        Facade f = Facade.Instance;
+        int firstPurchase = 0;
+        f.uiManager.BuyPlayerItem.firstPurchaseEvent.AddListener(() => firstPurchase++);
+        f.OnBuyDiamondFinish(300);
+        f.OnBuyDiamondFinish(300);
+        f.OnBuyHeartDayFinish(1);
+        EngineHost.Run(2);
+        Assert.Equal(600, f.playerData.Diamond);
+        Assert.Equal(3, PlayerPrefs.GetInt("PurchaseCount"));
+        Assert.Equal(1, firstPurchase);
+        Assert.False(f.HeartIsExpiration);
+
+        // A relaunch checks the VIP time; a player who is not VIP keeps the unlimited hearts bought.
+        TestWorld.LaunchToMenu(dir);
+        EngineHost.RunSeconds(2);
+        Assert.False(Facade.Instance.HeartIsExpiration);
+        Assert.Equal(3, Facade.Instance.playerData.PurchaseCount);
+    }
+
+    [Fact]
+    public void VipBoughtWithDiamondsEndsWhenItsTimeRunsOut()
+    {
+        string dir = TestWorld.LaunchToMenu();
+        Facade f = Online(dir);
+        f.DiamondUP(1600);
+        VIPHelper.instance.ShowVIPGN();
+        EngineHost.Run(2);
+        f.uiManager.VIPPanelGN.diamond1500.onClick.Invoke();
+        Assert.True(f.IsVIP());
+        Assert.Equal(100, f.playerData.Diamond);
+        Assert.True(f.stageConfig[30].unlocked);
+
+        f.playerData.VIPOverTime = DateTime.Now.AddDays(-1).Ticks.ToString();
+        f = Online(dir);
+        Assert.False(f.IsVIP());
+        Assert.False(f.stageConfig[30].unlocked);
+    }
+
+    [Fact]
+    public void ThreeSpinsADayGrantGiftsFromTheDaysGroups()
+    {
+        Facade f = Online(TestWorld.LaunchToMenu());
+        GameObject.Find("pfb_DailyRewardCanvas(Clone)").transform.Find("Claim").GetComponent<Button>().onClick.Invoke();
+        string[][] rows = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, "lottery_config_0516.txt"))
+            .Skip(3).Select(l => l.Split('\t')).ToArray();
+        LotteryPanel lottery = f.uiManager.lotteryPanel;
+        GetGiftPanel gift = f.uiManager.getGiftPanel;
+        int[] groups = { 1, 2, 2 }; // day 2 of lottery_dayCycle_config (one sign-in)
+        f.ShowLotteryPanel();
+        for (int spin = 0; spin < 3; spin++)
+        {
+            new[] { lottery.First, lottery.Second, lottery.Third }[spin].onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => gift.gameObject.activeSelf, 60 * 10));
+            Assert.Equal("概率组" + groups[spin], lottery.day.text);
+            int roll = int.Parse(lottery.percent.text);
+            string[] row = rows.Skip(8 * (groups[spin] - 1)).Take(8).Single(r => int.Parse(r[3]) <= roll && roll <= int.Parse(r[4]));
+            int[] before = { f.playerData.Diamond, f.playerData.Energy, f.playerData.Resurrection };
+            long[] until = { Math.Max(f.ExpirationTime4Revive, DateTime.Now.Ticks), Math.Max(f.ExpirationTime4Heart, DateTime.Now.Ticks) };
+            int multiple = spin == 2 ? 3 : 1;
+            (spin == 2 ? gift.tripleButton : gift.receiveButton).onClick.Invoke();
+            EngineHost.Run(180);
+            int type = int.Parse(row[1]), number = int.Parse(row[5]) * multiple;
+            if (type < 3) Assert.Equal(before[type] + number, new[] { f.playerData.Diamond, f.playerData.Energy, f.playerData.Resurrection }[type]);
+            else Assert.True(new[] { f.ExpirationTime4Revive, f.ExpirationTime4Heart }[type - 3] >= until[type - 3] + TimeSpan.FromHours(number).Ticks);
+            f.ShowLotteryPanel();
+        }
+        Assert.Equal(3, f.playerData.LotteryCounr1Day);
+        Assert.False(lottery.Third.gameObject.activeSelf);
+        lottery.Third.onClick.Invoke();
+        EngineHost.RunSeconds(8);
+        Assert.False(gift.gameObject.activeSelf);
+        Assert.Equal(3, f.playerData.LotteryCounr1Day);
+    }
+
+    [Fact]
+    public void SignInClaimsTheDaysRewardOnceADay()
+    {
+        string dir = TestWorld.LaunchToMenu();
+        TestWorld.LaunchToMenu(dir);
+        Facade f = Facade.Instance;
+        GameObject panel = GameObject.Find("pfb_DailyRewardCanvas(Clone)");
+        Assert.NotNull(panel);
+        panel.transform.Find("Claim").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Run(120);
+        Assert.Equal(50, f.playerData.Diamond);
+        Assert.Equal(1, f.playerData.SignInCount);
+        Assert.False(panel.activeSelf);
+
+        TestWorld.LaunchToMenu(dir);
+        f = Facade.Instance;
+        Assert.Null(GameObject.Find("pfb_DailyRewardCanvas(Clone)"));
+        Assert.Equal(1, f.playerData.SignInCount);
+        Assert.Equal(50, f.playerData.Diamond);
+    }
+
+    [Fact]
+    public void ACompletedMissionIsClaimedOnce()
+    {
+        string dir = TestWorld.LaunchToMenu();
+        TestWorld.LaunchToMenu(dir);
+        Facade f = Facade.Instance;
+        f.uiManager.stageMenuPanel.transform.Find("TabCanvas/Tabs/MissionsTab").GetComponent<Toggle>().isOn = true;
+        Func<Mission> mission = () => Facade.Instance.uiManager.stageMenuPanel.missionManager.transform
+            .Find("DailyMissionsList/Viewport/MissionNode/DailyPlay3").GetComponent<Mission>();
+        Button claim = mission().transform.Find("GetBonusButton").GetComponent<Button>();
+        Assert.False(claim.interactable);
+        f.MissionProssageUP("DailyPlay3", 3);
+        Assert.True(claim.interactable);
+        claim.OnPointerClick(new PointerEventData(EventSystem.current));
+        claim.OnPointerClick(new PointerEventData(EventSystem.current));
+        Assert.Equal(20, f.playerData.Diamond);
+
+        TestWorld.LaunchToMenu(dir);
+        Assert.True(mission().got);
+        Assert.False(mission().transform.Find("GetBonusButton").GetComponent<Button>().interactable);
+        Assert.Equal(20, Facade.Instance.playerData.Diamond);
+    }
+}
