@@ -5,9 +5,9 @@
 //                                                        "sprite": { "asset": "name" } } } ],
 //     "children": [ { ...same form... } ] }
 // "fields" are serialized fields in JsonUtility form; { "ref": path } points at an object of the view
-// (path from the view's root, "" for the root; "component": type name picks one where the field's type
-// leaves it open, as a UnityEvent's target), { "asset": name } at a Resources asset. What the view
-// leaves out stands blank, as in a blank prefab.
+// (path from the view's root, "" for the root; with "type": name, that component of it, as a persistent
+// listener's target), { "asset": name } at a Resources asset. What the view leaves out stands blank, as
+// in a blank prefab.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,10 +81,10 @@ namespace UnityEngine
             string path = v.GetString();
             Transform t = string.IsNullOrEmpty(path) || path == "." ? root._transform : root._transform.Find(path);
             if (t == null) return null;
+            if (e.TryGetProperty("type", out v)) type = FindType(v.GetString());
             if (type == typeof(GameObject)) return t.go;
             if (typeof(Transform).IsAssignableFrom(type)) return t;
-            string component = e.TryGetProperty("component", out v) ? v.GetString() : null;
-            foreach (Component c in t.go.components) if (type.IsInstanceOfType(c) && (component == null || c.GetType().Name == component)) return c;
+            foreach (Component c in t.go.components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
 
