@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AnalyticsTests
+{
+    [Fact]
+    public void EventsRaisedBeforeUmengStartsAreRecordedAfterItStartsInOrder()
+    {
+        Launcher.Launch(TestWorld.NewFolder());
+        PushEventButton.PushEvent("early_a", new Dictionary<string, string> { { "k", "1" } });
+        PushEventButton.PushEvent("early_b");
+        Assert.Empty(Umeng.Analytics.Events);
+        Assert.True(Launcher.RunToMenu());
+        List<string> names = Umeng.Analytics.Events.Select(e => e.Key).ToList();
+        // The queue is replayed first, in the order raised.
+        Assert.Equal(UmengSetup.eventNameList, names.Take(UmengSetup.eventNameList.Count));
+        Assert.Equal(new[] { "early_a", "early_b" }, names.Where(n => n.StartsWith("early")));
+        Assert.Equal("1", Umeng.Analytics.Events[names.IndexOf("early_a")].Value["k"]);
+    }
+}

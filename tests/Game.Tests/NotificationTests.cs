@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class NotificationTests
+{
+    [Fact]
+    public void LowEnergySchedulesTheEnergyNotificationAndFullEnergyCancelsIt()
+    {
+        TestWorld.LaunchToMenu();
+        PlayerData data = Facade.Instance.playerData;
+        // One energy push a day, none on the install day: the last one went out yesterday.
+        data.EnergyPushFinishTime = DateTime.Now.AddDays(-1).Ticks.ToString();
+        data.Energy = 5;
+        EngineHost.ApplicationFocus(false);
+        NotifierHelper.Scheduled energy = NotifierHelper.Notifications.Find(n => n.Id == NotificationTest.EnergyPushID);
+        // Ten hearts short, one every replyInterval (600 s).
+        Assert.InRange((energy.FireTime - DateTime.Now).TotalSeconds, 5990, 6000);
+        EngineHost.ApplicationFocus(true);
+        Assert.DoesNotContain(NotifierHelper.Notifications, n => n.Id == NotificationTest.EnergyPushID);
+        data.Energy = 15;
+        EngineHost.ApplicationFocus(false);
+        Assert.DoesNotContain(NotifierHelper.Notifications, n => n.Id == NotificationTest.EnergyPushID);
+    }
+}
