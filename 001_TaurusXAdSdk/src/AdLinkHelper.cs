@@ -38,7 +38,7 @@ public class AdLinkHelper : MonoBehaviour
     }
     void Start()
     {
-
+        StartCoroutine(InitConfig());
     }
     public void OnClickClose()
     {

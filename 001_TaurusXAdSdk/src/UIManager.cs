@@ -119,6 +119,12 @@ public class UIManager : MonoBehaviour
     private bool praisePanelInited;
     public void ShowPraisePanel()
     {
+        if (!praisePanelInited)
+        {
+            praisePanel = UnityEngine.Object.Instantiate<PraisePanel>(praisePanel);
+            praisePanelInited = true;
+        }
+        praisePanel.Show();
     }
 
     /// <summary>
