@@ -422,6 +422,7 @@ public partial class Facade : MonoBehaviour
                 tryListenSource.clip = clip;
                 tryListenSource.time = _menuSceneClipStartTime;
                 tryListenSource.Play();
+                EventHandler.ExecuteEvent<int, bool>("OnSwitchOrStopTryPlayMusic", NowTryListenerBGMID, true);
             }
         }
     }

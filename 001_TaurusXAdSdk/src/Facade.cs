@@ -939,7 +939,7 @@ public partial class Facade : MonoBehaviour
 
     int tryListenerBGMID;
     int backgroundPlayBGMID;
-    List<string> onlyDownList;
+    List<string> onlyDownList = new List<string>();
 
     public Stage GetLockADOrDiamondStage()
     {

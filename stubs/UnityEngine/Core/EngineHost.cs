@@ -189,7 +189,7 @@ namespace UnityEngine
 
         internal static void AddLog(LogType type, string message, string stackTrace)
         {
-            Log.Add(new LogEntry { type = type, message = message });
+            lock (Log) Log.Add(new LogEntry { type = type, message = message }); // the game logs from task threads too
             if (Echo) Console.WriteLine((type == LogType.Log ? "" : type + ": ") + message);
             try { Application.RaiseLog(message, stackTrace, type); }
             catch (Exception e) { Log.Add(new LogEntry { type = LogType.Exception, message = e.ToString() }); }

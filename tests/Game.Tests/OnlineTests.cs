@@ -1,0 +1,51 @@
+// Online jobs: online songs (J23).
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class OnlineTests
+{
+    private const string AppId = "test-app", Secret = "MDEyMzQ1Njc4OWFiY2RlZg==";
+
+    [Fact]
+    public void AnOnlineSongIsFetchedFromTheMusicServiceCachedAndReported()
+    {
+        // The stage config as the CDN last delivered it lists an online song: stage 201, item "tme_night".
+        string dir = TestWorld.NewFolder(), data = Path.Combine(Launcher.ProjectRoot, "001_TaurusXAdSdk");
+        string config = "stage_config_android_200408_ZENVARO.txt";
+        Directory.CreateDirectory(Path.Combine(dir, "_assets"));
+        File.WriteAllText(Path.Combine(dir, "_assets", config), File.ReadAllText(Path.Combine(data, "StreamingAssets", config)).TrimEnd('\n')
+            + "\n201\t007\tOnline Night\tMusic Service\t3\t2\t0\t0\t1\t2.0\t20.0\t1\ttme_night\tstage_201\t0\t0\t25\t0\t25000\t0\n");
+        byte[] song = File.ReadAllBytes(Path.Combine(data, "Resources", "song_night.wav"));
+        using (var music = new MusicService(AppId, Secret))
+        {
+            music.AddSong("tme_night", song);
+            TestWorld.LaunchToMenu(dir);
+            MusicHelper helper = MusicHelper.Instance;
+            Set(helper, "serviceUrl", music.ServiceUrl);
+            Set(helper, "reportUrl", music.ReportUrl);
+            Set(helper, "appid", AppId);
+            Set(helper, "secret", Secret);
+
+            Facade.Instance.ChangeBGMPlayState(201, false); // the stage row's try-listen button
+            Assert.True(EngineHost.RunUntil(() => Facade.Instance.resourceManager.GetClip("tme_night", false) != null, 600));
+            Assert.Equal(song, File.ReadAllBytes(FileUtile.LocalPath("tme_night")));
+            Assert.True(Facade.Instance.tryListenSource.isPlaying);
+
+            Thread.Sleep(1100); // listening time is counted in wall-clock seconds
+            Facade.Instance.ChangeBGMPlayState(999, false);
+            Assert.True(EngineHost.RunUntil(() => music.Reports.Count > 0, 600));
+            string report = music.Reports.Single();
+            Assert.Contains("\"song_id\":\"tme_night\"", report);
+            Assert.Contains("\"report_type\":800100", report);
+        }
+    }
+
+    private static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+}
