@@ -114,7 +114,7 @@ public class GameState
     {
         get
         {
-            return PlayerPrefs.HasKey("ServerUUID");
+            return !PlayerPrefs.HasKey("ServerUUID");
         }
     }
 
@@ -142,7 +142,7 @@ public class GameState
     {
         if (Self == null)
         {
-            AWSNetManager.Instance.Context.LoadAsync<User>(uuid, result =>
+            AWSNetManager.Instance.Context.LoadAsync<User>(uuid, "dotnbeat", result =>
             {
                 if (result.Exception == null && result.Result != null)
                 {

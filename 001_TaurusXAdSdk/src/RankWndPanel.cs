@@ -101,7 +101,7 @@ public class RankWndPanel : MonoBehaviour
         }
         else
         {
-            if (index < rankDataList.Count && index > 0)
+            if (index - (selfRankData != null ? 1 : 0) < rankDataList.Count && index > 0)
             {
                 if (selfRankData != null)
                 {
@@ -555,11 +555,11 @@ public class RankWndPanel : MonoBehaviour
     {
         if (isAdded)
         {
-            infiniteScroll.ApplyDataTo(rankDataList.Count, count, InfiniteScroll.Direction.Bottom);
+            infiniteScroll.ApplyDataTo(rankDataList.Count + (selfRankData != null ? 1 : 0), count, InfiniteScroll.Direction.Bottom);
         }
         else
         {
-            infiniteScroll.InitData(rankDataList.Count);
+            infiniteScroll.InitData(rankDataList.Count + (selfRankData != null ? 1 : 0));
         }
     }
 

@@ -423,6 +423,7 @@ public class UIManager : MonoBehaviour
 
     public void Init(PlayerData playerData, SkinConfig.Data[] dataList)
     {
+        EventHandler.RegisterEvent<int, string>("ShowStageRankByName", OnEventShowRankPanel);
         root = transform.Find("Root");
         gameOverPanel = UnityEngine.Object.Instantiate<GameOverPanel>(Facade.Instance.ResourcesLoad<GameOverPanel>("pfb_GameOverPanel"));
         gameOverPanel.LoadPopButtonConfig(playerData.NewEndPopButtonConfig);

@@ -111,7 +111,11 @@ namespace Amazon.DynamoDBv2
             public readonly List<Dictionary<string, AttributeValue>> Items = new List<Dictionary<string, AttributeValue>>();
         }
 
-        private static readonly Dictionary<string, Table> sTables = new Dictionary<string, Table>();
+        /// <summary>The tables are AWS's, not the device's, so they outlive a relaunch of the game: the host's reset
+        /// puts the program's static collections back, and leaves this holder as it is.</summary>
+        private sealed class Store { public readonly Dictionary<string, Table> Tables = new Dictionary<string, Table>(); }
+        private static readonly Store sStore = new Store();
+        private static Dictionary<string, Table> sTables { get { return sStore.Tables; } }
 
         public static void Reset() { sTables.Clear(); }
 

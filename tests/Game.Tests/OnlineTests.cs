@@ -1,14 +1,36 @@
-// Online jobs: online songs (J23).
+// Online jobs: leaderboards (J16), online songs (J23).
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Amazon.DynamoDBv2;
 using UnityEngine;
 using Xunit;
 
 public class OnlineTests
 {
     private const string AppId = "test-app", Secret = "MDEyMzQ1Njc4OWFiY2RlZg==";
+
+    [Fact]
+    public void TheAllTimeBoardListsBothPlayersScoresInOrderWithTheOwnRowFirst()
+    {
+        DynamoDBTables.Reset();
+        // Two players, each on their own device, finish stage 3: the game over uploads the top score.
+        TestWorld.LaunchToMenu();
+        string first = Facade.Instance.playerData.PlayerName;
+        EventHandler.ExecuteEvent("SendStageScore2Rank", 3, "Blue Pulse", 480);
+        EventHandler.ExecuteEvent("PostCrown2Rank", 2);
+        TestWorld.LaunchToMenu();
+        string second = Facade.Instance.playerData.PlayerName;
+        EventHandler.ExecuteEvent("SendStageScore2Rank", 3, "Blue Pulse", 320);
+
+        EventHandler.ExecuteEvent<int, string>("ShowStageRankByName", 3, "Blue Pulse"); // the stage row's rank button
+        EngineHost.Run(5);
+        RankWndPanel board = Object.FindObjectOfType<RankWndPanel>();
+        Assert.Equal(new[] { first + " 480", second + " 320", " " }, board.topRankItems.Select(i => i.userName.text + " " + i.userScore.text));
+        UIRankItem own = board.infiniteScroll.GetComponentsInChildren<UIRankItem>().First();
+        Assert.Equal(new[] { "2", second, "320" }, new[] { own.rankNum.text, own.userName.text, own.userScore.text });
+    }
 
     [Fact]
     public void AnOnlineSongIsFetchedFromTheMusicServiceCachedAndReported()

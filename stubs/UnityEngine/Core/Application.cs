@@ -59,6 +59,10 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel { get { return "StandIn Phone"; } }
-        public static string deviceUniqueIdentifier { get { return "standin-device-0001"; } }
+        /// <summary>One id a device, as on Android (32 hex digits); a device here is its persistent-data folder.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get { return Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Application.persistentDataPath))).ToLowerInvariant(); }
+        }
     }
 }

@@ -37,6 +37,15 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { if (!IsNull(target)) World.DontDestroyOnLoad(target); }
 
+        /// <summary>The first component of the type on an active object of the loaded scenes, or null.</summary>
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject r in World.Roots)
+                foreach (GameObject g in World.Walk(r))
+                    if (g.activeInHierarchy) foreach (Component c in g.components) if (c is T && !IsNull(c)) return (T)(Object)c;
+            return null;
+        }
+
         public static Object Instantiate(Object original) { return World.Instantiate(original, null, false, null); }
         public static Object Instantiate(Object original, Transform parent) { return World.Instantiate(original, parent, false, null); }
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return World.Instantiate(original, parent, instantiateInWorldSpace, null); }

@@ -98,15 +98,16 @@ namespace UnityEngine
         }
 
         /// <summary>Gives the serialized references of a blank prefab's component their blank
-        /// placeholders, one per type in the tree; null classes, lists and arrays an empty value.</summary>
-        internal static void Fill(Component c)
+        /// placeholders, one per type in the tree; null classes, lists and arrays an empty value. The
+        /// fields a view gives (given) keep the view's value, null too.</summary>
+        internal static void Fill(Component c, ICollection<string> given = null)
         {
             GameObject root = TreeRoot(c.go);
             if (root.placeholders == null) root.placeholders = new Dictionary<Type, Object>();
             Serializer.FillDefaults(c);
             foreach (var f in Serializer.Fields(c.GetType()))
             {
-                if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c)) continue;
+                if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c) || (given != null && given.Contains(f.Name))) continue;
                 f.SetValue(c, For(root, f.FieldType));
             }
         }

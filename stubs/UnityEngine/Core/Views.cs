@@ -41,8 +41,11 @@ namespace UnityEngine
                 GameObject root = Build(d.RootElement, null, pending);
                 foreach (var kv in pending)
                     Serializer.FromJson(kv.Value, kv.Key, (e, t) => Resolve(root, e, t));
+                // What the view gives stays as given (null too); what it leaves out stands blank.
+                var given = new Dictionary<Component, List<string>>();
+                foreach (var kv in pending) given[kv.Key] = kv.Value.EnumerateObject().Select(p => p.Name).ToList();
                 foreach (GameObject g in World.Walk(root))
-                    if (g.blank) foreach (Component c in g.components.ToArray()) if (!(c is Transform)) Placeholders.Fill(c);
+                    if (g.blank) foreach (Component c in g.components.ToArray()) if (!(c is Transform)) Placeholders.Fill(c, given.GetValueOrDefault(c));
                 return root;
             }
         }
