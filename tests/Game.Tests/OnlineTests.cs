@@ -1,4 +1,4 @@
-// Online jobs: leaderboards (J16), online songs (J23).
+// Online jobs: leaderboards (J16), PK against the bot (J17), online songs (J23).
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -30,6 +30,32 @@ public class OnlineTests
         Assert.Equal(new[] { first + " 480", second + " 320", " " }, board.topRankItems.Select(i => i.userName.text + " " + i.userScore.text));
         UIRankItem own = board.infiniteScroll.GetComponentsInChildren<UIRankItem>().First();
         Assert.Equal(new[] { "2", second, "320" }, new[] { own.rankNum.text, own.userName.text, own.userScore.text });
+    }
+
+    [Fact(Skip = "The player's taps turn the line once stage play works (issue 6); till then the player misses and the bot wins.")]
+    public void APKWonAgainstTheBotGives80DiamondsAndOneWin()
+    {
+        TestWorld.LaunchToMenu(TestWorld.LaunchToMenu()); // a returning player: the menu shows without the guide
+        EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        PlayerData player = Facade.Instance.playerData;
+        int diamonds = player.Diamond, energy = player.Energy;
+        player.PK_BlackList = "28"; // PK picks among the ready line stages
+        StageMenuPanel menu = Facade.Instance.uiManager.stageMenuPanel;
+        menu.transform.Find("TabCanvas/Tabs/PKTab").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+        PKPanel pk = menu.pkPanel;
+        pk.OnMainClickMatch(); // the match button
+        Assert.Equal(energy - 1, player.Energy);
+        Assert.True(EngineHost.RunUntil(() => StageManager.rival != null && Facade.Instance.GetStageManager != null, 60 * 30));
+
+        StageManager stage = Facade.Instance.GetStageManager; // the player taps at each input time; the bot dies at 30 %
+        foreach (float t in stage.controllers.SelectMany(c => c.inputTimePoints))
+        {
+            Assert.True(EngineHost.RunUntil(() => stage.clipTimeCount >= t - Time.deltaTime, 60 * 5));
+            EngineHost.Tap(new Vector2(540, 960));
+        }
+        Assert.True(EngineHost.RunUntil(() => pk.state == PKPanel.State.GameOver, 60 * 30));
+        Assert.True(EngineHost.RunUntil(() => player.Diamond == diamonds + 80, 60 * 10));
+        Assert.Equal(new[] { 1, 1 }, new[] { player.PK_Win, player.PK_Times });
     }
 
     [Fact]
