@@ -5,8 +5,9 @@
 //                                                        "sprite": { "asset": "name" } } } ],
 //     "children": [ { ...same form... } ] }
 // "fields" are serialized fields in JsonUtility form; { "ref": path } points at an object of the view
-// (path from the view's root, "" for the root), { "asset": name } at a Resources asset. What the view
-// leaves out stands blank, as in a blank prefab.
+// (path from the view's root, "" for the root; with "type": name, that component of it, as a persistent
+// listener's target), { "asset": name } at a Resources asset. What the view leaves out stands blank, as
+// in a blank prefab.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,6 +81,7 @@ namespace UnityEngine
             string path = v.GetString();
             Transform t = string.IsNullOrEmpty(path) || path == "." ? root._transform : root._transform.Find(path);
             if (t == null) return null;
+            if (e.TryGetProperty("type", out v)) type = FindType(v.GetString());
             if (type == typeof(GameObject)) return t.go;
             if (typeof(Transform).IsAssignableFrom(type)) return t;
             foreach (Component c in t.go.components) if (type.IsInstanceOfType(c)) return c;

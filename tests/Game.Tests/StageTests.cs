@@ -1,0 +1,117 @@
+// Stage play (J3-J6, J25): each test starts at the menu's play button of an unlocked stage, goes through
+// the choose-map panel, the stage scene load and the tap to start, and plays with taps from the input queue.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class StageTests
+{
+    static UIManager UI { get { return Facade.Instance.uiManager; } }
+
+    /// <summary>Menu play button of the stage, the choose-map panel (mode button, endless toggle, start),
+    /// the load, then the tap to start. Gives the stage's manager, moving.</summary>
+    static StageManager Play(int id, string mode = null, bool endless = false)
+    {
+        var row = UI.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == id && e.stageButtonUI is StageButtonUnlockedUI);
+        ((StageButtonUnlockedUI)row.stageButtonUI).playButton.onClick.Invoke();
+        DIYChooseMapPanel panel = UI.DIYChooseMapPanel;
+        Assert.True(EngineHost.RunUntil(() => panel.gameObject.activeSelf, 300));
+        panel.endlessMode.isOn = endless;
+        if (mode != null) panel.transform.Find(mode).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        panel.StartPlay.onClick.Invoke();
+        return TapToStart();
+    }
+
+    static StageManager TapToStart()
+    {
+        Assert.True(EngineHost.RunUntil(() => StageManager.Instance != null && StageManager.Instance.inited && UI.startByWaitPlayerInputPanel.gameObject.activeSelf, 1200));
+        UI.startByWaitPlayerInputPanel.OnPointerClick(new PointerEventData(EventSystem.current));
+        return StageManager.Instance;
+    }
+
+    /// <summary>Taps the screen when the stage's clock reaches each time (the tap lands in the next frame).</summary>
+    static void TapAt(StageManager sm, params float[] times)
+    {
+        foreach (float t in times)
+        {
+            Assert.True(EngineHost.RunUntil(() => sm.clipTimeCount >= t - Time.deltaTime, 3000));
+            EngineHost.Tap(new Vector2(540, 960));
+        }
+    }
+
+    static float[] InputTimes(StageManager sm) { return sm.controllers.SelectMany(c => c.inputTimePoints).ToArray(); }
+
+    /// <summary>Runs until the game over panel is up, then for its show animation.</summary>
+    static bool GameOver()
+    {
+        bool shown = EngineHost.RunUntil(() => UI.gameOverPanel.gameObject.activeSelf, 900);
+        EngineHost.Run(120);
+        return shown;
+    }
+
+    [Fact]
+    public void LineStageTapsScoreAndFinishAndAMissedTapKills()
+    {
+        TestWorld.LaunchToMenu();
+        StageManager sm = Play(3);
+        Assert.IsType<BreakLineStageController>(sm.stageController);
+        float[] times = InputTimes(sm);
+        TapAt(sm, times[0]);
+        Assert.True(GameOver());
+        Assert.Equal(0, sm.isFinish);
+        Assert.True(sm.clipTimeCount < times[3]);
+
+        UI.gameOverPanel.transform.Find("Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineHost.Run(60);
+        sm = Play(3);
+        TapAt(sm, times);
+        Assert.True(GameOver());
+        Assert.Equal(times.Length, sm.combo);
+        Assert.True(sm.score > 10 * times.Length);
+        Assert.Equal(3, sm.crown);
+        Assert.Equal(3, sm.diamond);
+        Assert.Equal(1, sm.isFinish);
+    }
+
+    /// <summary>A private inspector reference (a panel's button), as the player reaches it on screen.</summary>
+    static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o); }
+
+    static void Press(Component panel, string button) { panel.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); }
+
+    [Fact]
+    public void GameOverSavesTheRecordAndRestartPlaysAgain()
+    {
+        TestWorld.LaunchToMenu();
+        EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        int postedCrowns = -1, sentScore = -1;
+        EventHandler.RegisterEvent<int>("PostCrown2Rank", c => postedCrowns = c);
+        EventHandler.RegisterEvent<int, string, int>("SendStageScore2Rank", (id, name, score) => sentScore = score);
+        StageManager sm = Play(3);
+        Assert.True(GameOver());
+        Press(UI.gameOverPanel, "Restart");
+        sm = TapToStart();
+        Assert.Equal(0, sm.score);
+        TapAt(sm, InputTimes(sm));
+        Assert.True(GameOver());
+        PlayerData pd = Facade.Instance.playerData;
+        Assert.Equal(sm.score, pd.GetTopScore("3"));
+        Assert.Equal(3, pd.GetCrown("3"));
+        Assert.Equal(100, pd.GetStageProgress("3"));
+        Assert.Equal(3, pd.GetStageTopDiamond("3"));
+        Assert.Equal(3, postedCrowns);
+        Assert.Equal(sm.score, sentScore);
+
+        int diamonds = pd.Diamond;
+        Assert.True(UI.gameOverPanel.transform.Find("Double").gameObject.activeSelf);
+        Press(UI.gameOverPanel, "Double");
+        EngineHost.Run(300);
+        Assert.Equal(diamonds + 2 * (6 + 3), pd.Diamond);
+        Field<UnityEngine.UI.Button>(Field<UnlockStagePanel>(UI, "unlockStagePanel"), "closeButton").onClick.Invoke();
+        Press(UI.gameOverPanel, "Next");
+        Assert.True(EngineHost.RunUntil(() => UI.DIYChooseMapPanel.gameObject.activeSelf, 300));
+        UI.DIYChooseMapPanel.StartPlay.onClick.Invoke();
+        Assert.Equal(28, Facade.Instance.loadingStageID);
+    }
+}
