@@ -114,4 +114,40 @@ public class StageTests
         UI.DIYChooseMapPanel.StartPlay.onClick.Invoke();
         Assert.Equal(28, Facade.Instance.loadingStageID);
     }
+
+    [Fact]
+    public void ReviveByDiamondsAtTheCheckpointThenPauseAndQuit()
+    {
+        TestWorld.LaunchToMenu();
+        PlayerData pd = Facade.Instance.playerData;
+        pd.Diamond = 300;
+        pd.Resurrection = 0;
+        StageManager sm = Play(3);
+        float[] times = InputTimes(sm);
+        float checkpoint = sm.controllers[0].reviveTimePoints[0];
+        TapAt(sm, times.Where(t => t < checkpoint).ToArray());
+        Assert.True(EngineHost.RunUntil(() => UI.revivePanel.gameObject.activeSelf, 600));
+        EngineHost.Run(30);
+        Assert.True(UI.revivePanel.continueByDiamondButton.activeSelf);
+        UI.revivePanel.continueByDiamondButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => UI.continueWherePlayerInputPanel.activeSelf, 120));
+        Assert.Equal(100, pd.Diamond);
+        Assert.Equal(checkpoint, sm.clipTimeCount);
+        Assert.False(sm.enabled);
+
+        UI.continueWherePlayerInputPanel.GetComponent<ContinueWherePlayerInput>().OnPointerClick(new PointerEventData(EventSystem.current));
+        TapAt(sm, times.Where(t => t > checkpoint).Take(3).ToArray());
+        EngineHost.Run(10);
+        Assert.Equal(3, sm.combo);
+        EngineHost.ApplicationFocus(false);
+        EngineHost.Run(30);
+        Assert.True(UI.pausePanel.gameObject.activeSelf);
+        Assert.False(sm.enabled);
+        Press(UI.pausePanel, "ContinueButton");
+        Assert.True(sm.enabled);
+        UI.stagePlayerListenerPanel.GetComponent<StageControllerInputListener>().pauseButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Press(UI.pausePanel, "QuitButton");
+        Assert.True(GameOver());
+        Assert.Equal(0, sm.isFinish);
+    }
 }
