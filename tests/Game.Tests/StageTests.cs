@@ -26,7 +26,7 @@ public class StageTests
 
     static StageManager TapToStart()
     {
-        Assert.True(EngineHost.RunUntil(() => StageManager.Instance != null && StageManager.Instance.inited && UI.startByWaitPlayerInputPanel.gameObject.activeSelf, 1200));
+        Assert.True(EngineHost.RunUntil(() => StageManager.Instance != null && UI.stageUpdateCanvasPanel.activeSelf && UI.startByWaitPlayerInputPanel.gameObject.activeSelf, 1200));
         UI.startByWaitPlayerInputPanel.OnPointerClick(new PointerEventData(EventSystem.current));
         return StageManager.Instance;
     }
@@ -149,5 +149,53 @@ public class StageTests
         Press(UI.pausePanel, "QuitButton");
         Assert.True(GameOver());
         Assert.Equal(0, sm.isFinish);
+    }
+
+    /// <summary>Back to the menu from the game over panel, past the new-stage panel if one came up.</summary>
+    static void Quit()
+    {
+        if (UI.UnlockStagePanelIsDisplay()) Field<UnityEngine.UI.Button>(Field<UnlockStagePanel>(UI, "unlockStagePanel"), "closeButton").onClick.Invoke();
+        Press(UI.gameOverPanel, "Quit");
+        EngineHost.Run(60);
+    }
+
+    [Fact]
+    public void SnakeAndMixStagesFinishAndAnEndlessRoundRestartsFaster()
+    {
+        string dir = TestWorld.LaunchToMenu();
+        Facade.Instance.playerData.AllPagePos = "0,1000";   // the list left scrolled to stage 28's row
+        TestWorld.LaunchToMenu(dir);
+        StageManager sm = Play(3, "Snake");
+        Assert.IsType<SnakeStageController>(Assert.Single(sm.controllers));
+        float[] times = InputTimes(sm);
+        TapAt(sm, times);
+        Assert.True(GameOver());
+        Assert.Equal(1, sm.isFinish);
+        Assert.Equal(times.Length - 1, sm.combo);
+        Assert.Equal(3, sm.crown);
+
+        Quit();
+        sm = Play(28, "Mix");
+        Assert.Equal(new[] { typeof(BreakLineStageController), typeof(SnakeStageController), typeof(BreakLineStageController) }, sm.controllers.Select(c => c.GetType()));
+        TapAt(sm, InputTimes(sm));
+        Assert.True(GameOver());
+        Assert.Equal(1, sm.isFinish);
+        Assert.Equal(2, sm.nowControllerIndex);
+        Assert.Equal(3, sm.crown);
+
+        Quit();
+        sm = Play(3, null, true);
+        times = InputTimes(sm);
+        TapAt(sm, times);
+        Assert.True(EngineHost.RunUntil(() => sm.isFinish == 1, 600));
+        Assert.Equal(1.2f, StageManager.stageTargetSpeed, 3);
+        Assert.False(UI.gameOverPanel.gameObject.activeSelf);
+        TapAt(sm, times[0]);
+        float clip = sm.clipTimeCount;
+        EngineHost.Run(30);
+        Assert.Equal(0.6f, sm.clipTimeCount - clip, 2);   // half a second of frames, at 1.2 times the pace
+        TapAt(sm, times.Skip(1).ToArray());
+        Assert.True(EngineHost.RunUntil(() => sm.isFinish == 2, 600));
+        Assert.Equal(2 * times.Length, sm.combo);
     }
 }
