@@ -298,10 +298,11 @@ public class DIYLineRecord : LineRecord
             }
             if (currentTime > timePointConfigList[tIndex].time)
             {
-                stageController.OnUpdate(scale - (currentTime - timePointConfigList[tIndex].time));
+                stageController.OnUpdate(scale - (currentTime - timePointConfigList[tIndex].time), timePointConfigList[tIndex].time);
                 if (timePointConfigList[tIndex].input)
                 {
                     stageController.HandleInput();
+                    Instantiate(pointGO, tStageController.recordPosition, Quaternion.identity, target).name = tInputTimes.Count.ToString();
                     if (saveInputPoint)
                     {
                         new GameObject("p" + tIndex).transform.position = stageController.position;
@@ -311,7 +312,7 @@ public class DIYLineRecord : LineRecord
                 }
                 if (timePointConfigList[tIndex].revive)
                 {
-                    stageController.OnUpdate(0);
+                    stageController.OnUpdate(0, timePointConfigList[tIndex].time);
                     tReviveTimes.Add(timePointConfigList[tIndex].time);
                     tRevivePositions.Add(stageController.position);
                     tRevivMoveType.Add(tStageController.moveType);
@@ -324,14 +325,14 @@ public class DIYLineRecord : LineRecord
                 }
                 if (tIndex + 1 == timePointConfigList.Count)
                 {
-                    stageController.OnUpdate(tEndTime - timePointConfigList[tIndex].time);
+                    stageController.OnUpdate(tEndTime - timePointConfigList[tIndex].time, tEndTime);
                     break;
                 }
-                stageController.OnUpdate((currentTime - timePointConfigList[tIndex].time));
+                stageController.OnUpdate((currentTime - timePointConfigList[tIndex].time), currentTime);
                 tIndex++;
             }else
             {
-                stageController.OnUpdate(scale);
+                stageController.OnUpdate(scale, currentTime);
             }
         } while (!finalFrame);
 

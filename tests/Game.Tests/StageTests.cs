@@ -198,4 +198,64 @@ public class StageTests
         Assert.True(EngineHost.RunUntil(() => sm.isFinish == 2, 600));
         Assert.Equal(2 * times.Length, sm.combo);
     }
+
+    /// <summary>Runs a component's inspector context-menu item, as the editor does.</summary>
+    static void Menu(Component c, string item)
+    {
+        c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+            .First(m => m.GetCustomAttributes(typeof(ContextMenu), true).Cast<ContextMenu>().Any(a => a.menuItem == item)).Invoke(c, null);
+    }
+
+    /// <summary>A level designer's record object on a stage file (times offset 1.5 s, as the game loads them).</summary>
+    static DIYLineRecord Record(StageController controller)
+    {
+        DIYLineRecord record = new GameObject("Record").AddComponent<DIYLineRecord>();
+        record.target = new GameObject("Target").transform;
+        record.timePointsAsset = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.streamingAssetsPath, "stage", "stage_3"));
+        record.offsetTime = 1.5f;
+        record.endTime = 24f;
+        record.stageController = controller;
+        controller.finalController = true;
+        return record;
+    }
+
+    [Fact]
+    public void EditorToolsBakeAStageFile()
+    {
+        TestWorld.LaunchToMenu();
+        DIYLineRecord line = Record(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("pfb_BLSC")).GetComponent<BreakLineStageController>());
+        line.pointGO = Resources.Load<GameObject>("pfb_LineStage_Point 1.6");
+        Menu(line, "LoadLineStage");
+        Assert.Equal(25, line.stageController.inputTimePoints.Length);
+        Assert.Equal(25, line.target.GetComponentsInChildren<BeatPoint>().Length);
+        Assert.Equal(3, line.stageController.diamonds.Length);
+        Assert.Equal(2, ((BreakLineStageController)line.stageController).revivePosition.Length);
+        Assert.Equal(3.5f * 5 + 1.38f / (10 / Mathf.Tan(15 * Mathf.Deg2Rad)) * 5, line.target.GetComponentsInChildren<BeatPoint>()[0].transform.position.y, 3);
+
+        DIYSnakeStageController ssc = new GameObject("SSC").AddComponent<DIYSnakeStageController>();
+        ssc.angle = -45;
+        ssc.moveSpeed = 5;
+        DIYLineRecord snake = Record(ssc);
+        snake.ssc = ssc;
+        Menu(snake, "LoadSnakeStage");
+        Assert.Equal(25, ssc.pathPoints.Length);
+        DIYSnakePathMeshWindow window = new GameObject("Window").AddComponent<DIYSnakePathMeshWindow>();
+        string obj = window.MeshToString(window.Generate(snake, snake.snakePosition4Mesh, 1.18f, 100, 28, true), "stage_3");
+        string[] lines = obj.Split('\n');
+        Assert.Equal("mtllib design.mtl", lines[0]);
+        Assert.Equal(2 * 27, lines.Count(l => l.StartsWith("v ")));
+        Assert.Equal(2 * 26, lines.Count(l => l.StartsWith("f ")));
+
+        JumpStageController jump = new GameObject("Jump").AddComponent<JumpStageController>();
+        jump.gravityDir = Vector2.right;
+        Menu(Record(jump), "GetJumpStagePoint");
+        Assert.Equal(3.5f, jump.inputTimePoints[0]);
+        jump.Initialize(0);
+        jump.OnActive(0);
+        for (float clip = 1f / 60; clip < 3.5f; clip += 1f / 60) jump.OnUpdate(1f / 60, clip, true);
+        Assert.False(jump.jumping);
+        jump.OnUpdate(1f / 60, 3.51f, true);
+        Assert.True(jump.jumping);
+        Assert.Equal(3.51f * JumpStageController.moveSpeed, jump.position.y, 1);
+    }
 }
