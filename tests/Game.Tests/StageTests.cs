@@ -63,8 +63,7 @@ public class StageTests
         Assert.Equal(0, sm.isFinish);
         Assert.True(sm.clipTimeCount < times[3]);
 
-        UI.gameOverPanel.transform.Find("Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        EngineHost.Run(60);
+        Quit();
         sm = Play(3);
         TapAt(sm, times);
         Assert.True(GameOver());
