@@ -32,7 +32,7 @@ public class OnlineTests
         Assert.Equal(new[] { "2", second, "320" }, new[] { own.rankNum.text, own.userName.text, own.userScore.text });
     }
 
-    [Fact(Skip = "The player's taps turn the line once stage play works (issue 6); till then the player misses and the bot wins.")]
+    [Fact]
     public void APKWonAgainstTheBotGives80DiamondsAndOneWin()
     {
         TestWorld.LaunchToMenu(TestWorld.LaunchToMenu()); // a returning player: the menu shows without the guide
@@ -50,7 +50,7 @@ public class OnlineTests
         StageManager stage = Facade.Instance.GetStageManager; // the player taps at each input time; the bot dies at 30 %
         foreach (float t in stage.controllers.SelectMany(c => c.inputTimePoints))
         {
-            Assert.True(EngineHost.RunUntil(() => stage.clipTimeCount >= t - Time.deltaTime, 60 * 5));
+            Assert.True(EngineHost.RunUntil(() => stage.clipTimeCount >= t - Time.deltaTime, 60 * 30));
             EngineHost.Tap(new Vector2(540, 960));
         }
         Assert.True(EngineHost.RunUntil(() => pk.state == PKPanel.State.GameOver, 60 * 30));
