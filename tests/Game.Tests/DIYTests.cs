@@ -45,5 +45,17 @@ public class DIYTests
         Assert.True(EngineHost.RunUntil(() => GameObject.Find("StageManager") && (manager = GameObject.Find("StageManager").GetComponent<StageManager>()).inited, 600));
         Assert.Equal(stage.id, facade.NowStageID);
         Assert.Equal(points.Length, manager.controllers[0].GetComponent<LineRecord>().timePointConfigList.Count);
+
+        // It plays as a catalogue stage: the tap to start, then a tap at each of its input times.
+        UIManager ui = facade.uiManager;
+        Assert.True(EngineHost.RunUntil(() => ui.startByWaitPlayerInputPanel.gameObject.activeSelf, 600));
+        ui.startByWaitPlayerInputPanel.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+        foreach (float t in System.Linq.Enumerable.SelectMany(manager.controllers, c => c.inputTimePoints))
+        {
+            Assert.True(EngineHost.RunUntil(() => manager.clipTimeCount >= t - Time.deltaTime, 3000));
+            EngineHost.Tap(new Vector2(540, 960));
+        }
+        Assert.True(EngineHost.RunUntil(() => ui.gameOverPanel.gameObject.activeSelf, 1800));
+        Assert.Equal(1, manager.isFinish);
     }
 }
