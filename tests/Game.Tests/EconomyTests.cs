@@ -162,4 +162,21 @@ public class EconomyTests
         Assert.False(mission().transform.Find("GetBonusButton").GetComponent<Button>().interactable);
         Assert.Equal(20, Facade.Instance.playerData.Diamond);
     }
+
+    [Fact]
+    public void EnergyRefillsOneHeartAnIntervalUpToTheMaximum()
+    {
+        TestWorld.LaunchToMenu();
+        Facade f = Facade.Instance;
+        f.UpdateEnergyUIAndSetEnergyReply(10); // five hearts spent: the refill starts now
+        long now = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
+        f.playerData.ReplyEnergyTime = (now - 1250).ToString(); // two intervals and a bit ago
+        EngineHost.Run(2);
+        Assert.Equal(12, f.playerData.Energy);
+        Assert.Equal((now - 50).ToString(), f.playerData.ReplyEnergyTime); // the part heart keeps its time
+
+        f.playerData.ReplyEnergyTime = (now - 600 * 10).ToString(); // ten hearts due, three missing
+        EngineHost.Run(2);
+        Assert.Equal(15, f.playerData.Energy);
+    }
 }
