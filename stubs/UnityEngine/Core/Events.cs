@@ -16,14 +16,13 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
-        public object argument;
         public bool hasArgument;
-        public int intArgument; // an int argument as the inspector keeps it: views and copies carry it
+        public int intArgument; // the fixed argument, an int as the inspector keeps it
 
         internal void Invoke(object[] dynamicArgs)
         {
             if (target == null || string.IsNullOrEmpty(methodName)) return;
-            object[] args = hasArgument ? new[] { argument ?? intArgument } : dynamicArgs;
+            object[] args = hasArgument ? new object[] { intArgument } : dynamicArgs;
             MethodInfo m = null;
             for (Type t = target.GetType(); t != null && m == null; t = t.BaseType)
                 foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -45,9 +44,9 @@ namespace UnityEngine.Events
         }
 
         /// <summary>Host API: a persistent listener with a fixed argument, as the inspector sets it.</summary>
-        public void AddPersistentListener(Object target, string methodName, object argument)
+        public void AddPersistentListener(Object target, string methodName, int argument)
         {
-            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, intArgument = argument, hasArgument = true });
         }
 
         public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
