@@ -27,6 +27,7 @@ public static class Program
         Console.WriteLine("active scene:  " + SceneManager.GetActiveScene().name);
         Console.WriteLine("stages loaded: " + Facade.Instance.stageConfig.stageList.Count + " (" +
             string.Join(", ", Facade.Instance.stageConfig.stageList.Select(s => s.id + " " + s.stageName)) + ")");
+        Console.WriteLine("guide:         " + (GameObject.Find("pfb_GuidePanel(Clone)") != null ? "shown, its Close button leaves the stage list" : "none"));
         Console.WriteLine("player:        " + data.PlayerName + ", launch " + data.OpenGameCount);
         Console.WriteLine("diamonds:      " + data.Diamond);
         Console.WriteLine("energy:        " + data.Energy);

@@ -44,7 +44,7 @@ public class EconomyTests
     [Fact]
     public void PurchasesAreGrantedCountedAndKeptOverARelaunch()
     {
-        string dir = TestWorld.LaunchToMenu(TestWorld.LaunchToMenu());
+        string dir = TestWorld.LaunchToMenu(TestWorld.LaunchToMenu()); // the player items show from the first return to the menu
         Facade f = Facade.Instance;
         int firstPurchase = 0;
         f.uiManager.BuyPlayerItem.firstPurchaseEvent.AddListener(() => firstPurchase++);

@@ -6,7 +6,7 @@ using Xunit;
 public class LaunchTests
 {
     [Fact]
-    public void LaunchReachesTheMenuAndARelaunchKeepsThePlayer()
+    public void AFirstLaunchShowsTheGuideThenTheStageListAndARelaunchKeepsThePlayer()
     {
         string dir = TestWorld.NewFolder();
         Launcher.Launch(dir);
@@ -18,8 +18,18 @@ public class LaunchTests
         Assert.Equal(1, PlayerPrefs.GetInt("OpenGameCount"));
         Assert.Equal(15, Facade.Instance.playerData.Energy);
 
+        GameObject guide = GameObject.Find("pfb_GuidePanel(Clone)");
+        Assert.True(guide.activeSelf);
+        TestWorld.CloseGuide(guide);
+        Assert.False(guide.activeSelf);
+        MusicListPanel list = Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel;
+        Assert.True(list.gameObject.activeInHierarchy);
+        Assert.Equal(new[] { 999, 3, 28, 12 }, list.allList.Skip(1).Where(e => e.inited).Select(e => e.id));
+        Assert.DoesNotContain(EngineHost.Log, e => e.type == LogType.Exception || e.type == LogType.Error);
+
         Launcher.Launch(dir);
         Assert.True(Launcher.RunToMenu());
+        Assert.Null(GameObject.Find("pfb_GuidePanel(Clone)"));
         Assert.Equal(2, Facade.Instance.playerData.OpenGameCount);
         Assert.Equal(name, Facade.Instance.playerData.PlayerName);
     }

@@ -9,11 +9,11 @@ using Xunit;
 
 public class MenuTests
 {
-    /// <summary>A second launch: the first one shows the first-run guide instead of the stage menu.</summary>
-    static string LaunchPastTheGuide()
+    /// <summary>A second launch: the first one shows the stage list alone, the tabs come with the first
+    /// return to the menu.</summary>
+    static string LaunchWithTheTabs()
     {
-        string dir = TestWorld.LaunchToMenu();
-        return TestWorld.LaunchToMenu(dir);
+        return TestWorld.LaunchToMenu(TestWorld.LaunchToMenu());
     }
 
     static MusicListPanel StageList() { return Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel; }
@@ -48,7 +48,7 @@ public class MenuTests
     [Fact]
     public void StageListShowsEachUnlockTypeTriesASongAndKeepsAFavourite()
     {
-        string dir = LaunchPastTheGuide();
+        string dir = TestWorld.LaunchToMenu();
         MusicListPanel list = StageList();
         Dictionary<int, string> rows = new Dictionary<int, string>();
         foreach (var e in list.allList.Skip(1).Where(e => e.inited)) rows[e.id] = e.stageButtonUI.GetType().Name;
@@ -80,7 +80,7 @@ public class MenuTests
     [Fact]
     public void BuyingAStageWithDiamondsUnlocksItOnlyWhenThePriceIsThere()
     {
-        LaunchPastTheGuide();
+        TestWorld.LaunchToMenu();
         ScrollUp(StageList().sr, 1000);
         Row<StageButtonUnlockByDiamondUI>(51).buyButton.onClick.Invoke();
         Assert.True(Facade.Instance.uiManager.GetUnlockWithADTipsPanel().gameObject.activeSelf);
@@ -97,7 +97,7 @@ public class MenuTests
     [Fact]
     public void BuyingASkinWithDiamondsAndEquippingItKeepsBoth()
     {
-        LaunchPastTheGuide();
+        LaunchWithTheTabs();
         MenuTab("StoreTab").isOn = true;
         EngineHost.Run(2);
         Transform skin = Facade.Instance.skinConfig.dataList[1].transform;
@@ -116,7 +116,7 @@ public class MenuTests
     [Fact]
     public void SettingsMuteTheMusicAndSwitchTheLanguage()
     {
-        string dir = LaunchPastTheGuide();
+        string dir = LaunchWithTheTabs();
         MenuTab("SettingsTab").isOn = true;
         EngineHost.Run(2);
         Transform settings = Facade.Instance.uiManager.stageMenuPanel.settingPanel.transform;

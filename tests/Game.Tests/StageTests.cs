@@ -64,6 +64,7 @@ public class StageTests
         Assert.True(sm.clipTimeCount < times[3]);
 
         Quit();
+        Assert.True(UI.stageMenuPanel.newHomePanel.gameObject.activeInHierarchy);
         sm = Play(3);
         TapAt(sm, times);
         Assert.True(GameOver());
@@ -72,6 +73,7 @@ public class StageTests
         Assert.Equal(3, sm.crown);
         Assert.Equal(3, sm.diamond);
         Assert.Equal(1, sm.isFinish);
+        Assert.DoesNotContain(EngineHost.Log, e => e.type == LogType.Exception || e.type == LogType.Error);
     }
 
     /// <summary>A private inspector reference (a panel's button), as the player reaches it on screen.</summary>

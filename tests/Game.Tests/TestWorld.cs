@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 
 internal static class TestWorld
 {
@@ -14,12 +15,21 @@ internal static class TestWorld
         return dir;
     }
 
-    /// <summary>Launches the game on the folder and runs it to the menu.</summary>
+    /// <summary>Launches the game on the folder and runs it to the menu; on a first launch the player
+    /// closes the guide with its button.</summary>
     public static string LaunchToMenu(string dir = null)
     {
         dir = dir ?? NewFolder();
         Launcher.Launch(dir);
         if (!Launcher.RunToMenu()) throw new InvalidOperationException("The game did not reach the menu.");
+        GameObject guide = GameObject.Find("pfb_GuidePanel(Clone)");
+        if (guide != null) CloseGuide(guide);
         return dir;
+    }
+
+    public static void CloseGuide(GameObject guide)
+    {
+        guide.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Run(2);
     }
 }

@@ -17,18 +17,19 @@ namespace UnityEngine.Events
         public Object target;
         public string methodName;
         public bool hasArgument;
-        public int intArgument; // the fixed argument, an int as the inspector keeps it
+        public int intArgument; // the fixed argument, an int or a bool as the inspector keeps it
+        public bool boolArgument;
 
         internal void Invoke(object[] dynamicArgs)
         {
             if (target == null || string.IsNullOrEmpty(methodName)) return;
-            object[] args = hasArgument ? new object[] { intArgument } : dynamicArgs;
+            int count = hasArgument ? 1 : dynamicArgs.Length;
             MethodInfo m = null;
             for (Type t = target.GetType(); t != null && m == null; t = t.BaseType)
                 foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (c.Name == methodName && c.GetParameters().Length == args.Length) { m = c; break; }
+                    if (c.Name == methodName && c.GetParameters().Length == count) { m = c; break; }
             if (m == null) { Debug.LogError("UnityEvent: no method " + methodName + " on " + target.GetType().Name); return; }
-            m.Invoke(target, args);
+            m.Invoke(target, !hasArgument ? dynamicArgs : new object[] { m.GetParameters()[0].ParameterType == typeof(bool) ? (object)boolArgument : intArgument });
         }
     }
 

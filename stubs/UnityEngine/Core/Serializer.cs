@@ -113,16 +113,17 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Gives null serialized class fields, lists and arrays an empty value, as the engine's
-        /// deserialization does.</summary>
+        /// <summary>Gives null serialized strings, class fields, lists and arrays an empty value, as the
+        /// engine's deserialization does.</summary>
         internal static void FillDefaults(object target, int depth = 0)
         {
             foreach (FieldInfo f in Fields(target.GetType()))
             {
                 Type t = f.FieldType;
                 object v = f.GetValue(target);
-                if (v != null || typeof(Object).IsAssignableFrom(t) || t == typeof(string) || t.IsValueType) continue;
-                if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                if (v != null || typeof(Object).IsAssignableFrom(t) || t.IsValueType) continue;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
                 else if (depth < MaxDepth && IsSerializableClass(t))
                 {
