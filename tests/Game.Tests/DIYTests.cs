@@ -49,6 +49,7 @@ public class DIYTests
         // It plays as a catalogue stage: the tap to start, then a tap at each of its input times.
         UIManager ui = facade.uiManager;
         Assert.True(EngineHost.RunUntil(() => ui.startByWaitPlayerInputPanel.gameObject.activeSelf, 600));
+        ui.startByWaitPlayerInputPanel.transform.Find("Guide/Close").GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); // the first play's guide
         ui.startByWaitPlayerInputPanel.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
         foreach (float t in System.Linq.Enumerable.SelectMany(manager.controllers, c => c.inputTimePoints))
         {

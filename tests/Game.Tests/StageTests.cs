@@ -24,9 +24,18 @@ public class StageTests
         return TapToStart();
     }
 
+    /// <summary>The tap to start; on the first play of a line or a snake stage its guide is up, and a tap
+    /// starts nothing until the guide's Close button hides it.</summary>
     static StageManager TapToStart()
     {
         Assert.True(EngineHost.RunUntil(() => StageManager.Instance != null && UI.stageUpdateCanvasPanel.activeSelf && UI.startByWaitPlayerInputPanel.gameObject.activeSelf, 1200));
+        Transform guide = UI.startByWaitPlayerInputPanel.transform.Find("Guide");
+        if (guide.gameObject.activeSelf)
+        {
+            UI.startByWaitPlayerInputPanel.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(UI.startByWaitPlayerInputPanel.gameObject.activeSelf);
+            guide.Find("Close").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
         UI.startByWaitPlayerInputPanel.OnPointerClick(new PointerEventData(EventSystem.current));
         return StageManager.Instance;
     }

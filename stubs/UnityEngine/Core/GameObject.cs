@@ -13,7 +13,7 @@ namespace UnityEngine
         internal int sceneHandle;
         internal bool isAsset;
         internal bool blank;
-        internal Dictionary<Type, Object> placeholders;
+        internal Dictionary<string, Object> placeholders;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
 

@@ -98,43 +98,46 @@ namespace UnityEngine
         }
 
         /// <summary>Gives the serialized references of a blank prefab's component their blank
-        /// placeholders, one per type in the tree; null classes, lists and arrays an empty value. The
+        /// placeholders: each field of an engine type its own, each of the project's types one in the tree
+        /// (a panel that several scripts name is one panel); null classes, lists and arrays an empty value. The
         /// fields a view gives (given) keep the view's value, null too.</summary>
         internal static void Fill(Component c, ICollection<string> given = null)
         {
             GameObject root = TreeRoot(c.go);
-            if (root.placeholders == null) root.placeholders = new Dictionary<Type, Object>();
+            if (root.placeholders == null) root.placeholders = new Dictionary<string, Object>();
             Serializer.FillDefaults(c);
             foreach (var f in Serializer.Fields(c.GetType()))
             {
                 if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c) || (given != null && given.Contains(f.Name))) continue;
-                f.SetValue(c, For(root, f.FieldType));
+                f.SetValue(c, For(root, f.FieldType, f.Name));
             }
         }
 
-        private static Object For(GameObject root, Type type)
+        private static Object For(GameObject root, Type type, string field)
         {
             Object o;
-            if (root.placeholders.TryGetValue(type, out o) && o) return o;
+            bool engine = type.Assembly == typeof(Object).Assembly;
+            string key = engine ? type.FullName + ":" + field : type.FullName;
+            if (root.placeholders.TryGetValue(key, out o) && o) return o;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return null;
-                GameObject child = World.CreateBlankChild(root._transform, type.Name);
+                GameObject child = World.CreateBlankChild(root._transform, engine ? field : type.Name);
                 // A panel or other script of the project's stands hidden until its code shows it.
-                if (type.Assembly != typeof(Object).Assembly) child._activeSelf = false;
+                if (!engine) child._activeSelf = false;
                 if (type == typeof(GameObject)) o = child;
                 else if (typeof(Transform).IsAssignableFrom(type)) o = World.AddComponent(child, type, false);
                 else
                 {
                     Component comp = World.Attach(child, type);
-                    root.placeholders[type] = comp;
+                    root.placeholders[key] = comp;
                     Fill(comp);
                     World.Bring(comp);
                     return comp;
                 }
             }
             else o = Blank(type, type.Name);
-            root.placeholders[type] = o;
+            root.placeholders[key] = o;
             return o;
         }
     }

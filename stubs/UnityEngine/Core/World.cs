@@ -398,8 +398,8 @@ namespace UnityEngine
                 if (kv.Key is Component src) Serializer.CopySerialized(src, (Component)kv.Value, map);
             if (source.placeholders != null)
             {
-                clone.placeholders = new Dictionary<Type, Object>();
-                foreach (KeyValuePair<Type, Object> kv in source.placeholders)
+                clone.placeholders = new Dictionary<string, Object>();
+                foreach (KeyValuePair<string, Object> kv in source.placeholders)
                 {
                     Object o;
                     clone.placeholders[kv.Key] = map.TryGetValue(kv.Value, out o) ? o : kv.Value;
