@@ -46,7 +46,7 @@ public class LotteryButton : MonoBehaviour
     
     void Update()
     {
-        if (NetTime.Instance.Sync)
+        if (NetTime.Instance.Sync && Facade.Instance.inited)
         {
             Facade.Instance.LotteryTimeReset();       
         }

@@ -84,18 +84,27 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ThreeSpinsADayGrantGiftsFromTheDaysGroups()
+    public void ThreeSpinsADayFromTheMenuGrantGiftsFromTheDaysGroupsAndTheNextDayGivesThreeMore()
     {
-        Facade f = Online(TestWorld.LaunchToMenu());
+        string dir = TestWorld.LaunchToMenu();
+        Facade f = Online(dir);
         GameObject.Find("pfb_DailyRewardCanvas(Clone)").transform.Find("Claim").GetComponent<Button>().onClick.Invoke();
         string[][] rows = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, "lottery_config_0516.txt"))
             .Skip(3).Select(l => l.Split('\t')).ToArray();
         LotteryPanel lottery = f.uiManager.lotteryPanel;
         GetGiftPanel gift = f.uiManager.getGiftPanel;
+        // The menu's lottery button, with its red dot while the day's spins are untouched.
+        Func<Transform> entry = () => Facade.Instance.uiManager.lottery2Panel.transform.Find("LotteryButton");
+        Assert.True(entry().gameObject.activeInHierarchy);
+        Assert.True(entry().Find("Red").gameObject.activeSelf);
         int[] groups = { 1, 2, 2 }; // day 2 of lottery_dayCycle_config (one sign-in)
-        f.ShowLotteryPanel();
         for (int spin = 0; spin < 3; spin++)
         {
+            Assert.True(entry().gameObject.activeInHierarchy); // the lottery closes itself after a spin
+            entry().GetComponent<Button>().onClick.Invoke();
+            Assert.True(lottery.gameObject.activeSelf);
+            Assert.False(entry().gameObject.activeInHierarchy);
+            Assert.False(entry().Find("Red").gameObject.activeSelf);
             new[] { lottery.First, lottery.Second, lottery.Third }[spin].onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => gift.gameObject.activeSelf, 60 * 10));
             Assert.Equal("概率组" + groups[spin], lottery.day.text);
@@ -109,14 +118,24 @@ public class EconomyTests
             int type = int.Parse(row[1]), number = int.Parse(row[5]) * multiple;
             if (type < 3) Assert.Equal(before[type] + number, new[] { f.playerData.Diamond, f.playerData.Energy, f.playerData.Resurrection }[type]);
             else Assert.True(new[] { f.ExpirationTime4Revive, f.ExpirationTime4Heart }[type - 3] >= until[type - 3] + TimeSpan.FromHours(number).Ticks);
-            f.ShowLotteryPanel();
         }
         Assert.Equal(3, f.playerData.LotteryCounr1Day);
+        entry().GetComponent<Button>().onClick.Invoke();
         Assert.False(lottery.Third.gameObject.activeSelf);
         lottery.Third.onClick.Invoke();
         EngineHost.RunSeconds(8);
         Assert.False(gift.gameObject.activeSelf);
         Assert.Equal(3, f.playerData.LotteryCounr1Day);
+
+        // The next day: the count is reset, the red dot is back and the first spin is there again.
+        f.playerData.LotteryTime = DateTime.Now.AddDays(-1).Ticks.ToString();
+        f = Online(dir);
+        Assert.Equal(0, f.playerData.LotteryCounr1Day);
+        Assert.True(entry().Find("Red").gameObject.activeSelf);
+        entry().GetComponent<Button>().onClick.Invoke();
+        f.uiManager.lotteryPanel.First.onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => f.uiManager.getGiftPanel.gameObject.activeSelf, 60 * 10));
+        Assert.Equal(1, f.playerData.LotteryCounr1Day);
     }
 
     [Fact]
