@@ -1,6 +1,6 @@
 /*
- * Runs a once-per-second countdown whose length comes from the player's heart expiry time, which
- * is stored as a tick count. Play or VIPPlay sets the span and marks the timer as living. Update
+ * Runs a once-per-second countdown of the span its caller gives (a span under a second finishes at
+ * the first Update). Play or VIPPlay sets the span and marks the timer as living. Update
  * then measures whole seconds elapsed since the start time and raises onUpdate with the remaining
  * span whenever that second changes. It raises onFinish once when the span is used up. Stop only
  * clears the flag, so the next Play recomputes everything.
@@ -39,17 +39,6 @@ public class MonoTimer : MonoBehaviour
     {
         startTime = start;
         intervalTime = delay;
-        DateTime now = DateTime.Now;
-        // The delay argument is replaced by the time left until the stored expiry, for example 90
-        // minutes ahead gives 5400 seconds. A past expiry gives zero, so the first Update finishes
-        // at once.
-        DateTime endTime = new DateTime(long.Parse(Facade.Instance.playerData.ExpirationTime4Heart));
-        double tempDaysSpan = 0;
-        if (endTime > now)
-        {
-            tempDaysSpan = (endTime - now).TotalDays;
-        }
-        delay = TimeSpan.FromDays(tempDaysSpan);
         intervalTotalSeconds = (long)delay.TotalSeconds;
         cacheIntervalTotalSeconds = 0;
         flag = true;
@@ -65,14 +54,6 @@ public class MonoTimer : MonoBehaviour
     {
         startTime = start;
         intervalTime = delay;
-        DateTime now = DateTime.Now;
-        DateTime endTime = new DateTime(long.Parse(Facade.Instance.playerData.ExpirationTime4Heart));
-        double tempDaysSpan = 0;
-        if (endTime > now)
-        {
-            tempDaysSpan = (endTime - now).TotalDays;
-        }
-        delay = TimeSpan.FromDays(tempDaysSpan);
         intervalTotalSeconds = (long)delay.TotalSeconds;
         cacheIntervalTotalSeconds = 0;
         flag = true;

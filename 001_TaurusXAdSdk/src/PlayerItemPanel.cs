@@ -89,7 +89,7 @@ public class PlayerItemPanel : MonoBehaviour
             if (Facade.Instance.IsVIP())
             {
                 var currentTime = System.DateTime.Now;
-                TimeSpan remain = TimeSpan.FromTicks(TimeSpan.FromDays(double.Parse(Facade.Instance.playerData.VIPAllTime)).Ticks);
+                TimeSpan remain = new System.DateTime(Math.Max(Facade.Instance.ExpirationTime4Heart, currentTime.Ticks)) - currentTime;
                 energyMonoTimer.Play(currentTime, remain);
                 timeCount4EnergyCanvas.SetActive(true);
                 timeCount4EnergyCanvas.SetActive(true);

@@ -50,10 +50,20 @@ public class EconomyTests
         f.uiManager.BuyPlayerItem.firstPurchaseEvent.AddListener(() => firstPurchase++);
         f.OnBuyDiamondFinish(300);
         f.OnBuyDiamondFinish(300);
+        // Unlimited revive for 2 hours while the hearts are not unlimited: its own countdown, kept shown.
+        PlayerItemPanel items = f.uiManager.playerItemPanel;
+        Text reviveTimer = items.transform.Find("Root/List/Resurrection/Timer/Text").GetComponent<Text>();
+        f.OnBuyInfinteReviveFinish(2);
+        EngineHost.Run(60);
+        Assert.True(items.reviveUnlimitedIcon.activeSelf);
+        Assert.InRange(Seconds(reviveTimer.text), 2 * 3600 - 10, 2 * 3600);
+        // A day of unlimited hearts: the hearts' countdown shows the hearts' time; the revive keeps its own.
         f.OnBuyHeartDayFinish(1);
-        EngineHost.Run(2);
+        EngineHost.Run(60);
+        Assert.InRange(Seconds(items.timeCount4EnergyText.text), 24 * 3600 - 10, 24 * 3600);
+        Assert.InRange(Seconds(reviveTimer.text), 2 * 3600 - 10, 2 * 3600);
         Assert.Equal(600, f.playerData.Diamond);
-        Assert.Equal(3, PlayerPrefs.GetInt("PurchaseCount"));
+        Assert.Equal(4, PlayerPrefs.GetInt("PurchaseCount"));
         Assert.Equal(1, firstPurchase);
         Assert.False(f.HeartIsExpiration);
 
@@ -61,7 +71,14 @@ public class EconomyTests
         TestWorld.LaunchToMenu(dir);
         EngineHost.RunSeconds(2);
         Assert.False(Facade.Instance.HeartIsExpiration);
-        Assert.Equal(3, Facade.Instance.playerData.PurchaseCount);
+        Assert.Equal(4, Facade.Instance.playerData.PurchaseCount);
+    }
+
+    /// <summary>A countdown text "HH:MM:SS" in seconds.</summary>
+    private static int Seconds(string countdown)
+    {
+        int[] p = countdown.Split(':').Select(int.Parse).ToArray();
+        return p[0] * 3600 + p[1] * 60 + p[2];
     }
 
     [Fact]
@@ -76,6 +93,11 @@ public class EconomyTests
         Assert.True(f.IsVIP());
         Assert.Equal(100, f.playerData.Diamond);
         Assert.True(f.stageConfig[30].unlocked);
+        // The hearts' countdown shows the time left on the hearts VIP gives.
+        EngineHost.Run(60);
+        double hearts = TimeSpan.FromTicks(f.ExpirationTime4Heart - DateTime.Now.Ticks).TotalSeconds;
+        Assert.True(hearts > 3600);
+        Assert.InRange(Seconds(f.uiManager.playerItemPanel.timeCount4EnergyText.text), hearts - 10, hearts + 1);
 
         f.playerData.VIPOverTime = DateTime.Now.AddDays(-1).Ticks.ToString();
         f = Online(dir);
