@@ -11,6 +11,8 @@ namespace Umeng
         public static bool LogEnabled, Paused, Killed;
         /// <summary>The events in the order given: name and attributes (an empty map for a plain event).</summary>
         public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Events = new List<KeyValuePair<string, Dictionary<string, string>>>();
+        /// <summary>The session's life-cycle calls in the order given: "pause", "resume", "kill".</summary>
+        public static readonly List<string> LifeCycle = new List<string>();
 
         public static void StartWithAppKeyAndChannelId(string appKey, string channelId)
         {
@@ -20,9 +22,9 @@ namespace Umeng
         }
 
         public static void SetLogEnabled(bool value) { LogEnabled = value; }
-        public static void onPause() { Paused = true; Debug.Log("[Umeng] pause"); }
-        public static void onResume() { Paused = false; Debug.Log("[Umeng] resume"); }
-        public static void onKillProcess() { Killed = true; Debug.Log("[Umeng] kill process"); }
+        public static void onPause() { Paused = true; LifeCycle.Add("pause"); Debug.Log("[Umeng] pause"); }
+        public static void onResume() { Paused = false; LifeCycle.Add("resume"); Debug.Log("[Umeng] resume"); }
+        public static void onKillProcess() { Killed = true; LifeCycle.Add("kill"); Debug.Log("[Umeng] kill process"); }
 
         public static void Event(string eventId) { Event(eventId, new Dictionary<string, string>()); }
 
