@@ -13,7 +13,7 @@ public class PushConfig
 
     public PushConfig(string dataText,PlayerData playerData)
     {
-        string[] data = dataText.Split('\n', 'r', 't');
+        string[] data = dataText.Split('\n', '\r', '\t');
         version = data[0].Split('\t')[0];
         pushtimeA = playerData.PushTime = data[1].Split('\t')[0];
         pushtimeB = data[2].Split('\t')[0];

@@ -1,11 +1,12 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class NotificationTests
 {
     [Fact]
-    public void LowEnergySchedulesTheEnergyNotificationAndFullEnergyCancelsIt()
+    public void LowEnergySchedulesTheEnergyNotificationAndFullEnergyCancelsItAndTheDailyPushKeepsItsText()
     {
         TestWorld.LaunchToMenu();
         PlayerData data = Facade.Instance.playerData;
@@ -16,6 +17,11 @@ public class NotificationTests
         NotifierHelper.Scheduled energy = NotifierHelper.Notifications.Find(n => n.Id == NotificationTest.EnergyPushID);
         // Ten hearts short, one every replyInterval (600 s).
         Assert.InRange((energy.FireTime - DateTime.Now).TotalSeconds, 5990, 6000);
+        // The daily reward push carries the title and text of the player's channel line, whole.
+        string[] push = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, "PushConfig.txt"))[4 + data.Channel[0] - 'A'].Split('，');
+        NotifierHelper.Scheduled reward = NotifierHelper.Notifications.Find(n => n.Id == 16);
+        Assert.Equal(new[] { push[0], push[1] }, new[] { reward.Title, reward.Text });
+        Assert.Contains("r", reward.Text);
         EngineHost.ApplicationFocus(true);
         Assert.DoesNotContain(NotifierHelper.Notifications, n => n.Id == NotificationTest.EnergyPushID);
         data.Energy = 15;

@@ -30,6 +30,9 @@ public class OnlineTests
         Assert.Equal(new[] { first + " 480", second + " 320", " " }, board.topRankItems.Select(i => i.userName.text + " " + i.userScore.text));
         UIRankItem own = board.infiniteScroll.GetComponentsInChildren<UIRankItem>().First();
         Assert.Equal(new[] { "2", second, "320" }, new[] { own.rankNum.text, own.userName.text, own.userScore.text });
+        // The board's share attaches the game's icon, which ships.
+        board.shareBtn.onClick.Invoke();
+        Assert.True(File.Exists(NativeShare.SharedItems.Single().Files.Single()));
     }
 
     [Fact]
