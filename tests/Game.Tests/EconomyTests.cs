@@ -50,10 +50,20 @@ public class EconomyTests
         f.uiManager.BuyPlayerItem.firstPurchaseEvent.AddListener(() => firstPurchase++);
         f.OnBuyDiamondFinish(300);
         f.OnBuyDiamondFinish(300);
+        // Unlimited revive for 2 hours while the hearts are not unlimited: its own countdown, kept shown.
+        PlayerItemPanel items = f.uiManager.playerItemPanel;
+        Text reviveTimer = items.transform.Find("Root/List/Resurrection/Timer/Text").GetComponent<Text>();
+        f.OnBuyInfinteReviveFinish(2);
+        EngineHost.Run(60);
+        Assert.True(items.reviveUnlimitedIcon.activeSelf);
+        Assert.InRange(Seconds(reviveTimer.text), 2 * 3600 - 10, 2 * 3600);
+        // A day of unlimited hearts: the hearts' countdown shows the hearts' time; the revive keeps its own.
         f.OnBuyHeartDayFinish(1);
-        EngineHost.Run(2);
+        EngineHost.Run(60);
+        Assert.InRange(Seconds(items.timeCount4EnergyText.text), 24 * 3600 - 10, 24 * 3600);
+        Assert.InRange(Seconds(reviveTimer.text), 2 * 3600 - 10, 2 * 3600);
         Assert.Equal(600, f.playerData.Diamond);
-        Assert.Equal(3, PlayerPrefs.GetInt("PurchaseCount"));
+        Assert.Equal(4, PlayerPrefs.GetInt("PurchaseCount"));
         Assert.Equal(1, firstPurchase);
         Assert.False(f.HeartIsExpiration);
 
@@ -61,7 +71,14 @@ public class EconomyTests
         TestWorld.LaunchToMenu(dir);
         EngineHost.RunSeconds(2);
         Assert.False(Facade.Instance.HeartIsExpiration);
-        Assert.Equal(3, Facade.Instance.playerData.PurchaseCount);
+        Assert.Equal(4, Facade.Instance.playerData.PurchaseCount);
+    }
+
+    /// <summary>A countdown text "HH:MM:SS" in seconds.</summary>
+    private static int Seconds(string countdown)
+    {
+        int[] p = countdown.Split(':').Select(int.Parse).ToArray();
+        return p[0] * 3600 + p[1] * 60 + p[2];
     }
 
     [Fact]
@@ -76,6 +93,11 @@ public class EconomyTests
         Assert.True(f.IsVIP());
         Assert.Equal(100, f.playerData.Diamond);
         Assert.True(f.stageConfig[30].unlocked);
+        // The hearts' countdown shows the time left on the hearts VIP gives.
+        EngineHost.Run(60);
+        double hearts = TimeSpan.FromTicks(f.ExpirationTime4Heart - DateTime.Now.Ticks).TotalSeconds;
+        Assert.True(hearts > 3600);
+        Assert.InRange(Seconds(f.uiManager.playerItemPanel.timeCount4EnergyText.text), hearts - 10, hearts + 1);
 
         f.playerData.VIPOverTime = DateTime.Now.AddDays(-1).Ticks.ToString();
         f = Online(dir);
@@ -84,18 +106,27 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ThreeSpinsADayGrantGiftsFromTheDaysGroups()
+    public void ThreeSpinsADayFromTheMenuGrantGiftsFromTheDaysGroupsAndTheNextDayGivesThreeMore()
     {
-        Facade f = Online(TestWorld.LaunchToMenu());
+        string dir = TestWorld.LaunchToMenu();
+        Facade f = Online(dir);
         GameObject.Find("pfb_DailyRewardCanvas(Clone)").transform.Find("Claim").GetComponent<Button>().onClick.Invoke();
         string[][] rows = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, "lottery_config_0516.txt"))
             .Skip(3).Select(l => l.Split('\t')).ToArray();
         LotteryPanel lottery = f.uiManager.lotteryPanel;
         GetGiftPanel gift = f.uiManager.getGiftPanel;
+        // The menu's lottery button, with its red dot while the day's spins are untouched.
+        Func<Transform> entry = () => Facade.Instance.uiManager.lottery2Panel.transform.Find("LotteryButton");
+        Assert.True(entry().gameObject.activeInHierarchy);
+        Assert.True(entry().Find("Red").gameObject.activeSelf);
         int[] groups = { 1, 2, 2 }; // day 2 of lottery_dayCycle_config (one sign-in)
-        f.ShowLotteryPanel();
         for (int spin = 0; spin < 3; spin++)
         {
+            Assert.True(entry().gameObject.activeInHierarchy); // the lottery closes itself after a spin
+            entry().GetComponent<Button>().onClick.Invoke();
+            Assert.True(lottery.gameObject.activeSelf);
+            Assert.False(entry().gameObject.activeInHierarchy);
+            Assert.False(entry().Find("Red").gameObject.activeSelf);
             new[] { lottery.First, lottery.Second, lottery.Third }[spin].onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => gift.gameObject.activeSelf, 60 * 10));
             Assert.Equal("概率组" + groups[spin], lottery.day.text);
@@ -109,14 +140,24 @@ public class EconomyTests
             int type = int.Parse(row[1]), number = int.Parse(row[5]) * multiple;
             if (type < 3) Assert.Equal(before[type] + number, new[] { f.playerData.Diamond, f.playerData.Energy, f.playerData.Resurrection }[type]);
             else Assert.True(new[] { f.ExpirationTime4Revive, f.ExpirationTime4Heart }[type - 3] >= until[type - 3] + TimeSpan.FromHours(number).Ticks);
-            f.ShowLotteryPanel();
         }
         Assert.Equal(3, f.playerData.LotteryCounr1Day);
+        entry().GetComponent<Button>().onClick.Invoke();
         Assert.False(lottery.Third.gameObject.activeSelf);
         lottery.Third.onClick.Invoke();
         EngineHost.RunSeconds(8);
         Assert.False(gift.gameObject.activeSelf);
         Assert.Equal(3, f.playerData.LotteryCounr1Day);
+
+        // The next day: the count is reset, the red dot is back and the first spin is there again.
+        f.playerData.LotteryTime = DateTime.Now.AddDays(-1).Ticks.ToString();
+        f = Online(dir);
+        Assert.Equal(0, f.playerData.LotteryCounr1Day);
+        Assert.True(entry().Find("Red").gameObject.activeSelf);
+        entry().GetComponent<Button>().onClick.Invoke();
+        f.uiManager.lotteryPanel.First.onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => f.uiManager.getGiftPanel.gameObject.activeSelf, 60 * 10));
+        Assert.Equal(1, f.playerData.LotteryCounr1Day);
     }
 
     [Fact]
