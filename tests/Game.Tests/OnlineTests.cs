@@ -59,36 +59,59 @@ public class OnlineTests
     }
 
     [Fact]
-    public void AnOnlineSongIsFetchedFromTheMusicServiceCachedAndReported()
+    public void AnOnlineSongIsFetchedFromTheMusicServiceCachedAndReportedAndOneItDoesNotHoldIsRefused()
     {
-        // The stage config as the CDN last delivered it lists an online song: stage 201, item "tme_night".
+        // The stage config as the CDN last delivered it lists online songs first: stages 201 ("tme_night") and
+        // 203 ("tme_day"), which the music service holds, and 202 ("tme_gone"), which it doesn't.
         string dir = TestWorld.NewFolder(), data = Path.Combine(Launcher.ProjectRoot, "001_TaurusXAdSdk");
         string config = "stage_config_android_200408_ZENVARO.txt";
         Directory.CreateDirectory(Path.Combine(dir, "_assets"));
-        File.WriteAllText(Path.Combine(dir, "_assets", config), File.ReadAllText(Path.Combine(data, "StreamingAssets", config)).TrimEnd('\n')
-            + "\n201\t007\tOnline Night\tMusic Service\t3\t2\t0\t0\t1\t2.0\t20.0\t1\ttme_night\tstage_201\t0\t0\t25\t0\t25000\t0\n");
+        File.WriteAllText(Path.Combine(dir, "_assets", config), File.ReadAllText(Path.Combine(data, "StreamingAssets", config)).Replace("\n\n999\t", "\n\n"
+            + "201\t007\tOnline Night\tMusic Service\t3\t2\t0\t0\t1\t2.0\t20.0\t1\ttme_night\tstage_12\t0\t0\t25\t0\t25200\t0\n"
+            + "202\t008\tOnline Gone\tMusic Service\t3\t2\t0\t0\t1\t2.0\t20.0\t1\ttme_gone\tstage_12\t0\t0\t25\t0\t25200\t0\n"
+            + "203\t009\tOnline Day\tMusic Service\t3\t2\t0\t0\t1\t2.0\t20.0\t1\ttme_day\tstage_3\t0\t0\t25\t0\t25000\t0\n999\t"));
         byte[] song = File.ReadAllBytes(Path.Combine(data, "Resources", "song_night.wav"));
         using (var music = new MusicService(AppId, Secret))
         {
             music.AddSong("tme_night", song);
+            byte[] day = File.ReadAllBytes(Path.Combine(data, "Resources", "song_pulse.wav"));
+            music.AddSong("tme_day", day);
             TestWorld.LaunchToMenu(dir);
             MusicHelper helper = MusicHelper.Instance;
             Set(helper, "serviceUrl", music.ServiceUrl);
             Set(helper, "reportUrl", music.ReportUrl);
             Set(helper, "appid", AppId);
             Set(helper, "secret", Secret);
+            Facade facade = Facade.Instance;
+            MusicListPanel list = facade.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel;
+            StageButtonUnlockedUI Row(int id) { return (StageButtonUnlockedUI)list.allList.First(e => e.id == id).stageButtonUI; }
 
-            Facade.Instance.ChangeBGMPlayState(201, false); // the stage row's try-listen button
-            Assert.True(EngineHost.RunUntil(() => Facade.Instance.resourceManager.GetClip("tme_night", false) != null, 600));
+            Row(201).tryListenButton.onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => facade.resourceManager.GetClip("tme_night", false) != null, 600));
             Assert.Equal(song, File.ReadAllBytes(FileUtile.LocalPath("tme_night")));
-            Assert.True(Facade.Instance.tryListenSource.isPlaying);
+            Assert.True(facade.tryListenSource.isPlaying);
 
             Thread.Sleep(1100); // listening time is counted in wall-clock seconds
-            Facade.Instance.ChangeBGMPlayState(999, false);
+            Row(999).tryListenButton.onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => music.Reports.Count > 0, 600));
             string report = music.Reports.Single();
             Assert.Contains("\"song_id\":\"tme_night\"", report);
             Assert.Contains("\"report_type\":800100", report);
+
+            // A song the service doesn't hold: the heart spent on the play comes back, and the menu with it.
+            int energy = facade.playerData.Energy;
+            Row(202).playButton.onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => facade.uiManager.DIYChooseMapPanel.gameObject.activeSelf, 300));
+            facade.uiManager.DIYChooseMapPanel.StartPlay.onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => facade.playerData.Energy < energy, 300));
+            Assert.True(EngineHost.RunUntil(() => facade.uiManager.stageMenuPanel.gameObject.activeSelf, 600));
+            Assert.Equal(energy, facade.playerData.Energy);
+            Assert.False(facade.uiManager.loadStagePanel.gameObject.activeSelf);
+
+            // One it holds plays straight from its row, never tried before.
+            StageTests.Play(203);
+            Assert.Equal(203, facade.NowStageID);
+            Assert.Equal(day, File.ReadAllBytes(FileUtile.LocalPath("tme_day")));
         }
     }
 

@@ -12,7 +12,7 @@ public class StageTests
 
     /// <summary>Menu play button of the stage, the choose-map panel (mode button, endless toggle, start),
     /// the load, then the tap to start. Gives the stage's manager, moving.</summary>
-    static StageManager Play(int id, string mode = null, bool endless = false)
+    internal static StageManager Play(int id, string mode = null, bool endless = false)
     {
         var row = UI.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == id && e.stageButtonUI is StageButtonUnlockedUI);
         ((StageButtonUnlockedUI)row.stageButtonUI).playButton.onClick.Invoke();
