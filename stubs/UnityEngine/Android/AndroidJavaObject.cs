@@ -2,7 +2,8 @@
 // the game's Android activity (com.unity3d.player.UnityPlayer's currentActivity). Each call is logged
 // ("Android: ...") and answers the empty value of its type ("" for a string, a new object for an
 // AndroidJavaObject), except the device's song list: the activity's listcount and getMusic(i) give the
-// number and the full paths of the audio files in the music folder (MusicFolder), in name order.
+// number and the full paths of the audio files in the music folder (MusicFolder), in name order; and
+// GetPermission (storage) answers true, as a device whose user has granted the permission.
 using System;
 using System.IO;
 using System.Linq;
@@ -46,6 +47,7 @@ namespace UnityEngine
             object value = null;
             if (member == "listcount") value = Songs().Length;
             else if (member == "getMusic" && args != null && args.Length > 0 && args[0] is int i) value = Songs().ElementAtOrDefault(i) ?? "";
+            else if (member == "GetPermission") value = true;
             if (value is T known) return known;
             if (typeof(T) == typeof(string)) return (T)(object)"";
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(member == "currentActivity" ? "com.unity3d.player.UnityPlayerActivity" : member, true);
