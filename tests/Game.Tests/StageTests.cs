@@ -12,7 +12,7 @@ public class StageTests
 
     /// <summary>Menu play button of the stage, the choose-map panel (mode button, endless toggle, start),
     /// the load, then the tap to start. Gives the stage's manager, moving.</summary>
-    static StageManager Play(int id, string mode = null, bool endless = false)
+    internal static StageManager Play(int id, string mode = null, bool endless = false)
     {
         var row = UI.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == id && e.stageButtonUI is StageButtonUnlockedUI);
         ((StageButtonUnlockedUI)row.stageButtonUI).playButton.onClick.Invoke();
@@ -26,7 +26,7 @@ public class StageTests
 
     /// <summary>The tap to start; on the first play of a line or a snake stage its guide is up, and a tap
     /// starts nothing until the guide's Close button hides it.</summary>
-    static StageManager TapToStart()
+    internal static StageManager TapToStart()
     {
         Assert.True(EngineHost.RunUntil(() => StageManager.Instance != null && UI.stageUpdateCanvasPanel.activeSelf && UI.startByWaitPlayerInputPanel.gameObject.activeSelf, 1200));
         Transform guide = UI.startByWaitPlayerInputPanel.transform.Find("Guide");
