@@ -81,6 +81,8 @@ public class DIYTests
         Assert.True(EngineHost.RunUntil(() => UI.loadmusic.gameObject.activeSelf, 600));
         Assert.Equal(new[] { "Die", "long_pulse", "song_pulse" }, UI.loadmusic.clipparent.Cast<Transform>().Select(r => r.Find("Name").GetComponent<Text>().text));
         Transform generate = UI.loadmusic.transform.Find("Generate");
+        Press(generate);
+        Assert.Equal("Please choose a song first.", UI.messagePanel.toastText.text);
 
         Press(Row("Die"));
         Assert.True(Row("Die").Find("Bingo").gameObject.activeSelf);
