@@ -50,6 +50,8 @@ public class MenuTests
     {
         string dir = LaunchPastTheGuide();
         MusicListPanel list = StageList();
+        ScrollUp(list.sr, -500);   // a drag past the top stops at the top row
+        Assert.Equal(Vector2.zero, list.sr.content.anchoredPosition);
         Dictionary<int, string> rows = new Dictionary<int, string>();
         foreach (var e in list.allList.Skip(1).Where(e => e.inited)) rows[e.id] = e.stageButtonUI.GetType().Name;
         ScrollUp(list.sr, 1000);

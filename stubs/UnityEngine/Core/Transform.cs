@@ -1,5 +1,8 @@
 // Engine stand-in: UnityEngine.Transform and RectTransform: parent and children, Find by path, sibling
-// order, and local and world position, rotation and scale through the parent chain.
+// order, and local and world position, rotation and scale through the parent chain. A RectTransform's
+// rect and anchored position follow its anchors and pivot in the parent's rect, as the engine's. Plainer
+// than the engine: it keeps its local position when the parent's rect changes later (the engine keeps its
+// anchored position).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,13 +134,26 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
 
-        // The anchors sit at one point, so the anchored position is the local position.
+        // The parent's rect, in which the anchors sit (under no RectTransform: a point at the parent's origin).
+        private Rect parentRect { get { RectTransform p = parentInternal as RectTransform; return p == null ? Rect.zero : p.rect; } }
+
+        // The anchored position is the pivot's place from the anchor reference point: the anchors' place in
+        // the parent's rect, taken between the two anchors by the pivot (as the engine defines it).
+        private Vector2 anchorReference
+        {
+            get { Rect r = parentRect; return r.position + Vector2.Scale(m_AnchorMin + Vector2.Scale(m_AnchorMax - m_AnchorMin, m_Pivot), r.size); }
+        }
+
         public Vector2 anchoredPosition
         {
-            get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
-            set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
+            get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y) - anchorReference; }
+            set { Vector2 p = value + anchorReference; m_LocalPosition = new Vector3(p.x, p.y, m_LocalPosition.z); }
         }
-        public Vector3 anchoredPosition3D { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+        public Vector3 anchoredPosition3D
+        {
+            get { Vector2 p = anchoredPosition; return new Vector3(p.x, p.y, m_LocalPosition.z); }
+            set { anchoredPosition = value; m_LocalPosition.z = value.z; }
+        }
 
         public Vector2 offsetMin
         {
@@ -161,7 +177,15 @@ namespace UnityEngine
             }
         }
 
-        public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
+        /// <summary>The rect about the pivot: the size delta plus the part of the parent's rect between the anchors.</summary>
+        public Rect rect
+        {
+            get
+            {
+                Vector2 size = m_SizeDelta + Vector2.Scale(m_AnchorMax - m_AnchorMin, parentRect.size);
+                return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
+            }
+        }
 
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
