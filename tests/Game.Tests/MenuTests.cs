@@ -73,9 +73,10 @@ public class MenuTests
         TestWorld.LaunchToMenu(dir);
         list = StageList();
         Assert.Equal(new Vector2(0, 1000), list.sr.content.anchoredPosition);
-        Tab("Collect").isOn = true;
+        Click(Tab("Collect").transform);
         Assert.Equal(new[] { 28 }, list.transform.Find("View/Content").GetComponentsInChildren<StageButtonUI>().Where(b => b.myStageElement != null).Select(b => b.myStageElement.id));
-        Tab("VIP").isOn = true;
+        Click(Tab("VIP").transform);
+        Assert.Equal("VIP", Assert.Single(list.transform.Find("Tabs").GetComponentsInChildren<Toggle>(), t => t.isOn).name);
         Assert.Contains(list.transform.Find("View/Content").GetComponentsInChildren<StageButtonUnlockByVIPUI>(), b => b.myStageElement != null && b.myStageElement.id == 30);
     }
 
@@ -100,7 +101,9 @@ public class MenuTests
     public void BuyingASkinWithDiamondsAndEquippingItKeepsBoth()
     {
         LaunchPastTheGuide();
-        MenuTab("StoreTab").isOn = true;
+        Click(MenuTab("StoreTab").transform);
+        Assert.False(MenuTab("HomeTab").isOn);
+        Assert.False(Facade.Instance.uiManager.stageMenuPanel.newHomePanel.gameObject.activeSelf);   // the home tab's list closes
         EngineHost.Run(2);
         Transform skin = Facade.Instance.skinConfig.dataList[1].transform;
         Assert.Equal("Neon Comet", skin.Find("Name").GetComponent<Text>().text);
@@ -119,7 +122,7 @@ public class MenuTests
     public void SettingsMuteTheMusicAndSwitchTheLanguage()
     {
         string dir = LaunchPastTheGuide();
-        MenuTab("SettingsTab").isOn = true;
+        Click(MenuTab("SettingsTab").transform);
         EngineHost.Run(2);
         Transform settings = Facade.Instance.uiManager.stageMenuPanel.settingPanel.transform;
         Click(settings.Find("Bg/Chooses/List/Music"));

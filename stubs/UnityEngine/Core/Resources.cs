@@ -99,7 +99,8 @@ namespace UnityEngine
 
         /// <summary>Gives the serialized references of a blank prefab's component their blank
         /// placeholders, one per type in the tree; null classes, lists and arrays an empty value. The
-        /// fields a view gives (given) keep the view's value, null too.</summary>
+        /// fields a view gives (given) keep the view's value, null too. A toggle's group stays none, as
+        /// the engine's default: a toggle is in a group where a view puts it.</summary>
         internal static void Fill(Component c, ICollection<string> given = null)
         {
             GameObject root = TreeRoot(c.go);
@@ -107,7 +108,7 @@ namespace UnityEngine
             Serializer.FillDefaults(c);
             foreach (var f in Serializer.Fields(c.GetType()))
             {
-                if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c) || (given != null && given.Contains(f.Name))) continue;
+                if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(UI.ToggleGroup) || (Object)f.GetValue(c) || (given != null && given.Contains(f.Name))) continue;
                 f.SetValue(c, For(root, f.FieldType));
             }
         }

@@ -1,5 +1,6 @@
 // Engine stand-in: UnityEngine.UI selectables (Selectable, Button, Toggle, Slider, InputField,
-// Dropdown). They keep their state and raise their events as the engine's do, and draw nothing.
+// Dropdown). They keep their state and raise their events as the engine's do, and draw nothing. A
+// Toggle in a ToggleGroup (Toggle.group) turns the group's others off.
 // A click reaches a Button or Toggle through OnPointerClick (or onClick.Invoke(), isOn = ..).
 using System;
 using System.Collections.Generic;
@@ -57,10 +58,27 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         [SerializeField] private bool m_IsOn;
+        [SerializeField] private ToggleGroup m_Group;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         protected Toggle() { }
 
+        public ToggleGroup group { get { return m_Group; } set { SetToggleGroup(value, true); } }
+
+        protected override void OnEnable() { base.OnEnable(); SetToggleGroup(m_Group, false); }
+        protected override void OnDisable() { SetToggleGroup(null, false); base.OnDisable(); }
+
+        // Leaves the group it is in and joins the new one while enabled; on, it turns the group's others off.
+        private void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+            if (setMemberValue) m_Group = newGroup;
+            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
+            if (newGroup != null && m_IsOn && IsActive()) newGroup.NotifyToggleOn(this);
+        }
+
+        /// <summary>A change raises onValueChanged; in an active group, on turns the others off, and the
+        /// last one on stays on unless the group allows all off.</summary>
         public bool isOn
         {
             get { return m_IsOn; }
@@ -68,6 +86,11 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
+                if (m_Group != null && m_Group.IsActive() && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this);
+                }
                 onValueChanged.Invoke(m_IsOn);
             }
         }
