@@ -11,7 +11,8 @@ public class StageTests
     static UIManager UI { get { return Facade.Instance.uiManager; } }
 
     /// <summary>Menu play button of the stage, the choose-map panel (mode button, endless toggle, start),
-    /// the load, then the tap to start. Gives the stage's manager, moving.</summary>
+    /// the load, then the tap to start. Gives the stage's manager, moving. The start button is pressed as a
+    /// finger would (it stays selected), so the stage's taps come after a button press.</summary>
     static StageManager Play(int id, string mode = null, bool endless = false)
     {
         var row = UI.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == id && e.stageButtonUI is StageButtonUnlockedUI);
@@ -20,7 +21,7 @@ public class StageTests
         Assert.True(EngineHost.RunUntil(() => panel.gameObject.activeSelf, 300));
         panel.endlessMode.isOn = endless;
         if (mode != null) panel.transform.Find(mode).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        panel.StartPlay.onClick.Invoke();
+        panel.StartPlay.OnPointerClick(new PointerEventData(EventSystem.current));
         return TapToStart();
     }
 

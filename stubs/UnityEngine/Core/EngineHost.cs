@@ -138,6 +138,7 @@ namespace UnityEngine
             Time._frameCount++;
             Input.NextFrame();
             SceneManager.Process();
+            EventSystems.EventSystem.ProcessInput();
             World.StartAndUpdate();
             World.RunInvokes();
             Coroutines.Resume(false);

@@ -1,6 +1,7 @@
 // Engine stand-in: UnityEngine.EventSystems: UIBehaviour, EventSystem (current, the selected object),
-// the pointer event data and the handler interfaces. There is no input module or UI raycast here:
-// the host or a test sends a pointer event by calling the handler (OnPointerClick, OnDrag..).
+// the pointer event data and the handler interfaces. There is no UI raycast here: the host or a test
+// sends a pointer event to UI by calling the handler (OnPointerClick, OnDrag..), and a touch from the
+// input queue hits no UI, so it clears the selection, as the engine's input module does.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -37,6 +38,14 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
         public void SetSelectedGameObject(GameObject selected) { m_CurrentSelected = selected; }
+
+        /// <summary>The input module's pass, before the scripts' Update as in the engine: a press on no
+        /// UI object clears the selection.</summary>
+        internal static void ProcessInput()
+        {
+            EventSystem es = current;
+            if (es != null && Input.GetMouseButtonDown(0)) es.SetSelectedGameObject(null);
+        }
 
         protected override void OnEnable() { base.OnEnable(); systems.Add(this); }
         protected override void OnDisable() { systems.Remove(this); base.OnDisable(); }
