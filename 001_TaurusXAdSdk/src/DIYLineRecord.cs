@@ -165,7 +165,8 @@ public class DIYLineRecord : LineRecord
         for(int i = 0; i != tPoints.Length - 1; i++)
         {
             tPoints[i].name = i.ToString();
-            if (index == -1)
+            if (tPoints[i + 1].transform.position.y - tPoints[i].transform.position.y >= mergeDis) index = -1;
+            else if (index == -1)
             {
                 index = i;
                 tNode = new GameObject();

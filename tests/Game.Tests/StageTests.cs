@@ -228,6 +228,7 @@ public class StageTests
         Menu(line, "LoadLineStage");
         Assert.Equal(25, line.stageController.inputTimePoints.Length);
         Assert.Equal(25, line.target.GetComponentsInChildren<BeatPoint>().Length);
+        Assert.Equal(2 + 2 * 25, line.linePosition4Mesh.Count);   // no two beat points close enough to merge
         Assert.Equal(3, line.stageController.diamonds.Length);
         Assert.Equal(2, ((BreakLineStageController)line.stageController).revivePosition.Length);
         Assert.Equal(3.5f * 5 + 1.38f / (10 / Mathf.Tan(15 * Mathf.Deg2Rad)) * 5, line.target.GetComponentsInChildren<BeatPoint>()[0].transform.position.y, 3);
