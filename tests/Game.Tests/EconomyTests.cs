@@ -32,8 +32,10 @@ public class EconomyTests
         Assert.InRange(f.playerData.Diamond, diamonds + 1, diamonds + 99);
         EngineHost.Run(120);
         Assert.Equal(diamonds + 100, f.playerData.Diamond);
+        Assert.Contains(Umeng.Analytics.Events, e => e.Key == "AD201_520");   // the ad's report names the home's button
 
-        panel.Close();
+        panel.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+        Assert.False(panel.gameObject.activeSelf);
         f.playerData.Energy = 0;
         f.uiManager.stageMenuPanel.newHomePanel.CD.GetComponent<Button>().onClick.Invoke();
         Assert.True(panel.gameObject.activeSelf);
@@ -52,6 +54,7 @@ public class EconomyTests
         f.OnBuyDiamondFinish(300);
         // Unlimited revive for 2 hours while the hearts are not unlimited: its own countdown, kept shown.
         PlayerItemPanel items = f.uiManager.playerItemPanel;
+        Assert.Equal(new[] { false, false }, new[] { items.energyUnlimitedIcon.activeSelf, items.timeCount4EnergyCanvas.activeSelf });   // nothing unlimited yet
         Text reviveTimer = items.transform.Find("Root/List/Resurrection/Timer/Text").GetComponent<Text>();
         f.OnBuyInfinteReviveFinish(2);
         EngineHost.Run(60);

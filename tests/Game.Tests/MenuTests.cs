@@ -86,7 +86,10 @@ public class MenuTests
         TestWorld.LaunchToMenu();
         ScrollUp(StageList().sr, 1000);
         Row<StageButtonUnlockByDiamondUI>(51).buyButton.onClick.Invoke();
-        Assert.True(Facade.Instance.uiManager.GetUnlockWithADTipsPanel().gameObject.activeSelf);
+        UnlockWithADTipsPanel tips = Facade.Instance.uiManager.GetUnlockWithADTipsPanel();
+        Assert.True(tips.gameObject.activeSelf);
+        tips.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+        Assert.False(tips.gameObject.activeSelf);
         Assert.Equal(0, Facade.Instance.playerData.GetStageUnlocked("51"));
         Assert.Equal(0, Facade.Instance.playerData.Diamond);
 
@@ -95,6 +98,26 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("StageUnlocked51"));
         Assert.Equal(50, Facade.Instance.playerData.Diamond);
         Assert.IsType<StageButtonUnlockedUI>(StageList().allList.Skip(1).First(e => e.id == 51).stageButtonUI);
+    }
+
+    [Fact]
+    public void TheDailyPopupOffersALockedStageAndItsAdUnlocksIt()
+    {
+        // The day's sign-in claimed on the second launch; the next launch that day shows the popup.
+        string dir = LaunchWithTheTabs();
+        GameObject.Find("pfb_DailyRewardCanvas(Clone)").transform.Find("Claim").GetComponent<Button>().onClick.Invoke();
+        TestWorld.LaunchToMenu(dir);
+        UnlockWithAdDailyPanel popup = Facade.Instance.uiManager.unlockWithADDailyPanel;
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal(new[] { "Ad Break", "Demo Beats" }, new[] { "Name", "Author" }.Select(n => popup.transform.Find(n).GetComponent<Text>().text));
+
+        EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Assert.True(EngineHost.RunUntil(() => BuAdSDK.instance.IsRewardReady()));
+        popup.transform.Find("Unlock").GetComponent<Button>().onClick.Invoke();
+        Assert.False(popup.gameObject.activeSelf);
+        EngineHost.RunSeconds(3);
+        Assert.Equal(1, PlayerPrefs.GetInt("StageUnlocked40"));
+        Assert.True(Facade.Instance.stageConfig[40].unlocked);
     }
 
     [Fact]
@@ -116,6 +139,14 @@ public class MenuTests
         Click(skin.Find("Having/Equipped"));
         Assert.Equal("Neon Comet", PlayerPrefs.GetString("SelectedSkin"));
         Assert.Equal("Equipped", skin.Find("Having/Equipped/Text").GetComponent<Text>().text);
+
+        // Bubble is had for a rewarded ad.
+        EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Assert.True(EngineHost.RunUntil(() => BuAdSDK.instance.IsRewardReady()));
+        Transform bubble = Facade.Instance.skinConfig.dataList[3].transform;
+        Click(bubble.Find("Free"));
+        EngineHost.RunSeconds(3);
+        Assert.Equal(1, PlayerPrefs.GetInt("SkinBubble"));
     }
 
     [Fact]

@@ -12,24 +12,27 @@ public class OnlineTests
     private const string AppId = "test-app", Secret = "MDEyMzQ1Njc4OWFiY2RlZg==";
 
     [Fact]
-    public void TheAllTimeBoardListsBothPlayersScoresInOrderWithTheOwnRowFirst()
+    public void TheAllTimeBoardListsThePlayersScoresInOrderWithTheOwnRowFirst()
     {
         DynamoDBTables.Reset();
-        // Two players, each on their own device, finish stage 3: the game over uploads the top score.
-        TestWorld.LaunchToMenu();
-        string first = Facade.Instance.playerData.PlayerName;
-        EventHandler.ExecuteEvent("SendStageScore2Rank", 3, "Blue Pulse", 480);
-        EventHandler.ExecuteEvent("PostCrown2Rank", 2);
-        TestWorld.LaunchToMenu();
-        string second = Facade.Instance.playerData.PlayerName;
-        EventHandler.ExecuteEvent("SendStageScore2Rank", 3, "Blue Pulse", 320);
+        // Five players, each on their own device, finish stage 3: the game over uploads the top score.
+        string[] players = new string[5];
+        for (int i = 0; i < 5; i++)
+        {
+            TestWorld.LaunchToMenu();
+            players[i] = Facade.Instance.playerData.PlayerName;
+            EventHandler.ExecuteEvent("SendStageScore2Rank", 3, "Blue Pulse", 500 - 100 * i);
+        }
 
-        EventHandler.ExecuteEvent<int, string>("ShowStageRankByName", 3, "Blue Pulse"); // the stage row's rank button
+        // The last one presses the stage row's rank button: the podium, then the list with the own row first.
+        var row = (StageButtonUnlockedUI)Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == 3).stageButtonUI;
+        row.rank.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         EngineHost.Run(5);
         RankWndPanel board = Object.FindObjectOfType<RankWndPanel>();
-        Assert.Equal(new[] { first + " 480", second + " 320", " " }, board.topRankItems.Select(i => i.userName.text + " " + i.userScore.text));
-        UIRankItem own = board.infiniteScroll.GetComponentsInChildren<UIRankItem>().First();
-        Assert.Equal(new[] { "2", second, "320" }, new[] { own.rankNum.text, own.userName.text, own.userScore.text });
+        Assert.Equal(new[] { "Blue Pulse", "Demo Beats" }, new[] { "Name", "Author" }.Select(t => board.transform.Find("Root/SongTitle/" + t).GetComponent<UnityEngine.UI.Text>().text));
+        Assert.Equal(players.Take(3).Select((p, i) => p + " " + (500 - 100 * i)), board.topRankItems.Select(i => i.userName.text + " " + i.userScore.text));
+        Assert.Equal(new[] { "5 " + players[4] + " 100", "4 " + players[3] + " 200", "5 " + players[4] + " 100" },
+            board.infiniteScroll.GetComponentsInChildren<UIRankItem>().Select(r => r.rankNum.text + " " + r.userName.text + " " + r.userScore.text));
         // The board's share attaches the game's icon, which ships.
         board.shareBtn.onClick.Invoke();
         Assert.True(File.Exists(NativeShare.SharedItems.Single().Files.Single()));
@@ -46,7 +49,7 @@ public class OnlineTests
         StageMenuPanel menu = Facade.Instance.uiManager.stageMenuPanel;
         menu.transform.Find("TabCanvas/Tabs/PKTab").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
         PKPanel pk = menu.pkPanel;
-        pk.OnMainClickMatch(); // the match button
+        pk.transform.Find("Main/Match").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.Equal(energy - 1, player.Energy);
         Assert.True(EngineHost.RunUntil(() => StageManager.rival != null && Facade.Instance.GetStageManager != null, 60 * 30));
 
@@ -59,6 +62,17 @@ public class OnlineTests
         Assert.True(EngineHost.RunUntil(() => pk.state == PKPanel.State.GameOver, 60 * 30));
         Assert.True(EngineHost.RunUntil(() => player.Diamond == diamonds + 80, 60 * 10));
         Assert.Equal(new[] { 1, 1 }, new[] { player.PK_Win, player.PK_Times });
+
+        // The result's share tells of the win; its back button asks first, and Quit returns to the menu.
+        pk.transform.Find("GameOver/Share").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(NativeShare.SharedItems.Last().Win);
+        pk.transform.Find("GameOver/Back").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        PKMessagePanel ask = Facade.Instance.uiManager.pkMessagePanel;
+        Assert.True(ask.waitPlayer.activeInHierarchy);
+        ask.transform.Find("WaitPlayer/Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineHost.Run(60);
+        Assert.Equal(PKPanel.State.Main, pk.state);   // the PK tab's page again
+        Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     [Fact]

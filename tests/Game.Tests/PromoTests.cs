@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PromoTests
@@ -21,10 +23,32 @@ public class PromoTests
         Assert.False(Facade.Instance.uiManager.PraisePanelIsDisplay());
         Facade.Instance.Stage2MenuScene();
         Assert.True(Facade.Instance.uiManager.PraisePanelIsDisplay());
-        GameObject.Find("pfb_PraisePanel(Clone)").GetComponent<PraisePanel>().OnClickRateButton();
+        GameObject.Find("pfb_PraisePanel(Clone)").transform.Find("Rate").GetComponent<Button>().onClick.Invoke();
         Assert.False(Facade.Instance.uiManager.PraisePanelIsDisplay());
         Assert.Equal(1, PlayerPrefs.GetInt("Praised"));
         Assert.Single(EngineHost.OpenedUrls);
+    }
+
+    [Fact]
+    public void AReturningPlayerGetsTheComebackGiftAndTheStagesItUnlocked()
+    {
+        string dir = TestWorld.LaunchToMenu();
+        // Back ten days after the last launch: the comeback panel names the locked diamond and ad stages it unlocked.
+        Facade.Instance.playerData.FinalLogTime = DateTime.Now.AddDays(-10).Ticks.ToString();
+        TestWorld.LaunchToMenu(dir);
+        Facade f = Facade.Instance;
+        Transform panel = GameObject.Find("pfb_OldUserComeBackPanel(Clone)").transform;
+        Assert.Equal(new[] { "Gold Rush", "Ad Break" }, new[] { "Stage0", "Stage1" }.Select(n => panel.Find(n + "/Name").GetComponent<Text>().text));
+        Assert.False(panel.Find("Stage2").gameObject.activeSelf);
+        Assert.Equal(new[] { 1, 1 }, new[] { f.playerData.GetStageUnlocked("51"), f.playerData.GetStageUnlocked("40") });
+
+        // Its Close gives 15 hearts and flies in 750 diamonds.
+        int energy = f.playerData.Energy;
+        panel.Find("Close").GetComponent<Button>().onClick.Invoke();
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => f.playerData.Diamond == 750, 300));
+        Assert.Equal(energy + 15, f.playerData.Energy);
+        Assert.Equal(1, f.playerData.OldUserBack);
     }
 
     [Fact]
@@ -36,7 +60,7 @@ public class PromoTests
         probe.Stop();
         Dictionary<string, byte[]> files = new Dictionary<string, byte[]>
         {
-            { "/AdLink.json", Encoding.UTF8.GetBytes("{\"openInHome\":1,\"appId\":\"promo\",\"sourceUrl\":\"" + site + "result.mp4\",\"sourceName\":\"result.mp4\",\"sourceHomeUrl\":\"" + site + "home.mp4\",\"sourceHomeName\":\"home.mp4\"}") },
+            { "/AdLink.json", Encoding.UTF8.GetBytes("{\"openInHome\":1,\"appId\":\"promo\",\"sourceUrl\":\"" + site + "result.mp4\",\"sourceName\":\"result.mp4\",\"sourceHomeUrl\":\"" + site + "home.mp4\",\"sourceHomeName\":\"home.mp4\",\"appUrl\":\"" + site + "app\"}") },
             { "/result.mp4", new byte[] { 1, 2, 3 } },
             { "/home.mp4", new byte[] { 4, 5, 6, 7 } },
         };
@@ -68,7 +92,15 @@ public class PromoTests
                 Launcher.Launch(dir);
                 AdLinkHelper.instance.configUrl = site + "AdLink.json";
                 Assert.True(Launcher.RunToMenu());
-                shown.Add(GameObject.Find("pfb_AdLinkPanel(Clone)") != null);
+                GameObject promo = GameObject.Find("pfb_AdLinkPanel(Clone)");
+                shown.Add(promo != null);
+                if (promo == null) continue;
+                // The video opens the promoted app's page; Close takes the panel away.
+                promo.transform.Find("Frame/Video").GetComponent<Button>().onClick.Invoke();
+                Assert.Equal(site + "app", EngineHost.OpenedUrls.Last());
+                promo.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+                EngineHost.Run(1);
+                Assert.Null(GameObject.Find("pfb_AdLinkPanel(Clone)"));
             }
             Assert.Equal(new byte[] { 4, 5, 6, 7 }, File.ReadAllBytes(Path.Combine(dir, "adlink", "home.mp4")));
             Assert.Equal(new[] { false, true, false }, shown);

@@ -86,10 +86,12 @@ public class StageTests
         Assert.DoesNotContain(EngineHost.Log, e => e.type == LogType.Exception || e.type == LogType.Error);
     }
 
-    /// <summary>A private inspector reference (a panel's button), as the player reaches it on screen.</summary>
-    static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o); }
-
     static void Press(Component panel, string button) { panel.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); }
+
+    static string Label(Component panel, string text) { return panel.transform.Find(text).GetComponent<UnityEngine.UI.Text>().text; }
+
+    /// <summary>The panel that names the stages a result unlocked.</summary>
+    static UnlockStagePanel NewStagePanel() { return GameObject.Find("pfb_UnlockStagePanel(Clone)").GetComponent<UnlockStagePanel>(); }
 
     [Fact]
     public void GameOverSavesTheRecordAndRestartPlaysAgain()
@@ -101,6 +103,9 @@ public class StageTests
         EventHandler.RegisterEvent<int, string, int>("SendStageScore2Rank", (id, name, score) => sentScore = score);
         StageManager sm = Play(3);
         Assert.True(GameOver());
+        Assert.True(UI.gameOverPanel.transform.Find("Pop/Share").gameObject.activeInHierarchy);   // offered after any round
+        Press(UI.gameOverPanel, "Pop/Share");
+        Assert.Single(NativeShare.SharedItems);
         Press(UI.gameOverPanel, "Restart");
         sm = TapToStart();
         Assert.Equal(0, sm.score);
@@ -113,13 +118,22 @@ public class StageTests
         Assert.Equal(3, pd.GetStageTopDiamond("3"));
         Assert.Equal(3, postedCrowns);
         Assert.Equal(sm.score, sentScore);
+        Assert.True(EngineHost.RunUntil(() => Label(UI.gameOverPanel, "Score") == sm.score.ToString(), 300));   // the score counts up
+        Assert.Equal(new[] { "Blue Pulse", "3/3" }, new[] { "Name", "Diamonds" }.Select(n => Label(UI.gameOverPanel, n)));
 
         int diamonds = pd.Diamond;
         Assert.True(UI.gameOverPanel.transform.Find("Double").gameObject.activeSelf);
         Press(UI.gameOverPanel, "Double");
         EngineHost.Run(300);
         Assert.Equal(diamonds + 2 * (6 + 3), pd.Diamond);
-        Field<UnityEngine.UI.Button>(Field<UnlockStagePanel>(UI, "unlockStagePanel"), "closeButton").onClick.Invoke();
+        // Three crowns unlock stage 12: its panel names it, and the game over panel waits for its Close.
+        UnlockStagePanel unlocked = NewStagePanel();
+        Assert.Equal("Night Run", Label(unlocked, "Stage0/Name"));
+        Assert.False(unlocked.transform.Find("Stage1").gameObject.activeSelf);
+        Press(UI.gameOverPanel, "Next");
+        Assert.True(UI.gameOverPanel.gameObject.activeSelf);
+        Press(unlocked, "Close");
+        Assert.False(unlocked.gameObject.activeSelf);
         Press(UI.gameOverPanel, "Next");
         Assert.True(EngineHost.RunUntil(() => UI.DIYChooseMapPanel.gameObject.activeSelf, 300));
         UI.DIYChooseMapPanel.StartPlay.onClick.Invoke();
@@ -139,6 +153,9 @@ public class StageTests
         TapAt(sm, times.Where(t => t < checkpoint).ToArray());
         Assert.True(EngineHost.RunUntil(() => UI.revivePanel.gameObject.activeSelf, 600));
         EngineHost.Run(30);
+        Assert.EndsWith("Continue from the last checkpoint?", Label(UI.revivePanel, "Hint"));
+        Assert.Equal((int)(sm.stageProgressValue * 100) + "%", Label(UI.revivePanel, "Progress"));
+        Assert.Equal("2", Label(UI.revivePanel, "Countdown"));   // half a second into its three
         Assert.True(UI.revivePanel.continueByDiamondButton.activeSelf);
         UI.revivePanel.continueByDiamondButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.True(EngineHost.RunUntil(() => UI.continueWherePlayerInputPanel.activeSelf, 120));
@@ -165,7 +182,7 @@ public class StageTests
     /// <summary>Back to the menu from the game over panel, past the new-stage panel if one came up.</summary>
     static void Quit()
     {
-        if (UI.UnlockStagePanelIsDisplay()) Field<UnityEngine.UI.Button>(Field<UnlockStagePanel>(UI, "unlockStagePanel"), "closeButton").onClick.Invoke();
+        if (UI.UnlockStagePanelIsDisplay()) Press(NewStagePanel(), "Close");
         Press(UI.gameOverPanel, "Quit");
         EngineHost.Run(60);
     }
