@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-#if UNITY_IPHONE
-#endif
 using System.IO;
 using UnityEngine.Networking;
 

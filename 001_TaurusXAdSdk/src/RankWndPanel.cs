@@ -548,8 +548,8 @@ public class RankWndPanel : MonoBehaviour
 
     /// <summary>
     /// A fresh load initialises the scroll from the full list count. An appended load calls
-    /// ApplyDataTo at the bottom, and since callers pass rankDataList.Count, both count arguments
-    /// are equal.
+    /// ApplyDataTo at the bottom with the row count (the pinned own row counted) and the count the
+    /// caller passes (rankDataList.Count).
     /// </summary>
     public void OnUpdate(bool isAdded, int count)
     {

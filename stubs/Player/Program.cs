@@ -25,8 +25,8 @@ public static class Program
         PlayerData data = Facade.Instance.playerData;
         Console.WriteLine("== Menu is up ==");
         Console.WriteLine("active scene:  " + SceneManager.GetActiveScene().name);
-        Console.WriteLine("stages loaded: " + Facade.Instance.stageConfig.stageList.Count + " (" +
-            string.Join(", ", Facade.Instance.stageConfig.stageList.Select(s => s.id + " " + s.stageName)) + ")");
+        Console.WriteLine("stages loaded: " + Facade.Instance.stageConfig.stagedic.Count + " (" +
+            string.Join(", ", Facade.Instance.stageConfig.stagedic.Values.Select(s => s.id + " " + s.stageName)) + ")");
         Console.WriteLine("guide:         " + (GameObject.Find("pfb_GuidePanel(Clone)") != null ? "shown, its Close button leaves the stage list" : "none"));
         Console.WriteLine("player:        " + data.PlayerName + ", launch " + data.OpenGameCount);
         Console.WriteLine("diamonds:      " + data.Diamond);

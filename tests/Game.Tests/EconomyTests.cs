@@ -46,7 +46,7 @@ public class EconomyTests
     [Fact]
     public void PurchasesAreGrantedCountedAndKeptOverARelaunch()
     {
-        string dir = TestWorld.LaunchToMenu(TestWorld.LaunchToMenu()); // the player items show from the first return to the menu
+        string dir = TestWorld.LaunchAsReturningPlayer();
         Facade f = Facade.Instance;
         int firstPurchase = 0;
         f.uiManager.BuyPlayerItem.firstPurchaseEvent.AddListener(() => firstPurchase++);
@@ -166,8 +166,7 @@ public class EconomyTests
     [Fact]
     public void SignInClaimsTheDaysRewardOnceADay()
     {
-        string dir = TestWorld.LaunchToMenu();
-        TestWorld.LaunchToMenu(dir);
+        string dir = TestWorld.LaunchAsReturningPlayer();
         Facade f = Facade.Instance;
         GameObject panel = GameObject.Find("pfb_DailyRewardCanvas(Clone)");
         Assert.NotNull(panel);
@@ -187,8 +186,7 @@ public class EconomyTests
     [Fact]
     public void ACompletedMissionIsClaimedOnce()
     {
-        string dir = TestWorld.LaunchToMenu();
-        TestWorld.LaunchToMenu(dir);
+        string dir = TestWorld.LaunchAsReturningPlayer();
         Facade f = Facade.Instance;
         f.uiManager.stageMenuPanel.transform.Find("TabCanvas/Tabs/MissionsTab").GetComponent<Toggle>().isOn = true;
         Func<Mission> mission = () => Facade.Instance.uiManager.stageMenuPanel.missionManager.transform

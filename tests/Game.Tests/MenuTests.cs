@@ -9,13 +9,6 @@ using Xunit;
 
 public class MenuTests
 {
-    /// <summary>A second launch: the first one shows the stage list alone, the tabs come with the first
-    /// return to the menu.</summary>
-    static string LaunchWithTheTabs()
-    {
-        return TestWorld.LaunchToMenu(TestWorld.LaunchToMenu());
-    }
-
     static MusicListPanel StageList() { return Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel; }
 
     static T Row<T>(int id) where T : StageButtonUI
@@ -104,7 +97,7 @@ public class MenuTests
     public void TheDailyPopupOffersALockedStageAndItsAdUnlocksIt()
     {
         // The day's sign-in claimed on the second launch; the next launch that day shows the popup.
-        string dir = LaunchWithTheTabs();
+        string dir = TestWorld.LaunchAsReturningPlayer();
         GameObject.Find("pfb_DailyRewardCanvas(Clone)").transform.Find("Claim").GetComponent<Button>().onClick.Invoke();
         TestWorld.LaunchToMenu(dir);
         UnlockWithAdDailyPanel popup = Facade.Instance.uiManager.unlockWithADDailyPanel;
@@ -123,7 +116,7 @@ public class MenuTests
     [Fact]
     public void BuyingASkinWithDiamondsAndEquippingItKeepsBoth()
     {
-        LaunchWithTheTabs();
+        TestWorld.LaunchAsReturningPlayer();
         Click(MenuTab("StoreTab").transform);
         Assert.False(MenuTab("HomeTab").isOn);
         Assert.False(Facade.Instance.uiManager.stageMenuPanel.newHomePanel.gameObject.activeSelf);   // the home tab's list closes
@@ -152,7 +145,7 @@ public class MenuTests
     [Fact]
     public void SettingsMuteTheMusicAndSwitchTheLanguage()
     {
-        string dir = LaunchWithTheTabs();
+        string dir = TestWorld.LaunchAsReturningPlayer();
         Click(MenuTab("SettingsTab").transform);
         EngineHost.Run(2);
         Transform settings = Facade.Instance.uiManager.stageMenuPanel.settingPanel.transform;

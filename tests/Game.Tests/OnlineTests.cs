@@ -41,7 +41,7 @@ public class OnlineTests
     [Fact]
     public void APKWonAgainstTheBotGives80DiamondsAndOneWin()
     {
-        TestWorld.LaunchToMenu(TestWorld.LaunchToMenu()); // a returning player: the menu shows its tabs
+        TestWorld.LaunchAsReturningPlayer();
         EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         PlayerData player = Facade.Instance.playerData;
         int diamonds = player.Diamond, energy = player.Energy;

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -54,34 +51,12 @@ public class PromoTests
     [Fact]
     public void PromoConfigAndVideosDownloadAndTheHomePromoShowsOnceADay()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string site = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
-        Dictionary<string, byte[]> files = new Dictionary<string, byte[]>
+        using (PromoService promo = new PromoService())
         {
-            { "/AdLink.json", Encoding.UTF8.GetBytes("{\"openInHome\":1,\"appId\":\"promo\",\"sourceUrl\":\"" + site + "result.mp4\",\"sourceName\":\"result.mp4\",\"sourceHomeUrl\":\"" + site + "home.mp4\",\"sourceHomeName\":\"home.mp4\",\"appUrl\":\"" + site + "app\"}") },
-            { "/result.mp4", new byte[] { 1, 2, 3 } },
-            { "/home.mp4", new byte[] { 4, 5, 6, 7 } },
-        };
-        using (HttpListener server = new HttpListener())
-        {
-            // The promo service: serves the config and the two videos.
-            server.Prefixes.Add(site);
-            server.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    for (HttpListenerContext c; (c = server.GetContext()) != null; c.Response.Close())
-                    {
-                        byte[] body;
-                        if (files.TryGetValue(c.Request.Url.AbsolutePath, out body)) c.Response.OutputStream.Write(body, 0, body.Length);
-                        else c.Response.StatusCode = 404;
-                    }
-                }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
+            string site = promo.Root;
+            promo.Add("AdLink.json", Encoding.UTF8.GetBytes("{\"openInHome\":1,\"appId\":\"promo\",\"sourceUrl\":\"" + site + "result.mp4\",\"sourceName\":\"result.mp4\",\"sourceHomeUrl\":\"" + site + "home.mp4\",\"sourceHomeName\":\"home.mp4\",\"appUrl\":\"" + site + "app\"}"));
+            promo.Add("result.mp4", new byte[] { 1, 2, 3 });
+            promo.Add("home.mp4", new byte[] { 4, 5, 6, 7 });
 
             // Three launches on one day: the first downloads the result video, the second the home one and
             // shows it (not on the first open), the third shows nothing.
@@ -92,13 +67,13 @@ public class PromoTests
                 Launcher.Launch(dir);
                 AdLinkHelper.instance.configUrl = site + "AdLink.json";
                 Assert.True(Launcher.RunToMenu());
-                GameObject promo = GameObject.Find("pfb_AdLinkPanel(Clone)");
-                shown.Add(promo != null);
-                if (promo == null) continue;
+                GameObject panel = GameObject.Find("pfb_AdLinkPanel(Clone)");
+                shown.Add(panel != null);
+                if (panel == null) continue;
                 // The video opens the promoted app's page; Close takes the panel away.
-                promo.transform.Find("Frame/Video").GetComponent<Button>().onClick.Invoke();
+                panel.transform.Find("Frame/Video").GetComponent<Button>().onClick.Invoke();
                 Assert.Equal(site + "app", EngineHost.OpenedUrls.Last());
-                promo.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+                panel.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
                 EngineHost.Run(1);
                 Assert.Null(GameObject.Find("pfb_AdLinkPanel(Clone)"));
             }

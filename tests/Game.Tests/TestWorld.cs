@@ -27,6 +27,10 @@ internal static class TestWorld
         return dir;
     }
 
+    /// <summary>A returning player's launch (a second one): the first launch shows the stage list alone;
+    /// the tabs, the player's items and the day's sign-in come with the first return to the menu.</summary>
+    public static string LaunchAsReturningPlayer() { return LaunchToMenu(LaunchToMenu()); }
+
     public static void CloseGuide(GameObject guide)
     {
         guide.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
