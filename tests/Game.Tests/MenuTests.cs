@@ -157,6 +157,7 @@ public class MenuTests
         Click(settings.Find("Bg/Language/View/French/Button"));
         EngineHost.Run(5);
         Assert.Equal("French", PlayerPrefs.GetString("Language"));
+        Assert.False(settings.Find("Bg/Language/View/English/Button").GetComponent<Toggle>().isOn);   // one language is chosen
         Assert.Equal("Français", settings.Find("Bg/Chooses/List/Language/Now").GetComponent<Text>().text);
         Assert.Equal("Requis", Row<StageButtonUnlockByCrownUI>(12).localizationTextV2.GetComponent<Text>().text);
 
