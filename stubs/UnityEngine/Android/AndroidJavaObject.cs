@@ -2,8 +2,8 @@
 // the game's Android activity (com.unity3d.player.UnityPlayer's currentActivity). Each call is logged
 // ("Android: ...") and answers the empty value of its type ("" for a string, a new object for an
 // AndroidJavaObject), except the device's song list: the activity's listcount and getMusic(i) give the
-// number and the full paths of the audio files in the music folder (MusicFolder), in name order; and
-// GetPermission (storage) answers true, as a device whose user has granted the permission.
+// number and the full paths of the audio files in the music folder (persistentDataPath/Music), in name
+// order; and GetPermission (storage) answers true, as a device whose user has granted the permission.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,15 +13,9 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         private static readonly string[] audioExtensions = { ".mp3", ".wav", ".ogg", ".m4a", ".aac", ".flac", ".wma", ".amr" };
-        private static string musicFolder;
 
-        /// Host API: the device's music folder, whose audio files are the device's songs
-        /// (default: persistentDataPath/Music).
-        public static string MusicFolder
-        {
-            get { return musicFolder ?? Path.Combine(Application.persistentDataPath, "Music"); }
-            set { musicFolder = value; }
-        }
+        /// The device's music folder, whose audio files are the device's songs: persistentDataPath/Music.
+        private static string MusicFolder { get { return Path.Combine(Application.persistentDataPath, "Music"); } }
 
         private readonly string className;
 

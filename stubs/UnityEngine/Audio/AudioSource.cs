@@ -30,7 +30,6 @@ namespace UnityEngine
 
         public bool isPlaying { get { return (playing && !paused) || oneShots.Count > 0; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Math.Max(0f, Math.Min(1f, value)); } }
         public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
@@ -66,7 +65,6 @@ namespace UnityEngine
         }
 
         public void Pause() { paused = true; }
-        public void UnPause() { paused = false; }
 
         public void Stop()
         {

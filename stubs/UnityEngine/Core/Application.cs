@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static NetworkReachability _reachability = NetworkReachability.NotReachable;
         internal static SystemLanguage _language = SystemLanguage.English;
         internal static RuntimePlatform _platform = RuntimePlatform.Android;
-        internal static bool _quit;
 
         public static string dataPath { get { return _dataPath; } }
         public static string persistentDataPath { get { return _persistentDataPath; } }
@@ -37,7 +36,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("Application.OpenURL " + url); }
-        public static void Quit() { _quit = true; Debug.Log("Application.Quit"); }
+        public static void Quit() { Debug.Log("Application.Quit"); }
         [Obsolete("Use SceneManager.LoadScene")]
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
 

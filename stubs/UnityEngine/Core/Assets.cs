@@ -1,6 +1,6 @@
-// Engine stand-in: the asset types (ScriptableObject, TextAsset, Sprite, Texture, Material, Shader,
-// Font, Mesh, AudioClip). The project holds none of its art, so they stand empty; an AudioClip holds
-// samples, read from a WAV file.
+// Engine stand-in: the asset types (ScriptableObject, Sprite, Texture, Material, Shader, Font, Mesh,
+// AudioClip). The project holds none of its art, so they stand empty; an AudioClip holds samples, read
+// from a WAV file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,16 +19,6 @@ namespace UnityEngine
             return o;
         }
         internal void Enable() { World.SendAsset(this, "Awake"); World.SendAsset(this, "OnEnable"); }
-    }
-
-    public class TextAsset : Object
-    {
-        private readonly byte[] data;
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
-        internal TextAsset(byte[] bytes) { data = bytes; }
-        public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
-        public override string ToString() { return text; }
     }
 
     public class Texture : Object
@@ -78,14 +68,12 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         public Material() { }
-        public Material(Material source) { if (source != null) { color = source.color; foreach (var kv in source.colors) colors[kv.Key] = kv.Value; } }
+        public Material(Material source) { if (source != null) color = source.color; }
         [SerializeField] private Color m_Color = Color.white;
         public Color color { get { return m_Color; } set { m_Color = value; } }
-        public void SetColor(string name, Color value) { colors[name] = value; if (name == "_Color") m_Color = value; }
-        public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : name == "_Color" ? m_Color : Color.clear; }
+        public void SetColor(string name, Color value) { if (name == "_Color") m_Color = value; }
         public void SetFloat(int nameID, float value) { floats[nameID] = value; }
         public float GetFloat(int nameID) { float f; return floats.TryGetValue(nameID, out f) ? f : 0; }
     }

@@ -1,5 +1,5 @@
 // Engine stand-in: UnityEngine.Debug. Every message goes to Application.logMessageReceived and to the
-// host's log (EngineHost.Log), and to the console when the host asks for it.
+// host's log (EngineHost.Log).
 using System;
 
 namespace UnityEngine
@@ -15,7 +15,6 @@ namespace UnityEngine
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception, exception.ToString()); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public class PersistentCall
@@ -50,8 +49,6 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, intArgument = argument, hasArgument = true });
         }
 
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-
         protected void InvokePersistent(object[] args)
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Invoke(args);
@@ -64,8 +61,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction> calls = new List<UnityAction>();
         public UnityEvent() { }
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke()
         {
             InvokePersistent(new object[0]);
@@ -79,8 +74,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public UnityEvent() { }
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });

@@ -80,7 +80,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 
         internal static void Forget() { values = null; loadedFrom = null; }

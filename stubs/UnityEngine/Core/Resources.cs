@@ -1,10 +1,9 @@
 // Engine stand-in: UnityEngine.Resources. Resources.Load reads the project's own Resources folder
-// (EngineHost.ResourcesPath): "<name>.txt"/".bytes" as a TextAsset, "<name>.wav" as an AudioClip,
-// "<name>.json" as a ScriptableObject (JsonUtility form) or as a view (a GameObject tree, see
-// ReadView). What the project can't hold stands blank: an empty asset of the asked type, or a blank
-// prefab (a GameObject, or one holding the asked component) whose children, components and serialized
-// references appear at the first ask. Blank objects have a RectTransform, which serves UI and world
-// objects alike.
+// (EngineHost.ResourcesPath): "<name>.wav" as an AudioClip, "<name>.json" as a ScriptableObject
+// (JsonUtility form) or as a view (a GameObject tree, see ReadView). What the project can't hold stands
+// blank: an empty asset of the asked type, or a blank prefab (a GameObject, or one holding the asked
+// component) whose children, components and serialized references appear at the first ask. Blank
+// objects have a RectTransform, which serves UI and world objects alike.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,10 +35,6 @@ namespace UnityEngine
         {
             string basePath = Path.Combine(EngineHost.ResourcesPath ?? "", path);
             bool wantsObject = type == typeof(Object);
-            if ((wantsObject || type == typeof(TextAsset)))
-                foreach (string ext in new[] { ".txt", ".bytes", ".xml", ".csv" })
-                    if (File.Exists(basePath + ext)) return new TextAsset(File.ReadAllBytes(basePath + ext));
-            if (type == typeof(TextAsset)) return null;
             if (type == typeof(AudioClip) && File.Exists(basePath + ".wav")) return AudioClip.FromWav(File.ReadAllBytes(basePath + ".wav"), Path.GetFileName(path));
             bool prefab = wantsObject || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
             if (File.Exists(basePath + ".json"))

@@ -16,9 +16,7 @@ namespace UnityEngine.SceneManagement
         internal string sceneName;
         public string name { get { return sceneName; } }
         public bool isLoaded { get { return handle != 0; } }
-        public bool IsValid() { return handle != 0; }
         public GameObject[] GetRootGameObjects() { int h = handle; return World.Roots.Where(g => g.sceneHandle == h).ToArray(); }
-        public int buildIndex { get { return -1; } }
     }
 
     public static class SceneManager

@@ -8,7 +8,6 @@ namespace UnityEngine
         internal static float _time;
         internal static int _frameCount;
         public static float deltaTime { get { return Step; } }
-        public static float unscaledDeltaTime { get { return Step; } }
         public static float time { get { return _time; } }
         public static float realtimeSinceStartup { get { return _time; } }
         public static int frameCount { get { return _frameCount; } }

@@ -30,7 +30,6 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> Roots { get { return roots; } }
 
         internal static void AddRoot(GameObject g) { roots.Add(g); }
-        internal static int RootIndex(GameObject g) { return roots.IndexOf(g); }
 
         /// <summary>The object and everything under it, parents first.</summary>
         internal static List<GameObject> Walk(GameObject g)

@@ -19,19 +19,11 @@ namespace UnityEngine
             s_LayerNames[5] = "UI";
         }
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.m_Mask = intVal; return mask; }
 
         // Host API (not Unity's): the host registers the project's layer names, as the project's tag manager holds them.
         public static void SetLayerName(int layer, string name) { s_LayerNames[layer] = name; }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= 32) return "";
-            return s_LayerNames[layer] ?? "";
-        }
 
         public static int NameToLayer(string layerName)
         {

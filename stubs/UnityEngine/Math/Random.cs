@@ -3,12 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    // Seedable: InitState reseeds; the first seed comes from the clock, as in the engine.
+    // The seed comes from the clock, as in the engine.
     public static class Random
     {
         static System.Random s_Rng = new System.Random(Environment.TickCount);
-
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
 
         // In [0, 1], both ends included.
         public static float value { get { return s_Rng.Next(0, 0x1000001) / 16777216F; } }

@@ -29,7 +29,6 @@ namespace UnityEngine
         private const float Touch = 1e-4f;
 
         public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results) { return RaycastNonAlloc(origin, direction, results, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance) { return RaycastNonAlloc(origin, direction, results, distance, DefaultRaycastLayers); }
         public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask)
         {
             return Cast(new[] { origin }, origin, direction, distance, layerMask, results);
@@ -42,8 +41,6 @@ namespace UnityEngine
             return Cast(new[] { start }, start, d, d.magnitude, layerMask, results);
         }
 
-        public static int BoxCastNonAlloc(Vector2 origin, Vector2 size, float angle, Vector2 direction, RaycastHit2D[] results) { return BoxCastNonAlloc(origin, size, angle, direction, results, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static int BoxCastNonAlloc(Vector2 origin, Vector2 size, float angle, Vector2 direction, RaycastHit2D[] results, float distance) { return BoxCastNonAlloc(origin, size, angle, direction, results, distance, DefaultRaycastLayers); }
         public static int BoxCastNonAlloc(Vector2 origin, Vector2 size, float angle, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask)
         {
             double r = angle * Math.PI / 180;

@@ -1,7 +1,7 @@
 // Engine stand-in: UnityEngine.Camera. It renders nothing; it keeps its settings and maps between world
-// and screen (Screen.width x Screen.height pixels, the full screen), orthographic or perspective, as the
-// engine does. Camera.main is the first enabled camera tagged "MainCamera".
-using System;
+// and screen (Screen.width x Screen.height pixels, the full screen) as the engine's orthographic camera
+// does: the project's camera is orthographic. Camera.main is the first enabled camera tagged
+// "MainCamera".
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,7 +14,6 @@ namespace UnityEngine
         [SerializeField] private int m_CullingMask = -1;
         [SerializeField] private bool m_Orthographic;
         [SerializeField] private float m_OrthographicSize = 5f;
-        [SerializeField] private float m_FieldOfView = 60f;
 
         private Camera() { }
 
@@ -38,18 +37,12 @@ namespace UnityEngine
         private void OnEnable() { enabledCameras.Add(this); }
         private void OnDisable() { enabledCameras.Remove(this); }
 
-        // Half the view's height at a distance in front of the camera.
-        private float HalfHeight(float depth)
-        {
-            return m_Orthographic ? m_OrthographicSize : depth * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
-        }
-
         /// <summary>Screen pixels (x, y) and the distance in front of the camera (z).</summary>
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Transform t = transform;
             Vector3 local = Quaternion.Inverse(t.rotation) * (position - t.position);
-            float h = HalfHeight(local.z);
+            float h = m_OrthographicSize;
             if (h == 0) return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, local.z);
             return new Vector3((local.x / (h * aspect) + 1f) * 0.5f * Screen.width, (local.y / h + 1f) * 0.5f * Screen.height, local.z);
         }
@@ -57,25 +50,17 @@ namespace UnityEngine
         /// <summary>The world point at screen pixels (x, y), z world units in front of the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            float h = HalfHeight(position.z);
+            float h = m_OrthographicSize;
             Vector3 local = new Vector3((position.x / Screen.width * 2f - 1f) * h * aspect, (position.y / Screen.height * 2f - 1f) * h, position.z);
             return transform.position + transform.rotation * local;
         }
 
-        /// <summary>The ray through a screen point (the engine's ScreenPointToRay): from the near side for an
-        /// orthographic camera, from the camera for a perspective one.</summary>
+        /// <summary>The ray through a screen point (the engine's ScreenPointToRay): from the near side, along
+        /// the camera's view.</summary>
         internal void ScreenRay(Vector2 screen, out Vector3 origin, out Vector3 direction)
         {
-            if (m_Orthographic)
-            {
-                origin = ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f));
-                direction = transform.rotation * Vector3.forward;
-            }
-            else
-            {
-                origin = transform.position;
-                direction = (ScreenToWorldPoint(new Vector3(screen.x, screen.y, 1f)) - origin).normalized;
-            }
+            origin = ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f));
+            direction = transform.rotation * Vector3.forward;
         }
     }
 }
