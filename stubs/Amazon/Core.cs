@@ -36,12 +36,6 @@ namespace Amazon.Runtime
 {
     public abstract class AWSCredentials { }
 
-    public class AsyncOptions
-    {
-        public bool ExecuteCallbackOnMainThread { get; set; } = true;
-        public object State { get; set; }
-    }
-
     public delegate void AmazonServiceCallback<TRequest, TResponse>(AmazonServiceResult<TRequest, TResponse> responseObject);
 
     public class AmazonServiceResult<TRequest, TResponse>
@@ -49,7 +43,6 @@ namespace Amazon.Runtime
         public TRequest Request { get; internal set; }
         public TResponse Response { get; internal set; }
         public Exception Exception { get; internal set; }
-        public object state { get; internal set; }
     }
 }
 

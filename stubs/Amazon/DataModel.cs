@@ -22,7 +22,6 @@ namespace Amazon.DynamoDBv2
     public class AmazonDynamoDBResult
     {
         public Exception Exception { get; internal set; }
-        public object State { get; internal set; }
     }
 
     public class AmazonDynamoDBResult<T> : AmazonDynamoDBResult
@@ -51,9 +50,9 @@ namespace Amazon.DynamoDBv2.DataModel
 
         public DynamoDBContext(IAmazonDynamoDB client) { mClient = client; }
 
-        public void SaveAsync<T>(T value, AmazonDynamoDBCallback callback, AsyncOptions asyncOptions = null)
+        public void SaveAsync<T>(T value, AmazonDynamoDBCallback callback)
         {
-            var result = new AmazonDynamoDBResult { State = asyncOptions == null ? null : asyncOptions.State };
+            var result = new AmazonDynamoDBResult();
             try
             {
                 var map = new Mapping(typeof(T));
@@ -70,14 +69,9 @@ namespace Amazon.DynamoDBv2.DataModel
             if (callback != null) callback(result);
         }
 
-        public void LoadAsync<T>(object hashKey, AmazonDynamoDBCallback<T> callback, AsyncOptions asyncOptions = null)
+        public void LoadAsync<T>(object hashKey, object rangeKey, AmazonDynamoDBCallback<T> callback)
         {
-            LoadAsync(hashKey, null, callback, asyncOptions);
-        }
-
-        public void LoadAsync<T>(object hashKey, object rangeKey, AmazonDynamoDBCallback<T> callback, AsyncOptions asyncOptions = null)
-        {
-            var result = new AmazonDynamoDBResult<T> { State = asyncOptions == null ? null : asyncOptions.State };
+            var result = new AmazonDynamoDBResult<T>();
             try
             {
                 var map = new Mapping(typeof(T));

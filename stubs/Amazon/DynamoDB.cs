@@ -3,12 +3,12 @@
 // at once through the callback, as DynamoDB would: the items whose key attributes meet the KeyConditions (EQ on
 // the hash key; on an index, the hash and range keys are the attributes the KeyConditions name), in the order
 // of the range key (ScanIndexForward), from after ExclusiveStartKey, at most Limit of them evaluated, then
-// QueryFilter applied; LastEvaluatedKey is set when Limit stopped the query.
+// QueryFilter applied; LastEvaluatedKey is set when Limit stopped the query. The response's ContentLength
+// and ConsumedCapacity are not figured.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text;
 using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
 
@@ -31,7 +31,6 @@ namespace Amazon.DynamoDBv2.Model
 
     public class ConsumedCapacity
     {
-        public string TableName { get; set; }
         public double CapacityUnits { get; set; }
     }
 
@@ -73,29 +72,26 @@ namespace Amazon.DynamoDBv2
 
     public class ReturnConsumedCapacity
     {
-        public string Value { get; private set; }
-        public ReturnConsumedCapacity(string value) { Value = value; }
-        public static implicit operator ReturnConsumedCapacity(string value) { return new ReturnConsumedCapacity(value); }
+        public static implicit operator ReturnConsumedCapacity(string value) { return new ReturnConsumedCapacity(); }
     }
 
     public class AmazonDynamoDBException : Exception
     {
-        public string ErrorCode { get; private set; }
-        public AmazonDynamoDBException(string errorCode, string message) : base(message) { ErrorCode = errorCode; }
+        public AmazonDynamoDBException(string message) : base(message) { }
     }
 
     public interface IAmazonDynamoDB
     {
-        void QueryAsync(QueryRequest request, AmazonServiceCallback<QueryRequest, QueryResponse> callback, AsyncOptions options = null);
+        void QueryAsync(QueryRequest request, AmazonServiceCallback<QueryRequest, QueryResponse> callback);
     }
 
     public class AmazonDynamoDBClient : IAmazonDynamoDB
     {
         public AmazonDynamoDBClient(AWSCredentials credentials, RegionEndpoint region) { }
 
-        public void QueryAsync(QueryRequest request, AmazonServiceCallback<QueryRequest, QueryResponse> callback, AsyncOptions options = null)
+        public void QueryAsync(QueryRequest request, AmazonServiceCallback<QueryRequest, QueryResponse> callback)
         {
-            var result = new AmazonServiceResult<QueryRequest, QueryResponse> { Request = request, state = options == null ? null : options.State };
+            var result = new AmazonServiceResult<QueryRequest, QueryResponse> { Request = request };
             try { result.Response = DynamoDBTables.Query(request); }
             catch (AmazonDynamoDBException e) { result.Exception = e; }
             if (callback != null) callback(result);
@@ -118,9 +114,6 @@ namespace Amazon.DynamoDBv2
         private static Dictionary<string, Table> sTables { get { return sStore.Tables; } }
 
         public static void Reset() { sTables.Clear(); }
-
-        /// <summary>The items of a table (a copy of the list), for a look at what was stored.</summary>
-        public static List<Dictionary<string, AttributeValue>> Items(string tableName) { return new List<Dictionary<string, AttributeValue>>(Get(tableName).Items); }
 
         /// <summary>Tables exist in AWS before the game runs: one not yet written is there and empty.</summary>
         internal static Table Get(string tableName)
@@ -151,7 +144,7 @@ namespace Amazon.DynamoDBv2
             var t = Get(r.TableName);
             var conditions = r.KeyConditions ?? new Dictionary<string, Condition>();
             string hash = conditions.Where(c => c.Value.ComparisonOperator == "EQ").Select(c => c.Key).FirstOrDefault();
-            if (hash == null) throw new AmazonDynamoDBException("ValidationException", "Query condition missed key schema element");
+            if (hash == null) throw new AmazonDynamoDBException("Query condition missed key schema element");
             string range = r.IndexName == null ? t.RangeKey : conditions.Keys.FirstOrDefault(k => k != hash);
             // The order: range key, then the table's primary key, so that items with equal range values keep one order.
             var order = new List<string>();
@@ -168,7 +161,7 @@ namespace Amazon.DynamoDBv2
             var start = r.ExclusiveStartKey;
             if (start != null && start.Count > 0)
             {
-                if (order.Any(k => !start.ContainsKey(k))) throw new AmazonDynamoDBException("ValidationException", "The provided starting key is invalid");
+                if (order.Any(k => !start.ContainsKey(k))) throw new AmazonDynamoDBException("The provided starting key is invalid");
                 found = found.Where(i => compare(i, start) > 0).ToList();
             }
             var evaluated = r.Limit > 0 ? found.Take(r.Limit).ToList() : found;
@@ -180,14 +173,6 @@ namespace Amazon.DynamoDBv2
             response.Count = response.Items.Count;
             if (r.Limit > 0 && evaluated.Count == r.Limit)
                 foreach (var k in order.Concat(new[] { hash })) response.LastEvaluatedKey[k] = evaluated[evaluated.Count - 1][k];
-            response.ContentLength = response.Items.Sum(Size);
-            string capacity = r.ReturnConsumedCapacity == null ? "NONE" : r.ReturnConsumedCapacity.Value;
-            if (capacity == "TOTAL" || capacity == "INDEXES")
-            {
-                // Eventually consistent reads: half a unit per 4 KB read, rounded up.
-                double read = Math.Max(1, Math.Ceiling(evaluated.Sum(Size) / 4096.0));
-                response.ConsumedCapacity = new ConsumedCapacity { TableName = r.TableName, CapacityUnits = read * 0.5 };
-            }
             return response;
         }
 
@@ -201,7 +186,7 @@ namespace Amazon.DynamoDBv2
                 case "EQ": return Compare(v, args[0]) == 0;
                 case "GT": return Compare(v, args[0]) > 0;
                 case "BETWEEN": return Compare(v, args[0]) >= 0 && Compare(v, args[1]) <= 0;
-                default: throw new AmazonDynamoDBException("ValidationException", "Unsupported operator " + c.ComparisonOperator);
+                default: throw new AmazonDynamoDBException("Unsupported operator " + c.ComparisonOperator);
             }
         }
 
@@ -217,15 +202,6 @@ namespace Amazon.DynamoDBv2
         private static bool SameKey(Table t, Dictionary<string, AttributeValue> a, Dictionary<string, AttributeValue> b)
         {
             return Compare(a[t.HashKey], b[t.HashKey]) == 0 && (t.RangeKey == null || Compare(a[t.RangeKey], b[t.RangeKey]) == 0);
-        }
-
-        private static long Size(Dictionary<string, AttributeValue> item)
-        {
-            long size = 0;
-            foreach (var kv in item)
-                size += Encoding.UTF8.GetByteCount(kv.Key) + (kv.Value.S != null ? Encoding.UTF8.GetByteCount(kv.Value.S)
-                    : kv.Value.N != null ? kv.Value.N.Length : Size(kv.Value.M) + 3);
-            return size;
         }
     }
 }

@@ -4,6 +4,7 @@
 // been called, with the ad types "rewardVideo", "fullScreenVideo", "interstitial" and "banner".
 using System;
 using System.Collections.Generic;
+using TaurusXAdSdk.Api;
 using UnityEngine;
 
 public enum BannerPosition { TOP, BOTTOM }
@@ -21,9 +22,6 @@ public static class HippoSDKAndroid
     public static bool LogEnabled, Paused, CallbacksRegistered;
     /// <summary>Placement id to ad type, for the placements that are loaded now.</summary>
     public static readonly Dictionary<string, string> Loaded = new Dictionary<string, string>();
-    /// <summary>The banners on screen, with their position.</summary>
-    public static readonly Dictionary<string, BannerPosition> ShownBanners = new Dictionary<string, BannerPosition>();
-    public static readonly List<KeyValuePair<string, Dictionary<string, string>>> SentEvents = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
     public static void logMode() { LogEnabled = true; }
     public static void registCallBack() { CallbacksRegistered = true; }
@@ -32,7 +30,7 @@ public static class HippoSDKAndroid
 
     public static void init(Action<bool, string> callback)
     {
-        HippoFrames.Next(() => { if (callback != null) callback(true, "success"); });
+        TaurusXFrames.Next(() => { if (callback != null) callback(true, "success"); });
     }
 
     public static void initRewardedVideoAd(string[] ids) { Load("rewardVideo", ids); }
@@ -49,17 +47,12 @@ public static class HippoSDKAndroid
     public static void showBannerAd(string placementId, BannerPosition position)
     {
         if (!IsLoadedAd(placementId)) { Answer(() => HippoSDKBase.onError, "banner", "not loaded: " + placementId); return; }
-        ShownBanners[placementId] = position;
         Log("show banner " + placementId + " at " + position);
     }
 
-    public static void hideBannerAd(string placementId) { ShownBanners.Remove(placementId ?? ""); Log("hide banner " + placementId); }
+    public static void hideBannerAd(string placementId) { Log("hide banner " + placementId); }
 
-    public static void sendEvent(string name, Dictionary<string, string> data)
-    {
-        SentEvents.Add(new KeyValuePair<string, Dictionary<string, string>>(name, new Dictionary<string, string>(data)));
-        Log("event " + name);
-    }
+    public static void sendEvent(string name, Dictionary<string, string> data) { Log("event " + name); }
 
     private static void Load(string adType, string[] ids)
     {
@@ -76,7 +69,7 @@ public static class HippoSDKAndroid
         if (!IsLoadedAd(placementId)) { Answer(() => HippoSDKBase.onError, adType, "not loaded: " + placementId); return; }
         Loaded.Remove(placementId);
         Log("show " + adType + " " + placementId);
-        HippoFrames.Next(() =>
+        TaurusXFrames.Next(() =>
         {
             if (!CallbacksRegistered) return;
             if (rewards && HippoSDKBase.onReward != null) HippoSDKBase.onReward(placementId);
@@ -87,33 +80,8 @@ public static class HippoSDKAndroid
     /// <summary>Raises a two-argument callback next frame, read then (the game may set it meanwhile).</summary>
     private static void Answer(Func<Action<string, string>> callback, string a, string b)
     {
-        HippoFrames.Next(() => { var cb = callback(); if (CallbacksRegistered && cb != null) cb(a, b); });
+        TaurusXFrames.Next(() => { var cb = callback(); if (CallbacksRegistered && cb != null) cb(a, b); });
     }
 
     private static void Log(string message) { if (LogEnabled) Debug.Log("[Hippo] " + message); }
-}
-
-/// <summary>Runs the SDK's answers on the next frame, on the main thread.</summary>
-internal class HippoFrames : MonoBehaviour
-{
-    private static HippoFrames sInstance;
-    private readonly List<Action> mQueue = new List<Action>();
-
-    public static void Next(Action action)
-    {
-        if (sInstance == null)
-        {
-            var go = new GameObject("HippoFrames");
-            DontDestroyOnLoad(go);
-            sInstance = go.AddComponent<HippoFrames>();
-        }
-        sInstance.mQueue.Add(action);
-    }
-
-    private void Update()
-    {
-        var now = mQueue.ToArray();
-        mQueue.Clear();
-        foreach (var action in now) action();
-    }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the InfiniteScroll UI asset (global InfiniteScroll): a recycling vertical list on a ScrollRect.
 // The rows stack from the top of the ScrollRect's content with the heights that OnHeight gives; only the rows
-// in view exist, made from Prefab (or, when it is unset, from the content's first child as template) and filled
-// through OnFill as they come into view; rows that leave the view are kept for reuse. Reaching the top or the
-// bottom end of a list longer than the view raises OnPull with that end.
+// in view exist, made from the content's first child as template (kept hidden) and filled through OnFill as they
+// come into view; rows that leave the view are kept for reuse. Reaching the top or the bottom end of a list
+// longer than the view raises OnPull with that end.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +12,6 @@ using UnityEngine.UI;
 public class InfiniteScroll : MonoBehaviour
 {
     public enum Direction { Top, Bottom }
-
-    public GameObject Prefab;
-    public int ItemSpace;
 
     public event Action<int, GameObject> OnFill;
     public event Func<int, int> OnHeight;
@@ -98,9 +95,9 @@ public class InfiniteScroll : MonoBehaviour
             float h = OnHeight != null ? OnHeight(i) : 0;
             mTops.Add(y);
             mHeights.Add(h);
-            y += h + ItemSpace;
+            y += h;
         }
-        mHeight = Math.Max(0, y - ItemSpace);
+        mHeight = Math.Max(0, y);
         var content = Content as RectTransform;
         if (content != null && content != transform) content.sizeDelta = new Vector2(content.sizeDelta.x, mHeight);
     }
@@ -128,7 +125,6 @@ public class InfiniteScroll : MonoBehaviour
 
     private GameObject Template()
     {
-        if (Prefab != null) return Prefab;
         if (mTemplate == null && Content.childCount > 0)
         {
             mTemplate = Content.GetChild(0).gameObject;

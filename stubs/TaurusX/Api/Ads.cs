@@ -92,7 +92,8 @@ namespace TaurusXAdSdk.Api
         }
     }
 
-    /// <summary>Runs the SDK's answers on the next frame, on the main thread, as the SDK's dispatcher does.</summary>
+    /// <summary>Runs the SDK's answers on the next frame, on the main thread, as the SDK's dispatcher does
+    /// (the Hippo stand-in's answers too).</summary>
     internal class TaurusXFrames : MonoBehaviour
     {
         private static TaurusXFrames sInstance;
