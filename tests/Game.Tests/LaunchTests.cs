@@ -33,4 +33,34 @@ public class LaunchTests
         Assert.Equal(2, Facade.Instance.playerData.OpenGameCount);
         Assert.Equal(name, Facade.Instance.playerData.PlayerName);
     }
+
+    [Fact]
+    public void ANewPlayerOnAFrenchDeviceGetsFrenchTexts()
+    {
+        EngineHost.SystemLanguage = SystemLanguage.French;
+        try
+        {
+            Launcher.Launch(TestWorld.NewFolder());
+            Assert.True(Launcher.RunToMenu());
+            Assert.Equal(SystemLanguage.French, SimpleLocalization.Instance.Language);
+            Assert.StartsWith("Ceci est un jeu musical.", GameObject.Find("pfb_GuidePanel(Clone)").GetComponentInChildren<UnityEngine.UI.Text>().text);
+        }
+        finally { EngineHost.SystemLanguage = SystemLanguage.English; }
+    }
+
+    [Fact]
+    public void TwoBackPressesInTheMenuWithinHalfASecondQuitTheGame()
+    {
+        TestWorld.LaunchAsReturningPlayer();
+        string loggedIn = Facade.Instance.playerData.FinalLogTime;
+        EngineHost.QueueKey(KeyCode.Escape);
+        EngineHost.Run(40);
+        EngineHost.QueueKey(KeyCode.Escape);   // two thirds of a second later: only asks again
+        EngineHost.Run(10);
+        Assert.False(EngineHost.QuitRequested);
+        EngineHost.QueueKey(KeyCode.Escape);
+        EngineHost.Run(2);
+        Assert.True(EngineHost.QuitRequested);
+        Assert.NotEqual(loggedIn, Facade.Instance.playerData.FinalLogTime);
+    }
 }

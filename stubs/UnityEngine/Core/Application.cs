@@ -1,5 +1,5 @@
 // Engine stand-in: UnityEngine.Application, Screen and SystemInfo. The platform is Android on a
-// device (not the editor); the data paths and the network state are set by the host.
+// device (not the editor); the data paths, the network state and the device language are set by the host.
 using System;
 
 namespace UnityEngine
@@ -23,6 +23,7 @@ namespace UnityEngine
         internal static NetworkReachability _reachability = NetworkReachability.NotReachable;
         internal static SystemLanguage _language = SystemLanguage.English;
         internal static RuntimePlatform _platform = RuntimePlatform.Android;
+        internal static bool _quit;
 
         public static string dataPath { get { return _dataPath; } }
         public static string persistentDataPath { get { return _persistentDataPath; } }
@@ -36,7 +37,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("Application.OpenURL " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
+        public static void Quit() { _quit = true; Debug.Log("Application.Quit"); }
         [Obsolete("Use SceneManager.LoadScene")]
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
 

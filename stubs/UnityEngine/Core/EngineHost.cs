@@ -45,6 +45,7 @@ namespace UnityEngine
             Application._streamingAssetsPath = streamingAssetsPath;
             Application._dataPath = System.IO.Path.GetDirectoryName(resourcesPath ?? "");
             Application._reachability = NetworkReachability.NotReachable;
+            Application._quit = false;
             ResourcesPath = resourcesPath;
             System.IO.Directory.CreateDirectory(persistentDataPath);
             foreach (Assembly a in program) ResetStatics(a);
@@ -107,6 +108,14 @@ namespace UnityEngine
             set { Application._reachability = value; }
         }
 
+        public static SystemLanguage SystemLanguage
+        {
+            get { return Application._language; }
+            set { Application._language = value; }
+        }
+
+        public static bool QuitRequested { get { return Application._quit; } }
+
         /// <summary>What a scene holds: the host builds it when the scene loads.</summary>
         public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; }
 
@@ -165,8 +174,17 @@ namespace UnityEngine
             Input.queue.Enqueue(new Input.FrameInput { touches = new List<Touch> { new Touch { phase = phase, position = screenPosition } } });
         }
 
+        public static void QueueKey(KeyCode key) { Input.queue.Enqueue(new Input.FrameInput { keys = new List<KeyCode> { key } }); }
+
+        /// <summary>A frame without input, to space queued events.</summary>
+        public static void QueueIdle() { Input.queue.Enqueue(new Input.FrameInput()); }
+
+        /// <summary>Clicks the immediate-mode GUI button with this label in the next OnGUI pass.</summary>
+        public static void ClickGUI(string label) { GUI.clicks.Add(label); }
+
         public static void ApplicationFocus(bool focus) { World.Broadcast("OnApplicationFocus", focus); }
         public static void ApplicationPause(bool pause) { World.Broadcast("OnApplicationPause", pause); }
+        public static void ApplicationQuit() { World.Broadcast("OnApplicationQuit"); }
 
         internal static void AddLog(LogType type, string message, string stackTrace)
         {

@@ -1,5 +1,5 @@
-// Engine stand-in: the immediate-mode GUI (GUI, GUILayout, GUIStyle). Nothing is drawn and nothing
-// clicks its buttons: a button answers false.
+// Engine stand-in: the immediate-mode GUI (GUI, GUILayout, GUIStyle). Nothing is drawn; a button
+// answers true in the OnGUI pass after the host clicked its label (EngineHost.ClickGUI).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,17 +19,25 @@ namespace UnityEngine
 
     public class GUI
     {
+        internal static readonly List<string> clicks = new List<string>();
+        private static readonly List<string> frameClicks = new List<string>();
         /// <summary>Host API: the labels shown in the last OnGUI pass.</summary>
         public static readonly List<string> Shown = new List<string>();
 
-        internal static void BeginFrame() { Shown.Clear(); }
+        internal static void BeginFrame()
+        {
+            frameClicks.Clear();
+            frameClicks.AddRange(clicks);
+            clicks.Clear();
+            Shown.Clear();
+        }
 
         internal static void EndFrame() { }
 
         internal static bool Clicked(string text)
         {
             Shown.Add(text);
-            return false;
+            return frameClicks.Remove(text);
         }
 
         public static bool Button(Rect position, string text) { return Clicked(text); }

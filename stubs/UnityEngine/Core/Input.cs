@@ -1,6 +1,6 @@
-// Engine stand-in: UnityEngine.Input. Touches (the first also stands for the mouse button) come from a
-// queue that the host or a test fills (EngineHost.Tap, QueueTouch); each frame takes its own events. No
-// key is pressed.
+// Engine stand-in: UnityEngine.Input. Touches (the first also stands for the mouse button) and keys come
+// from a queue that the host or a test fills (EngineHost.Tap, QueueTouch, QueueKey); each frame takes its
+// own events.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,9 +16,10 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal struct FrameInput { public List<Touch> touches; }
+        internal struct FrameInput { public List<Touch> touches; public List<KeyCode> keys; }
         internal static readonly Queue<FrameInput> queue = new Queue<FrameInput>();
         internal static List<Touch> touches = new List<Touch>();
+        internal static List<KeyCode> keys = new List<KeyCode>();
         internal static Vector3 _mousePosition;
 
         public static int touchCount { get { return touches.Count; } }
@@ -26,7 +27,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return _mousePosition; } }
         // On a phone the first touch also stands for the left mouse button, as Unity simulates it.
         public static bool GetMouseButtonDown(int button) { return button == 0 && touches.Exists(t => t.phase == TouchPhase.Began); }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
         internal static void NextFrame()
         {
@@ -34,11 +35,16 @@ namespace UnityEngine
             {
                 FrameInput f = queue.Dequeue();
                 touches = f.touches ?? new List<Touch>();
+                keys = f.keys ?? new List<KeyCode>();
                 if (touches.Count > 0) _mousePosition = touches[0].position;
             }
-            else touches = new List<Touch>();
+            else
+            {
+                touches = new List<Touch>();
+                keys = new List<KeyCode>();
+            }
         }
 
-        internal static void Reset() { queue.Clear(); touches = new List<Touch>(); _mousePosition = Vector3.zero; }
+        internal static void Reset() { queue.Clear(); touches = new List<Touch>(); keys = new List<KeyCode>(); _mousePosition = Vector3.zero; }
     }
 }
