@@ -46,6 +46,7 @@ namespace UnityEngine
             Application._dataPath = System.IO.Path.GetDirectoryName(resourcesPath ?? "");
             Application._reachability = NetworkReachability.NotReachable;
             Application._quit = false;
+            GUI.clicks.Clear();
             ResourcesPath = resourcesPath;
             System.IO.Directory.CreateDirectory(persistentDataPath);
             foreach (Assembly a in program) ResetStatics(a);

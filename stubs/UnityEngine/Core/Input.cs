@@ -31,18 +31,10 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
-            if (queue.Count > 0)
-            {
-                FrameInput f = queue.Dequeue();
-                touches = f.touches ?? new List<Touch>();
-                keys = f.keys ?? new List<KeyCode>();
-                if (touches.Count > 0) _mousePosition = touches[0].position;
-            }
-            else
-            {
-                touches = new List<Touch>();
-                keys = new List<KeyCode>();
-            }
+            FrameInput f = queue.Count > 0 ? queue.Dequeue() : new FrameInput();
+            touches = f.touches ?? new List<Touch>();
+            keys = f.keys ?? new List<KeyCode>();
+            if (touches.Count > 0) _mousePosition = touches[0].position;
         }
 
         internal static void Reset() { queue.Clear(); touches = new List<Touch>(); keys = new List<KeyCode>(); _mousePosition = Vector3.zero; }
