@@ -55,13 +55,16 @@ public class AdLinkHelper : MonoBehaviour
             yield return null;
         }
         Debug.Log(www.downloadHandler.text);
-        // Only an HTTP error status skips parsing; any other response body is passed to
+        string configText = www.downloadHandler.text;
+        bool requestFailed = www.isNetworkError || www.isHttpError;
+        www.Dispose();
+        // A network or HTTP error skips parsing; any other response body is passed to
         // JsonUtility.
-        if (!www.isHttpError)
+        if (!requestFailed)
         {
             try
             {
-                mConfig = JsonUtility.FromJson<AdLinkConfig>(www.downloadHandler.text);
+                mConfig = JsonUtility.FromJson<AdLinkConfig>(configText);
                 resLoaded = true;
                 videoState = "InitConfig";
                 Debug.Log("Parse AdLinkConfig Error " + mConfig.sourceUrl);
@@ -102,8 +105,7 @@ public class AdLinkHelper : MonoBehaviour
     /// <returns></returns>
     public IEnumerator _CheckPrepared()
     {
-        // When the result video is missing it is downloaded and the coroutine returns, so the home
-        // video is only checked when the first file already exists.
+        // Each missing video, the result video first and then the home video, is downloaded in turn.
         if(!File.Exists(Application.persistentDataPath + "/adlink/" + mConfig.sourceName))
         {
             var www = UnityWebRequest.Get(mConfig.sourceUrl);
@@ -113,9 +115,12 @@ public class AdLinkHelper : MonoBehaviour
                 yield return null;
             }
 
-            SaveFileBinary(www.downloadHandler.data, mConfig.sourceName);
-            videoState = "SaveVideo";
-            yield break;
+            if (!www.isNetworkError && !www.isHttpError)
+            {
+                SaveFileBinary(www.downloadHandler.data, mConfig.sourceName);
+                videoState = "SaveVideo";
+            }
+            www.Dispose();
         }
         else
         {
@@ -129,8 +134,12 @@ public class AdLinkHelper : MonoBehaviour
             {
                 yield return null;
             }
-            SaveFileBinary(www.downloadHandler.data, mConfig.sourceHomeName);
-            videoState = "SaveVideo";
+            if (!www.isNetworkError && !www.isHttpError)
+            {
+                SaveFileBinary(www.downloadHandler.data, mConfig.sourceHomeName);
+                videoState = "SaveVideo";
+            }
+            www.Dispose();
         }
         else
         {
@@ -222,7 +231,11 @@ public class AdLinkHelper : MonoBehaviour
                 yield return null;
             }
            
-            SaveFileBinary(www.downloadHandler.data, mConfig.sourceName);
+            if (!www.isNetworkError && !www.isHttpError)
+            {
+                SaveFileBinary(www.downloadHandler.data, mConfig.sourceName);
+            }
+            www.Dispose();
             isPreper = true;
             yield break;
         }

@@ -58,8 +58,8 @@ public class PromoTests
             promo.Add("result.mp4", new byte[] { 1, 2, 3 });
             promo.Add("home.mp4", new byte[] { 4, 5, 6, 7 });
 
-            // Three launches on one day: the first downloads the result video, the second the home one and
-            // shows it (not on the first open), the third shows nothing.
+            // Three launches on one day: the first downloads both videos, the second shows the home one
+            // (not on the first open), the third shows nothing.
             string dir = TestWorld.NewFolder();
             List<bool> shown = new List<bool>();
             for (int launch = 0; launch < 3; launch++)
