@@ -127,4 +127,18 @@ public class AdLinkPanel : MonoBehaviour
         }
         yield break;
     }
+
+    private void OnDestroy()
+    {
+        if (mRenderTexure != null)
+        {
+            if (mVideoPlayer != null && mVideoPlayer.targetTexture == mRenderTexure)
+            {
+                mVideoPlayer.targetTexture = null;
+            }
+            mRenderTexure.Release();
+            Destroy(mRenderTexure);
+            mRenderTexure = null;
+        }
+    }
 }
