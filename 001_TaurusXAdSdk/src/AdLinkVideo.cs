@@ -80,10 +80,11 @@ public class AdLinkVideo : MonoBehaviour
     /// </summary>
     public void OnClickLink()
     {
-        if (mConfig != null)
+        if (mConfig == null)
         {
-            Application.OpenURL(mConfig.appUrl);
+            return;
         }
+        Application.OpenURL(mConfig.appUrl);
         string etype = PushEventButton.PushEventType.click_207_adtransfer.ToString();
         Dictionary<string, string> dict = new Dictionary<string, string>();
         dict.Add("u", Facade.Instance.GetUserInfo);
