@@ -61,7 +61,7 @@ public class AdsEvent : MonoBehaviour
 
 	public void OnDidGiven_GameOverPanel_20Diamonds()
 	{
-		Facade.Instance.OnDidGive_FreeDiamonds(m_DiamondStartTransf, Facade.Instance.PlayerItemPanelEnergyImageTransf, 20);
+		Facade.Instance.OnDidGive_FreeDiamonds(m_DiamondStartTransf, m_DiamondTargetTransf, 20);
 	}
 
 	public void PushDiamondStartTransf(Transform start)
