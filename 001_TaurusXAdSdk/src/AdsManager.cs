@@ -151,6 +151,7 @@ public class AdsManager : MonoBehaviour
             PushEventButton.PushEvent(PushEventButton.PushEventType.ADS_SHOW_ERROR.ToString(), new Dictionary<string, string> {
                 {"info",e.Message}
             });
+            CallByADClose();
 			EventHandler.ExecuteEvent("OnShowADFinish");
         }
     }
