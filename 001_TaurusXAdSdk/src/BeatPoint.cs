@@ -229,6 +229,11 @@ public class BeatPoint : MonoBehaviour, IBeatPointFinder
             dotSr.enabled = false;
         }
 
+        if (finish)
+        {
+            return false;
+        }
+
         float percent = (y - (transform.position.y - m_ly * 0.5f)) / m_ly;
 
         int score = 0;
@@ -239,8 +244,8 @@ public class BeatPoint : MonoBehaviour, IBeatPointFinder
             mHitType = ScoreHintType.PERFECT;
             Facade.Instance.UpdateStageCombo(blsc.stageManager.combo + 1);
         }
-        else if ((percent > 0.65f && percent <= 0.8f) ||
-                 (percent < 0.35d && percent >= 0.2f))
+        else if ((percent > 0.65f && percent <= 0.7f) ||
+                 (percent < 0.35d && percent >= 0.3f))
         {
             score = 8;
             mHitType = ScoreHintType.PERFECT;
