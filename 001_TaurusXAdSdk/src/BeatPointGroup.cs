@@ -50,6 +50,11 @@ public class BeatPointGroup : MonoBehaviour, IBeatPointFinder
 
 
     [ContextMenu("ReLayout")]
+    private void ReLayoutFromMenu()
+    {
+        ReLayout(0f);
+    }
+
     public void ReLayout(float h)
     {
         var pCount = transform.childCount;
