@@ -732,6 +732,13 @@ public class BreakLineStageController : StageController
             transform.position = position;
         }
 
+        if (!isMiss && ret == MoveResult.Miss
+          && beatPointIndex >= beatPointList.Count)
+        {
+            this.isMiss = true;
+            missPlayEnd = true;
+        }
+
         if (!isMiss && ret == MoveResult.Miss)
         {
             this.isMiss = true;
@@ -879,7 +886,7 @@ public class BreakLineStageController : StageController
 
         hitLine = true;
 
-        beatPointIndex = 0;
+        beatPointIndex = beatPointList.Count;
         for (int i = 0; i != beatPointList.Count; ++i)
         {
             if (position.y < beatPointList[i].transform.position.y)
@@ -893,7 +900,8 @@ public class BreakLineStageController : StageController
         {
             beatPointList[i].OnRevive();
         }
-        if (beatPointList[beatPointIndex].group != null)
+        if (beatPointIndex < beatPointList.Count
+          && beatPointList[beatPointIndex].group != null)
         {
             beatPointList[beatPointIndex].group.finishCount =
                 beatPointList[beatPointIndex].groupID;
