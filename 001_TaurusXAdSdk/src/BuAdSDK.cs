@@ -53,7 +53,6 @@ public class BuAdSDK : MonoBehaviour
         // Initialisation runs before the delayed loads; the load methods also call InitADSdk
         // themselves whenever IsInited is false.
         InitADSdk();
-        IsInited = true;
         StartCoroutine(StartloadAd());
 
     }
