@@ -15,6 +15,10 @@ public static class ConfigRead2DictHelper
             }
 
             var infos = oneLineText.Split(new char[] { '\t' });
+            if (infos.Length < 2)
+            {
+                continue;
+            }
 
             ret.Add(infos[0], infos[1]);
         }
