@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[RequireComponent(typeof(Mesh))]
+[RequireComponent(typeof(MeshFilter))]
 public class DIYObjMeshColors : MonoBehaviour
 {
     public float[] a;
