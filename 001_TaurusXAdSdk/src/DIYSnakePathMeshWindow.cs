@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 
 public class DIYSnakePathMeshWindow : MonoBehaviour
@@ -36,7 +37,7 @@ public class DIYSnakePathMeshWindow : MonoBehaviour
         int triangleCount = 6 * (points.Count - 1);
 
         float planeLength = 0;
-        for (int i = 1; i != points.Count - 1; ++i)
+        for (int i = 1; i < points.Count; ++i)
         {
             planeLength += Vector3.Distance(points[i], points[i - 1]);
         }
@@ -238,7 +239,7 @@ public class DIYSnakePathMeshWindow : MonoBehaviour
         StringBuilder sb = new StringBuilder().Append("mtllib design.mtl").Append("\n").Append("g ").Append(name).Append("\n");
         foreach (Vector3 v in mesh.vertices)
         {
-            sb.Append(string.Format("v {0} {1} {2}\n", v.x * s.x, v.y * s.y, v.z * s.z));
+            sb.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n", v.x * s.x, v.y * s.y, v.z * s.z));
         }
         sb.Append("\n");
         //overlap in uv
@@ -265,11 +266,11 @@ public class DIYSnakePathMeshWindow : MonoBehaviour
                     Vector2 movedUV = Vector2.Scale(mesh.uv[i], overlap_scale) + overlap_move;
                     if (overlapUVs.ContainsKey(i))
                     {
-                        sb.Append(string.Format("vt {0} {1}\n", mesh.uv[i].x, mesh.uv[i].y));
+                        sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n", mesh.uv[i].x, mesh.uv[i].y));
                     }
                     else
                     {
-                        sb.Append(string.Format("vt {0} {1}\n", movedUV.x, movedUV.y));
+                        sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n", movedUV.x, movedUV.y));
                     }
                 }
                 for (int i = 0; i < mesh.subMeshCount; ++i)
