@@ -148,6 +148,7 @@ public class DIYSnakeStageController : StageController
                 this.CheckFinalScore();
                 this.stageManager.StartTransition();
                 newPosition = this.hit2D[0].point;
+                this.position = newPosition;
                 if (mTransf != null)
                 {
                     mTransf.position = this.hit2D[0].point;
@@ -157,6 +158,7 @@ public class DIYSnakeStageController : StageController
             else
             {
                 newPosition = this.hit2D[0].point;
+                this.position = newPosition;
                 if (mTransf != null)
                 {
                     mTransf.position = this.position;
