@@ -758,6 +758,11 @@ private IEnumerator TaskGetLotteryConfig()
   {
     if (stageID < 0)
     {
+      stageImageLoadList.Remove(stageID);
+      if (stageImageLoadList.Count > 0)
+      {
+        StartCoroutine(TaskLoadStageImage(stageImageLoadList[0]));
+      }
       yield break;
     }
     string path = imagePath + "/spr_stage_" + stageID;
@@ -869,8 +874,13 @@ private IEnumerator TaskGetLotteryConfig()
             CallLoadFinishAction(assetName);
             isFinish = true;
         }
+        unityWebRequest.Dispose();
         unityWebRequest = null;
       }
+    else if (diy)
+    {
+      CallLoadFailedAction(assetName, SimpleLocalization.Instance.GetTextFixArabic("mp3Originaldel"));
+    }
 
     if (!isFinish && !diy)
     {
