@@ -55,7 +55,7 @@ public class ExampleController : MonoBehaviour {
     {
       Facade.Instance.LoadDIYStagePanelEnable(false);
     }
-    start = DateTime.UtcNow;
+    start = DateTime.Now;
     rhythmTool.NewSong(clip);
     while (!rhythmTool.songLoaded)
     {
@@ -63,7 +63,7 @@ public class ExampleController : MonoBehaviour {
     }
     AnalysisData low = rhythmTool.low;
     AnalysisData mid = rhythmTool.all;
-    print(string.Format( "NewSong Start {0}ms" ,(System.DateTime.Now - start).Milliseconds));
+    print(string.Format( "NewSong Start {0}ms" ,(System.DateTime.Now - start).TotalMilliseconds));
     
     ReadOnlyDictionary<int, Beat> beats = rhythmTool.beats;
     StringBuilder content = new StringBuilder(128);
