@@ -177,7 +177,7 @@ public partial class Facade : MonoBehaviour
     //选择皮肤界面,更换选中皮肤
     public void SelectSkinAndChangeUI(int id)
     {
-        for (int i = 0; i < skinConfig.dataList.Length - 1; i++)
+        for (int i = 0; i < skinConfig.dataList.Length; i++)
         {
             if (skinConfig.dataList[i].newid == id) //目标皮肤,改为使用中
             {
