@@ -251,7 +251,7 @@ public partial class Facade : MonoBehaviour
         comboUIParent.transform.parent = cacheMainCamera.transform;
         comboUIParent.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
         comboEffects = Instantiate(ResourcesLoad<ComboEffects>("pfb_ComboEffects"), cacheMainCamera.transform);
-        comboEffects.transform.SetParent(comboUIParent.transform);
+        comboEffects.transform.SetParent(comboUIParent.transform, false);
 
         playerData.Count4Ins = 0;
         
