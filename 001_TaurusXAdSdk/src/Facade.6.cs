@@ -581,7 +581,7 @@ public partial class Facade : MonoBehaviour
         {
             uiManager.playerItemPanel.ActiveEnergyUnlimitedIcon();
         }
-        if (VIPHelper.instance.timecount.gameObject != null)
+        if (VIPHelper.instance != null && VIPHelper.instance.timecount.gameObject != null)
         {
             VIPHelper.instance.timecount.gameObject.SetActive(false);
             if (VIPHelper.instance.transform.childCount > 1)
@@ -724,7 +724,7 @@ public partial class Facade : MonoBehaviour
             }
         }
 
-        VIPHelper.instance.UpdateVIPTime();
+        if (VIPHelper.instance != null) VIPHelper.instance.UpdateVIPTime();
         uiManager.VIPPanelGN.gameObject.SetActive(false);
         uiManager.playerItemPanel.gameObject.SetActive(true);
     }
