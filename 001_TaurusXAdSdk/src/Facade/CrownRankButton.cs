@@ -6,11 +6,20 @@ using System;
     public class CrownRankButton : MonoBehaviour
     {
         public GameObject redDot;
+        private Action onCrownUp;
 
         void Start()
         {
             gameObject.SetActive(false);
-           EventHandler.RegisterEvent("CrownUP", () => { Facade.Instance.playerData.CrownRankRedDot = 1; }); 
+           onCrownUp = () => { Facade.Instance.playerData.CrownRankRedDot = 1; };
+           EventHandler.RegisterEvent("CrownUP", onCrownUp); 
+        }
+        void OnDestroy()
+        {
+            if (onCrownUp != null)
+            {
+                EventHandler.UnregisterEvent("CrownUP", onCrownUp);
+            }
         }
         public void OnClick()
         {
