@@ -907,6 +907,33 @@ public sealed class GameOverPanel : MonoBehaviour
 
     bool bShowDoublePanel = false;
 
+    void OnDoubleItemCallBack()
+    {
+        Facade.Instance.actionQueue.PushAction(deltaTime =>
+        {
+            doubleRewardButtonGO.SetActive(false);
+            doubleRewardButtonGO.GetComponent<Button>().interactable = true;
+            finalRewardsGO.SetActive(false);
+
+            m_NextStageID = Facade.Instance.GetNextStageID();
+
+            if (m_NextStageID == -1)
+            {
+                restartButtonGO.SetActive(true);
+            }
+            else
+            {
+                nextStageButtonGO.SetActive(true);
+            }
+            return true;
+        });
+    }
+
+    void OnDestroy()
+    {
+        AdsEvent.onDidGiveOrAbandon_GameOverPanel_DoubleItem_CallBack -= OnDoubleItemCallBack;
+    }
+
     void Update()
     {
         
@@ -954,27 +981,7 @@ public sealed class GameOverPanel : MonoBehaviour
                 EventHandler.ExecuteEvent<string, PushEventButton.AdButton, string>("ShowRewardAD", "r_double", PushEventButton.AdButton.AD207_506, "");
             });
 
-        AdsEvent.onDidGiveOrAbandon_GameOverPanel_DoubleItem_CallBack += () =>
-        {
-            Facade.Instance.actionQueue.PushAction(deltaTime =>
-            {
-                doubleRewardButtonGO.SetActive(false);
-                buttonCom.interactable = true;
-                finalRewardsGO.SetActive(false);
-
-                m_NextStageID = Facade.Instance.GetNextStageID();
-
-                if (m_NextStageID == -1)
-                {
-                    restartButtonGO.SetActive(true);
-                }
-                else
-                {
-                    nextStageButtonGO.SetActive(true);
-                }
-                return true;
-            });
-        };
+        AdsEvent.onDidGiveOrAbandon_GameOverPanel_DoubleItem_CallBack += OnDoubleItemCallBack;
 
         restartButtonGO2.GetComponent<Button>().onClick.AddListener(
             () =>
