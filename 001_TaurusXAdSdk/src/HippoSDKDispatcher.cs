@@ -47,9 +47,9 @@ public class HippoSDKDispatcher : MonoBehaviour
 
     void Awake()
     {
-        // Index assignment replaces an existing entry rather than adding one, so this list must
-        // already hold at least one ID or this line throws.
-        hippoRewardVideoIds[0] = "YOUR_REWARDED_VIDEO_PLACEMENT_ID";
+        // The placeholder is added only when no ID is configured, so configured IDs are kept.
+        if (hippoRewardVideoIds.Count == 0)
+            hippoRewardVideoIds.Add("YOUR_REWARDED_VIDEO_PLACEMENT_ID");
         Debug.Log("欢迎使用HippoAdSDK");
         m_instance = this;
 		HippoSDKAndroid.logMode();
