@@ -31,6 +31,7 @@ public class IPTool : MonoBehaviour
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {
+            bool invoked = false;
             try
             {
                 if (Facade.LogEnabled == true)
@@ -43,16 +44,22 @@ public class IPTool : MonoBehaviour
                 {
                     Debug.LogWarning("CountryCode :" + s);
                 }
+                invoked = true;
                 action(true, s);
             }
             catch
             {
                 Debug.LogWarning("IPJsonData FromJson Failed");
+                if (!invoked)
+                {
+                    action(false, "null");
+                }
             }
         }
         else
         {
             action(false, "null");
         }
+        www.Dispose();
     }
 }
