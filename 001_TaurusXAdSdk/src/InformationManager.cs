@@ -40,12 +40,12 @@ public class InformationManager : MonoBehaviour
 
     public void ToPolicy()
     {
-        Application.OpenURL("https://static-host.example/Privacy/ContactUs.html");
+        Application.OpenURL("https://static-host.example/Privacy/PrivacyPolicy.html");
     }
 
     public void ToTerm()
     {
-        Application.OpenURL("https://static-host.example/Privacy/PrivacyPolicy.html");
+        Application.OpenURL("https://docs.rhythmgame.example/terms.html");
     }
 
     void ChanggeLanguages(bool arg0)
