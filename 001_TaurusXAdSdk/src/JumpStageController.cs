@@ -274,7 +274,7 @@ public class JumpStageController : StageController
                         // and c equals jumpHeight, which puts x back on the wall face.
                         jumping = true;
                         isGround = false;
-                        float usedTime = (canPosition.y - collisionTopPointHeight) / moveSpeed;
+                        float usedTime = (collisionTopPointHeight - position.y) / moveSpeed;
                         position.y = collisionTopPointHeight;
                         jumpPoint.y = collisionTopPointHeight - jumpHeight;
                         jumpPoint.x = collisionBounds.center.x + (collisionBounds.size.x * 0.5f) * -gravityDir.x + JumpStageController.jumpHeight * gravityDir.x + (size.x * 0.5f) * -gravityDir.x;
