@@ -109,6 +109,7 @@ public class LineStageGenerate : MonoBehaviour
             if (endTime - lastTime <= tranisitionOffsetTime)
             {
                 Debug.LogError("小于最小转换距离");
+                Destroy(ret.gameObject);
                 return null;
             }
             lastTime = endTime - tranisitionOffsetTime;
@@ -313,7 +314,8 @@ public class LineStageGenerate : MonoBehaviour
             {
                 age = diamondPosition[i].x - xIn;
             }
-            diamondPosition[i] = new Vector2(xIn + beatPointList[diamondPointNumLink[i]].playerDir * age, diamondPosition[i].y);
+            int diamondDir = diamondPointNumLink[i] < beatPointList.Count ? beatPointList[diamondPointNumLink[i]].playerDir : hitDir;
+            diamondPosition[i] = new Vector2(xIn + diamondDir * age, diamondPosition[i].y);
         }
         if (pfbDiamond != null)
         {
