@@ -58,6 +58,10 @@ public class LocalizationText : LocalizationComponent
 
 	private float fontSize;
 
+	private bool spPositionSaved;
+
+	private Vector3 defaultSpPosition;
+
 	private void Awake()
 	{
 		textComponent = GetComponent<Text>();
@@ -145,7 +149,7 @@ public class LocalizationText : LocalizationComponent
 			{
 				if (num > 1f)
 				{
-					num2 = (int)((float)current.fontSize * (num - 1f));
+					num2 = (int)((float)current.fontSize / num);
 					break;
 				}
 				num2 = current.fontSize;
@@ -180,7 +184,7 @@ public class LocalizationText : LocalizationComponent
 		{
 			textComponent.fontSize = 66;
 		}
-		if (key == "LEVEL UP")
+		else if (key == "LEVEL UP")
 		{
 			if (language == SystemLanguage.Russian)
 			{
@@ -577,7 +581,7 @@ public class LocalizationText : LocalizationComponent
 				}
 				break;
 			}
-			if (key != "addetail")
+			if (key != "addetail" && !(key == "Free" && language == SystemLanguage.Thai))
 			{
 				(FollowKey.transform as RectTransform).anchoredPosition = new Vector2(num3 * num, 0f);
 			}
@@ -609,7 +613,12 @@ public class LocalizationText : LocalizationComponent
 		}
 		if (this.localizationSp != null)
 		{
-			this.localizationSp.rectTransform.anchoredPosition3D += new Vector3(20f, 0f, 0f);
+			if (!spPositionSaved)
+			{
+				defaultSpPosition = this.localizationSp.rectTransform.anchoredPosition3D;
+				spPositionSaved = true;
+			}
+			this.localizationSp.rectTransform.anchoredPosition3D = defaultSpPosition + new Vector3(20f, 0f, 0f);
 		}
 	}
 
