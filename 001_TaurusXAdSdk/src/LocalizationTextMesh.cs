@@ -72,7 +72,7 @@ public class LocalizationTextMesh : LocalizationComponent ,ILocalizationTextOver
 
     public void SetSize(int size)
     {
-        textMeshComponent.characterSize = size;
+        textMeshComponent.fontSize = size;
     }
 
     public void SetText(string text)
