@@ -10,11 +10,11 @@ public class Lotterycountui : MonoBehaviour {
         if (Facade.Instance.GetLotteryCount1Day() < 3)
         {
             text.text =(3- Facade.Instance.GetLotteryCount1Day()).ToString();
-            gameObject.SetActive(true);
+            text.enabled = true;
         }
         else
         {
-            gameObject.SetActive(false);
+            text.enabled = false;
         }
     }
 }
