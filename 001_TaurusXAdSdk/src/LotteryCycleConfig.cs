@@ -25,7 +25,7 @@ public class LotteryCycleConfig
         for (int i = 0; i < Text.Length - 3; i++)
         {
             string[] values = Text[i + 3].Split('\t', '\r');
-            if (Text[i + 3] == "")
+            if (Text[i + 3].TrimEnd('\r') == "")
             {
                 continue;
             }
