@@ -280,7 +280,7 @@ public partial class Facade : MonoBehaviour
         uiManager.lottery2Panel.SetActive(false);
         uiManager.lotteryPanel.gameObject.SetActive(true);
         uiManager.lotteryPanel.Bingo.SetActive(false);
-        uiManager.lotteryPanel.giftparents.rotation = new Quaternion(0, 0, 0, 0);
+        uiManager.lotteryPanel.giftparents.rotation = Quaternion.identity;
         if (playerData.LotteryCounr1Day <= 2)
         {
             if (playerData.SignInCount>7)

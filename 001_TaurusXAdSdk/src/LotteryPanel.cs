@@ -187,7 +187,7 @@ public class LotteryPanel : MonoBehaviour
 
         DateTime Lastington = new DateTime(long.Parse(Facade.Instance.playerData.LotteryTime));
         int LastingtonDay = Lastington.DayOfYear;
-        if (LastingtonDay <= DateTime.Now.DayOfYear)
+        if (Lastington.Year < DateTime.Now.Year || LastingtonDay <= DateTime.Now.DayOfYear)
         {
             Facade.Instance.playerData.LotteryTime = DateTime.Now.Ticks.ToString();
         }
@@ -270,7 +270,7 @@ public class LotteryPanel : MonoBehaviour
 
         DateTime Lastington = new DateTime(long.Parse(Facade.Instance.playerData.LotteryTime));
         int LastingtonDay = Lastington.DayOfYear;
-        if (LastingtonDay <= DateTime.Now.DayOfYear)
+        if (Lastington.Year < DateTime.Now.Year || LastingtonDay <= DateTime.Now.DayOfYear)
         {
             Facade.Instance.playerData.LotteryTime = DateTime.Now.Ticks.ToString();
         }
@@ -408,7 +408,7 @@ public class LotteryPanel : MonoBehaviour
         for (int i = 0; i < 8; i++)
         {
             Lottery lottery = lotteryConfig.lotterieslist[i + 8 * (newnumber - 1)];
-            GiftUI m_lottery = Facade.Instance.ResourcesLoad<GiftUI>("pfb_Gift" + lottery.nameid);
+            GiftUI m_lottery = (GiftUI)GameObject.Instantiate(Facade.Instance.ResourcesLoad<GiftUI>("pfb_Gift" + lottery.nameid), giftparents.GetChild(i));
             
             switch (lottery.type)
             {
@@ -430,9 +430,9 @@ public class LotteryPanel : MonoBehaviour
                 default:
                     break;
             }
-            GiftUI g = (GiftUI)GameObject.Instantiate(m_lottery, giftparents.GetChild(i));
+            GiftUI g = m_lottery;
             g.name = lottery.nameid;
-            giftUIs.Add(m_lottery);
+            giftUIs.Add(g);
         }
         if (giftUIs.Count == 8)
         { 
@@ -655,7 +655,7 @@ public class LotteryPanel : MonoBehaviour
             giftang = 22.5f + 45 * (id - 2);
         }
 
-        rectTransform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+        rectTransform.rotation = Quaternion.identity;
         rectTransform.Rotate(new Vector3(0f, 0f, giftang), Space.World);
         if (Facade.Instance.GetLotteryCount1Day() == 1)
         {
