@@ -22,6 +22,7 @@ public class MessagePanel : MonoBehaviour {
     public void Show(string str, bool showCloseButton)
     {
         gameObject.SetActive(true);
+        bg.SetActive(true);
         text.text = str;
         closeButton.SetActive(showCloseButton);
 
