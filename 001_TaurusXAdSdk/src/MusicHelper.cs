@@ -140,9 +140,12 @@ public class MusicHelper : MonoBehaviour
     {
         // Each queued download entry gets its own per-frame tick. Nothing in this class removes
         // entries from the list.
-        for(int i =0;i< mDownList.Count; i++)
+        lock (mDownList)
         {
-            mDownList[i].Update();
+            for(int i =0;i< mDownList.Count; i++)
+            {
+                mDownList[i].Update();
+            }
         }
     }
 
@@ -193,37 +196,41 @@ public class MusicHelper : MonoBehaviour
             // failure, set error so the coroutine stops after a toast.
             RequestMusicUrl(assetName, SystemInfo.deviceUniqueIdentifier, (t) =>
             {
-                Debug.Log("t " + t+" state ");
-                if (t.Contains("response"))
+                try
                 {
-                    JsonData jsonData = JsonMapper.ToObject(t);
-                    String musicUrl = jsonData["response"]["docs"]["url"].ToString();
-                    Debug.Log("get url " + musicUrl);
-                    // The status is stored in error_code even on success, so later reports carry
-                    // the latest value.
-                    error_code = jsonData["responseHeader"]["status"].ToString();
-                    if (!error_code.Equals("00"))
+                    Debug.Log("t " + t+" state ");
+                    if (t.Contains("response"))
                     {
-                        string errorInfo = SimpleLocalization.Instance.GetTextFixArabic("tmeerror");
-                        Facade.Instance.ShowMessageIconToastPanel(errorInfo, Facade.Instance.GetSprite("spr_no_network"), 5f);
-                        Debug.LogError(" request url error " + url);
-                        if (failedAction != null)
+                        JsonData jsonData = JsonMapper.ToObject(t);
+                        String musicUrl = jsonData["response"]["docs"]["url"].ToString();
+                        Debug.Log("get url " + musicUrl);
+                        // The status is stored in error_code even on success, so later reports carry
+                        // the latest value.
+                        error_code = jsonData["responseHeader"]["status"].ToString();
+                        if (!error_code.Equals("00"))
                         {
-                            failedAction.Invoke(errorInfo);
+                            Debug.LogError(" request url error " + assetName);
+                            error = true;
+                        }
+                        else
+                        {
+                            uri = musicUrl;
                         }
                     }
                     else
                     {
-                        uri = musicUrl;
-                        wait = false;
+                        error = true;
                     }
                 }
-                else
+                catch (Exception e)
                 {
+                    Debug.LogException(e);
                     error = true;
+                }
+                finally
+                {
                     wait = false;
                 }
-                
             });
             // Polls once per frame until the callback clears wait. The result travels through
             // shared flags and uri because the callback runs from a task continuation, not from
@@ -260,13 +267,13 @@ public class MusicHelper : MonoBehaviour
                     }
                     yield return null;
                 }
-                // A network error shows the toast and reports failure. Any other outcome takes the
-                // clip from the download handler.
-                if (www.isNetworkError)
+                // A network or HTTP error shows the toast and reports failure. Any other outcome
+                // takes the clip from the download handler.
+                if (www.isNetworkError || www.isHttpError)
                 {
                     string errorInfo = SimpleLocalization.Instance.GetTextFixArabic("tmeerror");
                     Facade.Instance.ShowMessageIconToastPanel(errorInfo, Facade.Instance.GetSprite("spr_no_network"), 5f);
-                    Debug.LogError(" request url error " + url);
+                    Debug.LogError(" request url error " + uri);
                     if (failedAction != null)
                     {
                         failedAction.Invoke(errorInfo);
@@ -332,7 +339,7 @@ public class MusicHelper : MonoBehaviour
         mStationList.Clear();
         bool wait = true;
         // Offset 0 and length 30 ask for the first 30 stations. wait is cleared only when the
-        // callback runs, which needs a reply that parses and has a response node.
+        // callback runs, which a reply whose response node is null never triggers.
         RequestStationInfo(0, 30, (t) =>
         {
             Debug.Log("Request Stations Finish ");
@@ -352,7 +359,10 @@ public class MusicHelper : MonoBehaviour
             for(int i = 0; i <10; i++)
             {
                 RequestCategoryInfo(data.categoryID, data.categoryCode, 30 * i, 30, (t) => {
-                    mItemIds.AddRange(t);
+                    lock (mItemIds)
+                    {
+                        mItemIds.AddRange(t);
+                    }
                 });
             }
             
@@ -610,6 +620,7 @@ public class MusicHelper : MonoBehaviour
         {
             callback?.Invoke(www.downloadHandler.text);
         }
+        www.Dispose();
     }
 
     public void RequestMusicUrl(string id, string identity, Action<string> callback)
@@ -676,7 +687,8 @@ public class MusicHelper : MonoBehaviour
     public void RequestStationInfo(int offset, int length, Action<List<StationData>> callback)
     {
         // Builds a StationData with categoryCode and categoryID for each entry under
-        // docs.stations. The callback runs only when the reply parses and has a response node.
+        // docs.stations. A reply that cannot be read, or has no response node, passes an empty list
+        // to the callback; one whose response node is null never reaches it.
         string param = string.Format("categorycode={0}&offset={1}&length={2}", categorycode, offset, length);
         String newToken = GetOauthToken();
         string url = serviceUrl + "Category/Stations" +"?" + param; ;
@@ -691,25 +703,34 @@ public class MusicHelper : MonoBehaviour
             if (t.IsCompleted)
             {
                 Debug.Log(t.Result);
-                JsonData jsonData = JsonMapper.ToObject(t.Result);
-                if (jsonData["response"] != null)
+                List<StationData> stationList = null;
+                try
                 {
-                    JsonData stations = jsonData["response"];
+                    JsonData jsonData = JsonMapper.ToObject(t.Result);
+                    if (jsonData["response"] != null)
+                    {
+                        JsonData stations = jsonData["response"];
 
-                    List<StationData> stationList = new List<StationData>();
-                    foreach (var sta in stations["docs"]["stations"])
-                    {
-                        Debug.Log(sta);
-                        JsonData data = sta as JsonData;
-                        StationData stationData = new StationData();
-                        stationData.categoryCode = data["categoryCode"].ToString();
-                        stationData.categoryID = data["categoryID"].ToString();
-                        stationList.Add(stationData);
+                        stationList = new List<StationData>();
+                        foreach (var sta in stations["docs"]["stations"])
+                        {
+                            Debug.Log(sta);
+                            JsonData data = sta as JsonData;
+                            StationData stationData = new StationData();
+                            stationData.categoryCode = data["categoryCode"].ToString();
+                            stationData.categoryID = data["categoryID"].ToString();
+                            stationList.Add(stationData);
+                        }
                     }
-                    if (callback != null)
-                    {
-                        callback(stationList);
-                    }
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    stationList = new List<StationData>();
+                }
+                if (stationList != null && callback != null)
+                {
+                    callback(stationList);
                 }
             }
         });
@@ -739,7 +760,10 @@ public class MusicHelper : MonoBehaviour
                 data.itemId = songId;
                 data.soundFile = songId;
                 data.needDown = true;
-                mDownList.Add(data);
+                lock (mDownList)
+                {
+                    mDownList.Add(data);
+                }
             }
         });
     }
