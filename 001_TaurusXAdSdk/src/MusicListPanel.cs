@@ -238,13 +238,13 @@ public class MusicListPanel : MonoBehaviour
                 }
             }
             ComputeStageElementPos(chinaList, 0f);
-            if (chinaList.Count != 0)
+            if (selected == chinaList && chinaList.Count != 0)
             {
-                addMusic.localPosition = new Vector2(0, chinaList[chinaList.Count - 1].top - 270);
+                moreSong.anchoredPosition = new Vector2(24, chinaList[chinaList.Count - 1].top - 270 - 10);
             }
-            else
+            else if (selected == chinaList)
             {
-                addMusic.localPosition = new Vector3(24, _offset);
+                moreSong.anchoredPosition = new Vector3(24, _offset);
             }
             if (gameObject.activeSelf && selected == chinaList)
             {
