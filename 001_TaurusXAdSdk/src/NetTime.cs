@@ -247,6 +247,7 @@ public class NetTime : MonoBehaviour
                                     timeOffset = new TimeSpan(long.Parse(PlayerPrefs.GetString("TimeOffset")));
                                 }
                                 timeOffsetInited = true;
+                                NowDate -= timeOffset;
                             }
                             else
                             {
