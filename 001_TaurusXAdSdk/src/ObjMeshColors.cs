@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-[RequireComponent(typeof(Mesh))]
+[RequireComponent(typeof(MeshFilter))]
 public class ObjMeshColors : MonoBehaviour
 {
 	public float[] a;
