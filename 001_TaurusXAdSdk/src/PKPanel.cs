@@ -434,6 +434,7 @@ public class PKPanel : MonoBehaviour {
 	}
 
 	public void MatchAgain() {
+		useHeartNum = 0;
 		if (state == State.GameOver || state== State.GameOverWait) {
 			Facade.Instance.playerData.MatchTimes++;
 			int tmpPKID = GetPKID();
@@ -454,6 +455,7 @@ public class PKPanel : MonoBehaviour {
 				if (Facade.Instance.HeartIsExpiration){//如果对战消耗心
 					Facade.Instance.ShowBlockUIRaycastPanel();
 					Facade.Instance.EnergyUP(-1);
+					useHeartNum=1;
 					CreateHistory();
 					state = State.None;
 					Facade.Instance.actionQueue.PushNode(
@@ -498,6 +500,7 @@ public class PKPanel : MonoBehaviour {
 				if (Facade.Instance.HeartIsExpiration) {//如果对战消耗心
 					Facade.Instance.ShowBlockUIRaycastPanel();
 					Facade.Instance.EnergyUP(-1);
+					useHeartNum=1;
 					state = State.None;
 					Facade.Instance.actionQueue.PushNode(
 						Facade.Instance.uiManager.GetEnergyDeductNode(true, () => {
