@@ -197,6 +197,7 @@ public class PlayerItemPanel : MonoBehaviour
             Facade.Instance.playerData.VIPAllTime = "0";
             //2.显示即将恢复体力界面
             ActiveEnergyUnlimitedIcon();
+            if (!Facade.Instance.HeartIsExpiration) return;
             timeCount4EnergyCanvas.SetActive(false);
             energyText.gameObject.SetActive(true);        
             float x = energyText.transform.localPosition.x;
@@ -269,6 +270,12 @@ public class PlayerItemPanel : MonoBehaviour
         {
             item.gameObject.SetActive(true);
         }
+    }
+
+    void OnDestroy()
+    {
+        if (energyMonoTimer != null) Destroy(energyMonoTimer.gameObject);
+        if (reviveMonoTimer != null) Destroy(reviveMonoTimer.gameObject);
     }
 
     public void ShowAndHdieReviveItem()
