@@ -127,7 +127,10 @@ public class PopButtonADStage : MonoBehaviour
 
     public void OnLoadClipTaskFailed(int id,string msg)
     {
-        ChangePlayState(false);
+        if (PopButtonADStage.stageID == id)
+        {
+            ChangePlayState(false);
+        }
     }
 
     void Update()
