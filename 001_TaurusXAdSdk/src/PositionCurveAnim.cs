@@ -23,6 +23,11 @@ public class PositionCurveAnim : MonoBehaviour
             Vector3 pos = transform.localPosition;
             transform.localPosition = new Vector3(pos.x, yPath.Evaluate(timeCount * speed + offset), pos.z);
         }
+        else
+        {
+            Vector3 pos = transform.position;
+            transform.position = new Vector3(pos.x, yPath.Evaluate(timeCount * speed + offset), pos.z);
+        }
 
     }
 }
