@@ -69,7 +69,8 @@ public class RevivePanel : MonoBehaviour {
         continueButtonSmall.GetComponent<Button>().onClick.AddListener(OnClickContinueButton);
         continueByDiamondButton.GetComponent<Button>().onClick.AddListener(delegate () {
 
-            if (Facade.Instance.OnClickReviveAtRevivePanelWithDiamond()) {
+            bool isDiamondRevive = Facade.Instance.OnClickReviveAtRevivePanelWithDiamond();
+            if (isDiamondRevive) {
                 string type = PushEventButton.PushEventType.Revive.ToString();
                 PushEventButton.PushEvent(type, new System.Collections.Generic.Dictionary<string, string>
                {
@@ -83,7 +84,7 @@ public class RevivePanel : MonoBehaviour {
             string eventStr = PushEventButton.PushEventType.DiamondRevive.ToString();
             Dictionary<string, string> dict = new Dictionary<string, string> {
             { "p", "206"},
-            { "a", "1" },
+            { "a", isDiamondRevive ? "1" : "0" },
             { "id",Facade.Instance.NowStageID.ToString()},
             { "u",Facade.Instance.GetUserInfo},
             { "wt", time().ToString()},
