@@ -11,7 +11,7 @@ public class RotateGlow : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        euler = transform.rotation.eulerAngles;
+        euler = transform.localEulerAngles;
     }
 
     // Update is called once per frame
