@@ -72,7 +72,7 @@ public class ScrollRectLabel : MonoBehaviour, IDragHandler
                     contentRect.anchoredPosition += new Vector2(0, rectTransform.sizeDelta.y);
                     // Re-bases the drag on the shifted content so an ongoing drag continues from
                     // there.
-                    scrollRect.OnBeginDrag(eventData);
+                    if (eventData != null) scrollRect.OnBeginDrag(eventData);
                     localAB.y = defaultcontentFourCornersArray[1].y - rectTransform.sizeDelta.y;
                     outRect = true;
                     rectTransform.localPosition = localAB;
@@ -86,7 +86,7 @@ public class ScrollRectLabel : MonoBehaviour, IDragHandler
                     viewRect.localPosition = contentLocalPosition;
                     outRect = false;
                     contentRect.anchoredPosition -= new Vector2(0, rectTransform.sizeDelta.y);
-                    scrollRect.OnBeginDrag(eventData);
+                    if (eventData != null) scrollRect.OnBeginDrag(eventData);
                 }
 
                 rectTransform.localPosition = localAB;
