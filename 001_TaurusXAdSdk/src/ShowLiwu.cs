@@ -13,14 +13,15 @@ public class ShowLiwu : MonoBehaviour
     [ContextMenu("Show")]
     public void test()
     {
-        for (int i = 0; i < toshow.childCount; i++)
+        int count = toshow.childCount;
+        for (int i = 0; i < count; i++)
         {
-            if (i % 5 == 0)
+            if (i % 5 == 0 && liwu.childCount > 0)
             {
-                int _index = UnityEngine.Random.Range(0, liwu.childCount - 1);
+                int _index = UnityEngine.Random.Range(0, liwu.childCount);
                 Transform gift = liwu.GetChild(_index);
-                // Reparenting grows toshow.childCount while the loop runs, so moved gifts are also
-                // visited.
+                // Reparenting grows toshow.childCount while the loop runs; the bound is taken
+                // beforehand, so moved gifts are not visited.
                 gift.SetParent(toshow);
                 // A value of 0 or 1 places the gift 2.5 units left or right.
                 switch (UnityEngine.Random.Range(0, 2))
