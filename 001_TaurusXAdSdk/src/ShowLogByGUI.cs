@@ -22,10 +22,19 @@ public class ShowLogByGUI : MonoBehaviour
 
     void Awake()
     {
+        if (ins != null && ins != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         ins = this;
         DontDestroyOnLoad(this);
         Application.logMessageReceived += LogCallback;
         logTextPfb = Resources.Load<GameObject>("pfb_LogText");
+    }
+    private void OnDestroy()
+    {
+        Application.logMessageReceived -= LogCallback;
     }
     private void LogCallback(string condition, string stackTrace, LogType type)
     {
