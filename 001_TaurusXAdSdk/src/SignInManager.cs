@@ -30,7 +30,7 @@ public class SignInManager : MonoBehaviour
     {
         EventHandler.RegisterEvent("OnGetSignDoubleReward", () => 
         {
-            OnSignSuccess(3);
+            OnSignSuccess(2);
         });
     }
 
@@ -45,7 +45,7 @@ public class SignInManager : MonoBehaviour
         RefreshUI();
         if (getSignCount() >= 7)
         {
-            if (Facade.Instance.finalSignInTime.DayOfYear < DateTime.Now.DayOfYear)
+            if (Facade.Instance.finalSignInTime.Date < DateTime.Now.Date)
             {
                 Facade.Instance.playerData.SignInCount += 1;
                 Facade.Instance.LotteryTimeReset();
