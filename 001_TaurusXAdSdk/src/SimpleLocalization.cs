@@ -131,6 +131,11 @@ public class SimpleLocalization : MonoBehaviour
 				m_languageListener(m_language);
 			}
 
+			if (onLanguageChangeFinish != null)
+			{
+				onLanguageChangeFinish(m_language);
+			}
+
 			m_isLoad = true;
 			Debug.Log("[Localization] language change finished");
 		}
@@ -229,7 +234,7 @@ public class SimpleLocalization : MonoBehaviour
 		{
 			fullPath = Application.dataPath + "/../LocalAssets/_assets/v" + Application.version + "/Localization/";
 		}
-		else if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		else
 		{
 			fullPath = Application.persistentDataPath + "/v" + Application.version + "/Localization/";
 		}
