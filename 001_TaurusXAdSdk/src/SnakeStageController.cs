@@ -143,6 +143,7 @@ public class SnakeStageController : StageController
             if (hit2D[0].transform.CompareTag("StageTransition"))
             {
                 newPos = hit2D[0].point;
+                position = newPos;
                 transition = true;
                 CheckFinalScore();
                 stageManager.StartTransition();
@@ -156,6 +157,7 @@ public class SnakeStageController : StageController
             else
             {
                 newPos = hit2D[0].point;
+                position = newPos;
                 if (mTransf != null)
                 {
                     mTransf.position = position;
@@ -286,7 +288,7 @@ public class SnakeStageController : StageController
                     score = 2;
                     Facade.Instance.UpdateStageCombo(0);
                 }
-                if (result == ScoreHintType.NORMAL || result == ScoreHintType.GREAT)
+                if (result == ScoreHintType.NORMAL || result == ScoreHintType.GREAT || result == ScoreHintType.PERFECT)
                 {
                     item.sr.enabled = false;
                     Vibration.Vibrate(15);
