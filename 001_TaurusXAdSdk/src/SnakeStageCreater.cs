@@ -65,13 +65,25 @@ public class SnakeStageCreater : MonoBehaviour
 
         Thread thread = new Thread(() =>
           {
-              ComputeData(data, ssc.angle, ssc.moveSpeed, startTime, endTime, timePointConfigList, y, startController, finalController);
+              try
+              {
+                  ComputeData(data, ssc.angle, ssc.moveSpeed, startTime, endTime, timePointConfigList, y, startController, finalController);
+              }
+              catch (Exception e)
+              {
+                  Debug.LogException(e);
+              }
           });
         thread.Start();
 
-        while (!data.computeFinish)
+        while (!thread.Join(0))
         {
             yield return null;
+        }
+        if (!data.computeFinish)
+        {
+            Destroy(gameObject);
+            yield break;
         }
         ssc.position = data.startPosition;
         ssc.transform.position = ssc.position;
@@ -205,6 +217,7 @@ public class SnakeStageCreater : MonoBehaviour
         data.finish = true;
         data.ssc = ssc;
         Debug.Log("Finish");
+        Destroy(gameObject);
     }
 
 
@@ -263,7 +276,7 @@ public class SnakeStageCreater : MonoBehaviour
         {//结束
             if (timePointConfigList[j].time > endTime)
             {
-                Move(timePointConfigList[j].time - timePointConfigList[j - 1].time - (timePointConfigList[j].time - endTime), moveSpeed, ref tempPos, dir);
+                Move(endTime - lastTime, moveSpeed, ref tempPos, dir);
                 snakePosition4Mesh.Add(tempPos);
                 break;
             }
@@ -380,7 +393,7 @@ public class SnakeStageCreater : MonoBehaviour
         Vector3[] v = new Vector3[2];
 
         float pathLen = 0;
-        for (int i = 1; i != snake.Count - 1; ++i)
+        for (int i = 1; i != snake.Count; ++i)
         {
             pathLen += Vector3.Distance(snake[i], snake[i - 1]);
         }
@@ -684,7 +697,7 @@ public class SnakeStageCreater : MonoBehaviour
 
         //开始渐出距离
         float startFadedis = startFadeOut * width * 2;
-        for (int i = 0; i != startFadeOut; i++)
+        for (int i = 0; i < startFadeOut; i++)
         {
             startFadedis += Vector3.Distance(v[i * 4], v[i * 4 + 2]);
         }
