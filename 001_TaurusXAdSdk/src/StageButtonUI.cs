@@ -152,6 +152,8 @@ public abstract class StageButtonUI : MonoBehaviour
 
         if (newStage.author != "")
             this.authorText.text = newStage.author;
+        else
+            this.authorText.text = "";
         this.transform.SetParent(parent, false);
         this.transform.localPosition = pos;
     }
