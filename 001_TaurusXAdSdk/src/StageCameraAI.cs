@@ -38,6 +38,7 @@ public class StageCameraAI : MonoBehaviour
             {
                 if (pathPoints[i].y <= resultY)
                 {
+                    resultX = Mathf.Lerp(pathPoints[i].x, pathPoints[i + 1].x, (resultY - pathPoints[i].y) / (pathPoints[i + 1].y - pathPoints[i].y));
                     break;
                 }
             }
