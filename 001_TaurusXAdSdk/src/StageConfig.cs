@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 public class StageConfig
 {
 
@@ -171,7 +172,7 @@ public class StageConfig
                 playerData.CollectList = "," + _id + playerData.CollectList;
             }
             else {
-                playerData.CollectList = playerData.CollectList.Replace("," + _id, "");
+                playerData.CollectList = Regex.Replace(playerData.CollectList, "," + _id + "(?=,|$)", "");
             }
         });
 
@@ -180,7 +181,7 @@ public class StageConfig
                 playerData.ChinaStage = "," + _id + playerData.ChinaStage;
             }
             else {
-                playerData.ChinaStage = playerData.ChinaStage.Replace("," + _id, "");
+                playerData.ChinaStage = Regex.Replace(playerData.ChinaStage, "," + _id + "(?=,|$)", "");
             }
         });
 
@@ -314,7 +315,7 @@ public class StageConfig
             diyStage.diamondMaxNum = diamond;
             diyStage.path = path;
             diyStage.diyStageFileName = diyFileName;
-            diyStage.StartColor = 0;
+            diyStage.StartColor = startcolor;
 
             stagedic.Add(diyStage.id, diyStage);
             diystageList.Add(diyStage);
