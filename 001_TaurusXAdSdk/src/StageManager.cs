@@ -219,8 +219,8 @@ public class StageManager : MonoBehaviour {
         if (Facade.Instance!=null)
         {
             delayTime += Facade.Instance.MusicDelay;
+            Facade.Instance.ResetStars();
         }
-        Facade.Instance.ResetStars();
     }
 
     public void InitStageManager(int stageID)
