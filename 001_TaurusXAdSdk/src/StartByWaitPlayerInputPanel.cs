@@ -115,12 +115,12 @@ public class StartByWaitPlayerInputPanel : MonoBehaviour, IPointerClickHandler
         if (nowGuide != null)
         {
             VideoClip clip = null;
-            if (nowGuide == lineGuide)
+            if (lineGuide != null && nowGuide == lineGuide.gameObject)
             {
                 clip = lineClip;
                 lineClip = null;
             }
-            else if (nowGuide == snakeGuide)
+            else if (snakeGuide != null && nowGuide == snakeGuide.gameObject)
             {
                 clip = snakeClip;
                 snakeClip = null;
