@@ -46,7 +46,7 @@ public class StorePanel : MonoBehaviour
         GameObject diamond;
         GameObject vip;
         GameObject loadPrefab = null;
-        for (int i = 0; i < skinConfig.Length - 1; i++)
+        for (int i = 0; i < skinConfig.Length; i++)
         {
             SkinConfig.Data skin = skinConfig[i];
             switch (skinConfig[i].buyType)
