@@ -136,7 +136,12 @@ namespace TaurusXAdSdk.Platforms.iOS
             // Runs Destroy and then frees the GCHandle, after which the handle value held by
             // native code no longer refers to this client.
             Destroy();
-            ((GCHandle)mBannerClientPtr).Free();
+            if (mBannerClientPtr != IntPtr.Zero)
+            {
+                ((GCHandle)mBannerClientPtr).Free();
+                mBannerClientPtr = IntPtr.Zero;
+            }
+            GC.SuppressFinalize(this);
         }
 
         ~BannerClient()
