@@ -134,6 +134,7 @@ namespace TaurusXAdSdk.Platforms.iOS
             // native code no longer refers to this client.
             Destroy();
             ((GCHandle)mInterstitialClientPtr).Free();
+            GC.SuppressFinalize(this);
         }
 
         ~InterstitialClient()
