@@ -151,6 +151,7 @@ namespace TaurusXAdSdk.Platforms.iOS
         {
             Destroy();
             ((GCHandle)mMixFullScreenClientPtr).Free();
+            GC.SuppressFinalize(this);
         }
 
         ~MixFullScreenClient()
