@@ -163,7 +163,12 @@ namespace TaurusXAdSdk.Platforms.iOS
         public void Dispose()
         {
             Destroy();
-            ((GCHandle)mMixViewClientPtr).Free();
+            if (mMixViewClientPtr != IntPtr.Zero)
+            {
+                ((GCHandle)mMixViewClientPtr).Free();
+                mMixViewClientPtr = IntPtr.Zero;
+            }
+            GC.SuppressFinalize(this);
         }
 
         ~MixViewClient()
