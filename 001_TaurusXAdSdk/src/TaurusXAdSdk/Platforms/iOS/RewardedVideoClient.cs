@@ -195,6 +195,7 @@ namespace TaurusXAdSdk.Platforms.iOS
         {
             Destroy();
             ((GCHandle)mRewardedVideoClientPtr).Free();
+            GC.SuppressFinalize(this);
         }
 
         ~RewardedVideoClient()
