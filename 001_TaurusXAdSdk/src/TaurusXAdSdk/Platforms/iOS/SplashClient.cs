@@ -42,7 +42,12 @@ namespace TaurusXAdSdk.Platforms.iOS
         public void Dispose()
         {
             Destroy();
-            ((GCHandle)mSplashClientPtr).Free();
+            if (mSplashClientPtr != IntPtr.Zero)
+            {
+                ((GCHandle)mSplashClientPtr).Free();
+                mSplashClientPtr = IntPtr.Zero;
+            }
+            GC.SuppressFinalize(this);
         }
 
         ~SplashClient()
