@@ -126,7 +126,7 @@ namespace TaurusXAdSdk.Platforms.iOS
 
         public void Destroy()
         {
-            this.mTrackerPtr = IntPtr.Zero;
+            this.TrackerPtr = IntPtr.Zero;
         }
 
         public void Dispose()
