@@ -45,6 +45,8 @@ public class UmengSetup : MonoBehaviour
                 Umeng.Analytics.Event(eventNameList[i]);
             }
         }
+        eventNameList.Clear();
+        parList.Clear();
         StartCoroutine(PushLevel());
 
     }

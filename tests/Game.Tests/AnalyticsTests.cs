@@ -12,10 +12,11 @@ public class AnalyticsTests
         PushEventButton.PushEvent("early_a", new Dictionary<string, string> { { "k", "1" } });
         PushEventButton.PushEvent("early_b");
         Assert.Empty(Umeng.Analytics.Events);
+        List<string> queued = UmengSetup.eventNameList.ToList();
         Assert.True(Launcher.RunToMenu());
         List<string> names = Umeng.Analytics.Events.Select(e => e.Key).ToList();
         // The queue is replayed first, in the order raised.
-        Assert.Equal(UmengSetup.eventNameList, names.Take(UmengSetup.eventNameList.Count));
+        Assert.Equal(queued, names.Take(queued.Count));
         Assert.Equal(new[] { "early_a", "early_b" }, names.Where(n => n.StartsWith("early")));
         Assert.Equal("1", Umeng.Analytics.Events[names.IndexOf("early_a")].Value["k"]);
 
