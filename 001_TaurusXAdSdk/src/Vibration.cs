@@ -55,6 +55,10 @@ public static class Vibration
 
     public static void VibrateDelay(long milliseconds,int delayFrame)
     {
+        if (!inited)
+        {
+            Init();
+        }
         vb.countList.Add(delayFrame);
     }
 
