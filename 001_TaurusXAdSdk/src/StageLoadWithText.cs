@@ -156,7 +156,7 @@ public class StageLoadWithText : MonoBehaviour {
 
 		for (var i = 0; i != linesTxt.Length; i++) {
 			var lineText = linesTxt[i];
-			if (lineText == "" || lineText[0] == '#') continue;
+			if (lineText.TrimEnd('\r') == "" || lineText[0] == '#') continue;
 			var tsv = lineText.Split('\t', '\r', '\n');
 
 			if (tsv[0] == "V2") {
