@@ -618,7 +618,7 @@ public class DIYLineRecord : LineRecord
             //until
             if (timePointConfigList[i].time > endTime)
             {
-                ssc.Move(timePointConfigList[i].time - timePointConfigList[i - 1].time - (timePointConfigList[i].time - endTime));
+                ssc.Move(endTime - tTime);
 
                 
                 snakePosition4Mesh.Add(ssc.position);
