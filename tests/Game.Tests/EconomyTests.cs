@@ -184,6 +184,27 @@ public class EconomyTests
     }
 
     [Fact]
+    public void TheDoubledSignInRewardIsTwiceTheDays()
+    {
+        Facade f = Online(TestWorld.LaunchToMenu());
+        GameObject.Find("pfb_DailyRewardCanvas(Clone)").transform.Find("Double").GetComponent<Button>().onClick.Invoke();
+        EngineHost.RunSeconds(3);
+        Assert.Equal(100, f.playerData.Diamond);
+    }
+
+    [Fact]
+    public void LotteryConfigsSavedWithWindowsLineEndingsAndABlankLineLoad()
+    {
+        string dir = TestWorld.NewFolder();
+        foreach (string name in new[] { "lottery_config_0516.txt", "lottery_dayCycle_config.txt" })
+        {
+            string text = File.ReadAllText(Path.Combine(Launcher.ProjectRoot, "001_TaurusXAdSdk", "StreamingAssets", name));
+            File.WriteAllText(Path.Combine(dir, name), text.Replace("\n", "\r\n") + "\r\n");
+        }
+        TestWorld.LaunchToMenu(dir);   // throws when the loading never ends
+    }
+
+    [Fact]
     public void ACompletedMissionIsClaimedOnce()
     {
         string dir = TestWorld.LaunchAsReturningPlayer();

@@ -140,6 +140,14 @@ public class MenuTests
         Click(bubble.Find("Free"));
         EngineHost.RunSeconds(3);
         Assert.Equal(1, PlayerPrefs.GetInt("SkinBubble"));
+
+        // The last skin of the list shows in the store and is equipped as the others.
+        Assert.True(EngineHost.RunUntil(() => BuAdSDK.instance.IsRewardReady()));
+        Transform last = Facade.Instance.skinConfig.dataList[4].transform;
+        Click(last.Find("Free"));
+        EngineHost.RunSeconds(3);
+        Click(last.Find("Having/Equipped"));
+        Assert.Equal("shuimo", PlayerPrefs.GetString("SelectedSkin"));
     }
 
     [Fact]
