@@ -1,4 +1,4 @@
-// J19: a DIY stage made from a song on the device, through the DIY screens' buttons.
+// A DIY stage made from a song on the device, through the DIY screens' buttons.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// J24: the debug screens.
+// The debug screens.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Economy and daily rewards (J8-J13): free items by ad, energy, purchases, VIP, lottery, sign-in, missions.
+// Economy and daily rewards: free items by ad, energy, purchases, VIP, lottery, sign-in, missions.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,5 +1,5 @@
-// The menu's jobs through its own panels after a launch: the stage list (J2), unlocking stages (J7),
-// skins (J14), settings and language (J15).
+// The menu's jobs through its own panels after a launch: the stage list, unlocking stages,
+// skins, settings and language.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Online jobs: leaderboards (J16), PK against the bot (J17), online songs (J23).
+// Online jobs: leaderboards, PK against the bot, online songs.
 using System.IO;
 using System.Linq;
 using System.Reflection;

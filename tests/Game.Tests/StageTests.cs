@@ -1,4 +1,4 @@
-// Stage play (J3-J6, J25): each test starts at the menu's play button of an unlocked stage, goes through
+// Stage play: each test starts at the menu's play button of an unlocked stage, goes through
 // the choose-map panel, the stage scene load and the tap to start, and plays with taps from the input queue.
 using System;
 using System.Linq;
