@@ -1,7 +1,7 @@
 /*
  * A newer app version found online: version, the lowest version that must update (minversion),
  * and the update note in each of the game's 15 languages, one field per SystemLanguage name, which
- * the update prompt picks by the current language (Facade.5.cs reads the field by name).
+ * the update prompt picks by the current language (Facade.Setup.cs reads the field by name).
  */
 using System;
 
