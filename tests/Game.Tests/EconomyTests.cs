@@ -198,7 +198,7 @@ public class EconomyTests
         string dir = TestWorld.NewFolder();
         foreach (string name in new[] { "lottery_config_0516.txt", "lottery_dayCycle_config.txt" })
         {
-            string text = File.ReadAllText(Path.Combine(Launcher.ProjectRoot, "001_TaurusXAdSdk", "StreamingAssets", name));
+            string text = File.ReadAllText(Path.Combine(Launcher.ProjectRoot, "Assets", "StreamingAssets", name));
             File.WriteAllText(Path.Combine(dir, name), text.Replace("\n", "\r\n") + "\r\n");
         }
         TestWorld.LaunchToMenu(dir);   // throws when the loading never ends

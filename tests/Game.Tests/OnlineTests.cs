@@ -80,7 +80,7 @@ public class OnlineTests
     {
         // The stage config as the CDN last delivered it lists online songs first: stages 201 ("tme_night") and
         // 203 ("tme_day"), which the music service holds, and 202 ("tme_gone"), which it doesn't.
-        string dir = TestWorld.NewFolder(), data = Path.Combine(Launcher.ProjectRoot, "001_TaurusXAdSdk");
+        string dir = TestWorld.NewFolder(), data = Path.Combine(Launcher.ProjectRoot, "Assets");
         string config = "stage_config_android_200408_ZENVARO.txt";
         Directory.CreateDirectory(Path.Combine(dir, "_assets"));
         File.WriteAllText(Path.Combine(dir, "_assets", config), File.ReadAllText(Path.Combine(data, "StreamingAssets", config)).Replace("\n\n999\t", "\n\n"
