@@ -408,7 +408,7 @@ public class LotteryPanel : MonoBehaviour
         for (int i = 0; i < 8; i++)
         {
             Lottery lottery = lotteryConfig.lotterieslist[i + 8 * (newnumber - 1)];
-            GiftUI m_lottery = (GiftUI)GameObject.Instantiate(Facade.Instance.ResourcesLoad<GiftUI>("pfb_Gift" + lottery.nameid), giftparents.GetChild(i));
+            GiftUI m_lottery = GameObject.Instantiate(Facade.Instance.ResourcesLoad<GiftUI>("pfb_Gift" + lottery.nameid), giftparents.GetChild(i));
             
             switch (lottery.type)
             {
@@ -430,9 +430,8 @@ public class LotteryPanel : MonoBehaviour
                 default:
                     break;
             }
-            GiftUI g = m_lottery;
-            g.name = lottery.nameid;
-            giftUIs.Add(g);
+            m_lottery.name = lottery.nameid;
+            giftUIs.Add(m_lottery);
         }
         if (giftUIs.Count == 8)
         { 
