@@ -744,7 +744,7 @@ private IEnumerator TaskGetLotteryConfig()
   private List<int> stageImageLoadList = new List<int>();
   public void LoadStageImage(int stageID)
   {
-    if (stageImageLoadList.Contains(stageID))
+    if (stageID < 0 || stageImageLoadList.Contains(stageID))
       return;
     if (stageImageLoadList.Count < 3)
       stageImageLoadList.Add(stageID);
@@ -758,11 +758,6 @@ private IEnumerator TaskGetLotteryConfig()
   {
     if (stageID < 0)
     {
-      stageImageLoadList.Remove(stageID);
-      if (stageImageLoadList.Count > 0)
-      {
-        StartCoroutine(TaskLoadStageImage(stageImageLoadList[0]));
-      }
       yield break;
     }
     string path = imagePath + "/spr_stage_" + stageID;
