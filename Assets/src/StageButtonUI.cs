@@ -150,10 +150,7 @@ public abstract class StageButtonUI : MonoBehaviour
             nameText.fontSize = 48;
         }
 
-        if (newStage.author != "")
-            this.authorText.text = newStage.author;
-        else
-            this.authorText.text = "";
+        this.authorText.text = newStage.author;
         this.transform.SetParent(parent, false);
         this.transform.localPosition = pos;
     }
