@@ -202,6 +202,10 @@ public class GameState
                     }
                 });
             }
+            else if (finish != null)
+            {
+                finish();
+            }
         });
 
     }
@@ -226,6 +230,10 @@ public class GameState
                     if (res.Exception != null)
                     {
                         Debug.Log("Save User Fail" + res.Exception);
+                        if (finish != null)
+                        {
+                            finish();
+                        }
                         return;
                     }
 
@@ -237,6 +245,10 @@ public class GameState
                         finish();
                     }
                 });
+            }
+            else if (finish != null)
+            {
+                finish();
             }
         });
 
@@ -270,18 +282,18 @@ public class GameState
     {
         var retList = new List<string>();
 
-        var end = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+        var end = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
         var start = new DateTime(2018, 1, 1).ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
         if (dayType == 0)
         {
             // 获取今天初始时间 
-            start = DateTime.Today.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            start = DateTime.Today.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
         }
         else if (dayType == 1)
         {
             // 获取这周的初始时间
             var index = (int) DateTime.Now.DayOfWeek;
-            start = DateTime.Now.Subtract(new TimeSpan(index, 0, 0, 0)).ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            start = DateTime.Today.Subtract(new TimeSpan(index, 0, 0, 0)).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
         }
         retList.Add(start);
         retList.Add(end);
@@ -336,6 +348,11 @@ public class GameState
             if (result.Exception != null)
             {
                 Debug.Log("Exception " + result.Exception);
+                if (finish != null)
+                {
+                    finish(retList, true);
+                }
+                return;
             }
 
             foreach (var item in result.Response.Items)
@@ -406,6 +423,11 @@ public class GameState
             if (result.Exception != null)
             {
                 Debug.Log("Exception " + result.Exception);
+                if (finish != null)
+                {
+                    finish(retList, true);
+                }
+                return;
             }
 
             foreach (var item in result.Response.Items)
@@ -493,6 +515,11 @@ public class GameState
             if (result.Exception != null)
             {
                 Debug.Log("Exception " + result.Exception);
+                if (finish != null)
+                {
+                    finish(retList, true);
+                }
+                return;
             }
             Debug.Log("Request Count  == " + result.Response.Items.Count);
 
@@ -574,6 +601,11 @@ public class GameState
             if (result.Exception != null)
             {
                 Debug.Log("Exception " + result.Exception);
+                if (finish != null)
+                {
+                    finish(retList);
+                }
+                return;
             }
             Debug.Log("Crown Response Last Key: " + result.Response.LastEvaluatedKey);
             PrintItem(result.Response.LastEvaluatedKey);

@@ -178,7 +178,8 @@ public class RankWndPanel : MonoBehaviour
     /// <summary>
     /// With isAdded false the request starts over: the lists, the self row and
     /// GameState.StoredLastKeyEvaluated are cleared, so the request does not carry on from an
-    /// earlier position. With isAdded true they are kept and new entries are appended. Only the
+    /// earlier position. With isAdded true they are kept and new entries are appended, or nothing
+    /// is asked once the query has run to its end. Only the
     /// branch that matches rankType runs, and any other value does nothing.
     /// </summary>
     public void RequestData(bool isAdded = false)
@@ -190,6 +191,11 @@ public class RankWndPanel : MonoBehaviour
             selfRankData = null;
             GameState.StoredLastKeyEvaluated = null;
         }
+        else if (GameState.StoredLastKeyEvaluated == null || GameState.StoredLastKeyEvaluated.Count <= 0)
+        {
+            // The query has run to its end; without a key it would start again from the top.
+            return;
+        }
 
         Debug.Log("Rank Type " + rankType + " songId " + SongId);
         if (rankType == (int)RankType.NormalRank)
@@ -197,8 +203,8 @@ public class RankWndPanel : MonoBehaviour
             ShowLoadAnim(true);
             int score = Facade.Instance.playerData.GetTopScore(SongId);
             // Captured by the callback, so numbering continues across every callback of this
-            // request but restarts at 0 on each RequestData call.
-            int rankNum = 0;
+            // request, and an appended request goes on from the entries already listed.
+            int rankNum = topRankDataList.Count + rankDataList.Count;
             GameState.RequestNormalRank(SongId, rankDateType, (List<NormalScore> dataList, bool ret) => 
             {
                 for (int i = 0; i < dataList.Count; ++i)
@@ -244,7 +250,7 @@ public class RankWndPanel : MonoBehaviour
         {
             ShowLoadAnim(true);
             int score = Facade.Instance.playerData.GetEndlessScore(SongId);
-            int rankNum = 0;
+            int rankNum = topRankDataList.Count + rankDataList.Count;
             GameState.RequestEndlessRank(SongId, rankDateType, (List<EndlessScore> dataList, bool ret) =>
             {
                 Debug.Log("get item list " + dataList.Count);
@@ -282,7 +288,7 @@ public class RankWndPanel : MonoBehaviour
         {
             ShowLoadAnim(true);
             int score = Facade.Instance.GetAllCrown();
-            int rankNum = 0;
+            int rankNum = topRankDataList.Count + rankDataList.Count;
             GameState.RequestCrownRank(rankDateType, false, (List<User> dataList, bool ret) =>
             {
                 Debug.Log("get item list " + dataList.Count);
@@ -293,9 +299,8 @@ public class RankWndPanel : MonoBehaviour
                     {
                         selfRankData = new RankData(data.UserId, data.NickName, data.UserHead, rankNum + 1, data.Crown);
                     }
-                    // Unlike the song branches, the podium test here counts topRankDataList
-                    // itself, which survives appended requests, so later entries go straight to
-                    // the list.
+                    // The podium test here counts topRankDataList itself, which survives
+                    // appended requests, so later entries go straight to the list.
                     if (topRankDataList.Count < 3)
                     {
                         topRankDataList.Add(new RankData(data.UserId, data.NickName, data.UserHead, ++rankNum, data.Crown));

@@ -27,27 +27,16 @@ public class MenuTests
 
     static Toggle Tab(string name) { return StageList().transform.Find("Tabs/" + name).GetComponent<Toggle>(); }
 
-    /// <summary>Drags the list up by the distance, as the event system hands a drag to the scroll rect.</summary>
-    static void ScrollUp(ScrollRect scrollRect, float distance)
-    {
-        PointerEventData drag = new PointerEventData(EventSystem.current) { position = new Vector2(540, 400) };
-        scrollRect.OnBeginDrag(drag);
-        drag.position += new Vector2(0, distance);
-        scrollRect.OnDrag(drag);
-        scrollRect.OnEndDrag(drag);
-        EngineHost.Run(2);
-    }
-
     [Fact]
     public void StageListShowsEachUnlockTypeTriesASongAndKeepsAFavourite()
     {
         string dir = TestWorld.LaunchToMenu();
         MusicListPanel list = StageList();
-        ScrollUp(list.sr, -500);   // a drag past the top stops at the top row
+        TestWorld.ScrollUp(list.sr, -500);   // a drag past the top stops at the top row
         Assert.Equal(Vector2.zero, list.sr.content.anchoredPosition);
         Dictionary<int, string> rows = new Dictionary<int, string>();
         foreach (var e in list.allList.Skip(1).Where(e => e.inited)) rows[e.id] = e.stageButtonUI.GetType().Name;
-        ScrollUp(list.sr, 1000);
+        TestWorld.ScrollUp(list.sr, 1000);
         foreach (var e in list.allList.Skip(1).Where(e => e.inited)) rows[e.id] = e.stageButtonUI.GetType().Name;
         Assert.Equal("StageButtonUnlockedUI StageButtonUnlockedUI StageButtonUnlockedUI StageButtonUnlockByCrownUI StageButtonUnlockByDiamondUI StageButtonUnlockByAD",
             string.Join(" ", new[] { 999, 3, 28, 12, 51, 40 }.Select(id => rows[id])));
@@ -77,7 +66,7 @@ public class MenuTests
     public void BuyingAStageWithDiamondsUnlocksItOnlyWhenThePriceIsThere()
     {
         TestWorld.LaunchToMenu();
-        ScrollUp(StageList().sr, 1000);
+        TestWorld.ScrollUp(StageList().sr, 1000);
         Row<StageButtonUnlockByDiamondUI>(51).buyButton.onClick.Invoke();
         UnlockWithADTipsPanel tips = Facade.Instance.uiManager.GetUnlockWithADTipsPanel();
         Assert.True(tips.gameObject.activeSelf);

@@ -39,6 +39,40 @@ public class OnlineTests
     }
 
     [Fact]
+    public void ABoardLongerThanTheViewKeepsItsRowsAtTheEndAndTheDailyBoardHoldsTodaysScoresInAZoneBehindUTC()
+    {
+        DynamoDBTables.Reset();
+        TestWorld.LaunchToMenu();
+        for (int i = 0; i < 11; i++)   // eleven other players' uploads, then this player's
+            AWSNetManager.Instance.Context.SaveAsync(new NormalScore { UserId = "other" + i, SongId = "3", TopScore = 2000 - 100 * i, TopScoreDateTime = System.DateTime.Now, NickName = "P" + i }, r => { });
+        EventHandler.ExecuteEvent("SendStageScore2Rank", 3, "Blue Pulse", 100);
+        var row = (StageButtonUnlockedUI)Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == 3).stageButtonUI;
+        row.rank.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineHost.Run(5);
+        RankWndPanel board = Object.FindObjectOfType<RankWndPanel>();
+        var scroll = board.infiniteScroll.GetComponent<UnityEngine.UI.ScrollRect>();
+        // The own row and ranks 4 to 12: dragged to the end, the list asks for more and has no more.
+        TestWorld.ScrollUp(scroll, 3000);
+        Assert.Equal(10 * 145, scroll.content.sizeDelta.y);
+        Assert.Contains("12 " + Facade.Instance.playerData.PlayerName, scroll.content.GetComponentsInChildren<UIRankItem>().Select(r => r.rankNum.text + " " + r.userName.text));
+
+        string zone = System.Environment.GetEnvironmentVariable("TZ");
+        try
+        {
+            System.Environment.SetEnvironmentVariable("TZ", "Pacific/Honolulu");
+            System.TimeZoneInfo.ClearCachedData();
+            board.transform.Find("Root/Date").GetComponent<UnityEngine.UI.Dropdown>().value = 0;   // Daily
+            EngineHost.Run(2);
+            Assert.Equal(new[] { "P0", "P1", "P2" }, board.topRankItems.Select(i => i.userName.text));
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("TZ", zone);
+            System.TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    [Fact]
     public void APKWonAgainstTheBotGives80DiamondsAndOneWin()
     {
         TestWorld.LaunchAsReturningPlayer();

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 internal static class TestWorld
@@ -34,6 +35,17 @@ internal static class TestWorld
     public static void CloseGuide(GameObject guide)
     {
         guide.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Run(2);
+    }
+
+    /// <summary>Drags the list up by the distance, as the event system hands a drag to the scroll rect.</summary>
+    public static void ScrollUp(ScrollRect scrollRect, float distance)
+    {
+        PointerEventData drag = new PointerEventData(EventSystem.current) { position = new Vector2(540, 400) };
+        scrollRect.OnBeginDrag(drag);
+        drag.position += new Vector2(0, distance);
+        scrollRect.OnDrag(drag);
+        scrollRect.OnEndDrag(drag);
         EngineHost.Run(2);
     }
 }
