@@ -70,7 +70,7 @@ public class DIYLineRecord : LineRecord
         this.timePoints = new List<float>();
         foreach (string tString in timePointsAsset_Array)
         {
-            if (tString[0] != '#')
+            if (tString != "" && tString[0] != '#')
             {
                 this.timePoints.Add(float.Parse(tString) + this.offsetTime);
             }
@@ -83,6 +83,8 @@ public class DIYLineRecord : LineRecord
     {
         string[] timePointsAsset_Array = this.timePointsAsset.Split('\n');
         this.timePointConfigList = new List<TimePointConfig>();
+        StartRotateTime.Clear();
+        EndRotateTime.Clear();
         foreach (string orgTString in timePointsAsset_Array)
         {
             if (orgTString != "" && orgTString[0] != '#')
@@ -594,7 +596,7 @@ public class DIYLineRecord : LineRecord
         //新的存储系统
         List<Vector2> tStartRotatePosition = new List<Vector2>();
         List<Vector2> tEndRotatePosition = new List<Vector2>();
-        Vector2 tRestartPosition=new Vector4();
+        Vector2? tRestartPosition = null;
 
         stageController.startTimePoint = this.startTime;
 
@@ -728,8 +730,14 @@ public class DIYLineRecord : LineRecord
         }
 
         CreateDiamond(tDiamondPosition);
-        CreateRestart(tRestartPosition, Restarttimes);
-        CreateStartRotate(tStartRotatePosition,StartRotateTime,EndRotateTime);
+        if (tRestartPosition != null)
+        {
+            CreateRestart(tRestartPosition.Value, Restarttimes);
+        }
+        // The rotate times come from every marker in the file; those before the start time have no position.
+        CreateStartRotate(tStartRotatePosition,
+            StartRotateTime.Skip(timePointConfigList.Take(tIndex).Count(t => t.StartRotate)).ToList(),
+            EndRotateTime.Skip(timePointConfigList.Take(tIndex).Count(t => t.EndRotate)).ToList());
 
 
         //生成星光婷婷头顶的感叹号
