@@ -94,6 +94,7 @@ public partial class Facade: MonoBehaviour
 
             if (wr == null)
             {
+                Instance.ImportMusicError();
                 yield break;
             }
 
