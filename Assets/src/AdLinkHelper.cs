@@ -244,7 +244,7 @@ public class AdLinkHelper : MonoBehaviour
             yield return null;
         }
 
-        if ((CheckShowAd() && mConfig.openInHome > 0) || IsTestShow)
+        if ((CheckShowAd() && mConfig.openInResult > 0) || IsTestShow)
         {
             if (mShowPanel == null)
             {
