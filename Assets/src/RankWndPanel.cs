@@ -179,8 +179,8 @@ public class RankWndPanel : MonoBehaviour
     /// With isAdded false the request starts over: the lists, the self row and
     /// GameState.StoredLastKeyEvaluated are cleared, so the request does not carry on from an
     /// earlier position. With isAdded true they are kept and new entries are appended, or nothing
-    /// is asked once the query has run to its end. Only the
-    /// branch that matches rankType runs, and any other value does nothing.
+    /// is asked once the query has run to its end. Only the branch that matches rankType runs,
+    /// and any other value does nothing.
     /// </summary>
     public void RequestData(bool isAdded = false)
     {
