@@ -11,6 +11,15 @@ public class OnlineTests
 {
     private const string AppId = "test-app", Secret = "MDEyMzQ1Njc4OWFiY2RlZg==";
 
+    /// <summary>Presses stage 3's rank button in the stage list and returns the board it opens.</summary>
+    static RankWndPanel OpenStage3Board()
+    {
+        var row = (StageButtonUnlockedUI)Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == 3).stageButtonUI;
+        row.rank.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineHost.Run(5);
+        return Object.FindObjectOfType<RankWndPanel>();
+    }
+
     [Fact]
     public void TheAllTimeBoardListsThePlayersScoresInOrderWithTheOwnRowFirst()
     {
@@ -25,10 +34,7 @@ public class OnlineTests
         }
 
         // The last one presses the stage row's rank button: the podium, then the list with the own row first.
-        var row = (StageButtonUnlockedUI)Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == 3).stageButtonUI;
-        row.rank.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        EngineHost.Run(5);
-        RankWndPanel board = Object.FindObjectOfType<RankWndPanel>();
+        RankWndPanel board = OpenStage3Board();
         Assert.Equal(new[] { "Blue Pulse", "Demo Beats" }, new[] { "Name", "Author" }.Select(t => board.transform.Find("Root/SongTitle/" + t).GetComponent<UnityEngine.UI.Text>().text));
         Assert.Equal(players.Take(3).Select((p, i) => p + " " + (500 - 100 * i)), board.topRankItems.Select(i => i.userName.text + " " + i.userScore.text));
         Assert.Equal(new[] { "5 " + players[4] + " 100", "4 " + players[3] + " 200", "5 " + players[4] + " 100" },
@@ -46,10 +52,7 @@ public class OnlineTests
         for (int i = 0; i < 11; i++)   // eleven other players' uploads, then this player's
             AWSNetManager.Instance.Context.SaveAsync(new NormalScore { UserId = "other" + i, SongId = "3", TopScore = 2000 - 100 * i, TopScoreDateTime = System.DateTime.Now, NickName = "P" + i }, r => { });
         EventHandler.ExecuteEvent("SendStageScore2Rank", 3, "Blue Pulse", 100);
-        var row = (StageButtonUnlockedUI)Facade.Instance.uiManager.stageMenuPanel.newHomePanel.childMusicListPanel.allList.First(e => e.id == 3).stageButtonUI;
-        row.rank.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        EngineHost.Run(5);
-        RankWndPanel board = Object.FindObjectOfType<RankWndPanel>();
+        RankWndPanel board = OpenStage3Board();
         var scroll = board.infiniteScroll.GetComponent<UnityEngine.UI.ScrollRect>();
         // The own row and ranks 4 to 12: dragged to the end, the list asks for more and has no more.
         TestWorld.ScrollUp(scroll, 3000);
